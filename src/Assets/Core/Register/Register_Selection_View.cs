@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class Register_Selection_View : View 
+{
+}

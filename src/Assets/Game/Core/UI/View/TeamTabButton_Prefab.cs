@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class TeamTabButton_Prefab:MonoBehaviour {
+    public int index;
+}

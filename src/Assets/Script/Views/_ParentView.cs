@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class StepAction {
+	public bool _isPressToStart;
+	public IEnumeratorDelegate _autoPlayAction;
+	public IEnumeratorDelegate _pressSkipAction;
+
+	public StepAction (bool isPressToStart, IEnumeratorDelegate autoPlayAction, IEnumeratorDelegate pressSkipAction) {
+		_isPressToStart = isPressToStart;
+		_autoPlayAction = autoPlayAction;
+		_pressSkipAction = pressSkipAction;
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class MyGUIText : MonoBehaviour
+{
+	public void changeText(string text)
+	{
+	}
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+using System;
+
+public class AutoAlpha : MonoBehaviour
+{
+    public float alpha_to;
+    public float time = 1;
+    public float alpha_from = 1;
+
+    void Start ()
+    {
+        tk2dSprite sprite = GetComponent<tk2dSprite> ();
+        
+        iTween.ValueTo (gameObject, iTween.Hash (
+            "from", alpha_from, "to", alpha_to,
+            "time",  time,
+            "looptype", iTween.LoopType.pingPong,
+            "easetype", iTween.EaseType.linear,
+            "onupdate", (Action<object>)(newVal => sprite.color = new Color (1, 1, 1, (float)newVal))
+            ));
+        
+    }
+}

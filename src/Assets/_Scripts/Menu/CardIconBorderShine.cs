@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class CardIconBorderShinning : MonoBehaviour
+{
+    private Material mat;
+    private float timePassed = 0;
+    private float timeSpend = 0.3f;
+
+    void Awake ()
+    {
+        mat = renderer.material;
+    }
+
+		void Update ()
+    {
+        timePassed += Time.deltaTime;
+
+        if (timePassed < timeSpend)
+				{
+            mat.mainTextureOffset = new Vector2 (-0.2f + timePassed * (1 / timeSpend),
+					                                     -0.20f + timePassed * (1 / timeSpend));
+				}
+				else
+				{
+						DestroyObject(gameObject);
+				}
+		}
+}

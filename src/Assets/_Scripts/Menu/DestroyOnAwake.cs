@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DestroyOnAwake : MonoBehaviour {
+    void OnPreRender () {
+        GameObject.DestroyImmediate (gameObject);
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class AnimateItem : MonoBehaviour
+{
+	void Start()
+	{
+		
+	}
+	void Update()
+	{
+		
+	}
+}

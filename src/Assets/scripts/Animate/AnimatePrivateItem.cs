@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class AnimatePrivateItem : MonoBehaviour
+{
+	void Start()
+	{
+		
+	}
+	void Update()
+	{
+		
+	}
+}

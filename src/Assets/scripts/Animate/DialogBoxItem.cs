@@ -1,0 +1,163 @@
+using System.Collections;
+using UnityEngine;
+
+public class DialogBoxItem
+{
+	public Transform[] myT = new Transform[10];
+	public int myTCounter;
+	public Renderer[] myR;
+	public float[] myAlpha;
+	
+	public tk2dTextMesh[] tkText = new tk2dTextMesh[10];
+	public Renderer[] tkTextR;
+	public float[] tkTextAlpha;
+	public int tkTextCounter;
+	
+	public bool isEnabled;
+	static int i;
+	
+	public void finishCreation()
+	{
+		myR = new Renderer[myTCounter];
+		myAlpha = new float[myTCounter];
+		
+		for(i = 0; i < myTCounter; i ++)
+		{
+			myR[i] = myT[i].renderer;
+			myR[i].renderer.enabled = false;
+			myAlpha[i] = myR[i].material.color.a;
+			myT[i].parent = GUILibObject.myT;
+		}
+		
+		tkTextR = new Renderer[tkTextCounter];
+		tkTextAlpha = new float[tkTextCounter];
+		for(i = 0; i < tkTextCounter; i ++)
+		{
+			tkTextR[i] = tkText[i].renderer;
+			tkTextR[i].enabled = false;
+			tkTextAlpha[i] = tkText[i].color.a;
+			tkTextR[i].gameObject.SetActive(true);
+		}
+		
+		isEnabled = false;
+	}
+	public void Activate_Alpha()
+	{
+		if(isEnabled)
+			return;
+		isEnabled = true;
+		for(i = 0; i < myTCounter; i ++)
+		{
+			myR[i].renderer.enabled = true;
+		}
+		for(i = 0; i < tkTextCounter; i ++)
+		{
+			tkTextR[i].enabled = true;
+		}
+		for(i = 0; i < myTCounter; i ++)
+		{
+			myR[i].material.color = new Color(myR[i].material.color.r, myR[i].material.color.g, myR[i].material.color.b, 0);
+			myR[i].gameObject.AddComponent<AnimateOnce_Alpha>().init(
+				myAlpha[i], 0.15f, 
+				AniEndAction.destroyScript, null
+				);
+		} 
+		for(i = 0; i < tkTextCounter; i ++)
+		{	
+			tkText[i].color = new Color(tkText[i].color.r, tkText[i].color.g, tkText[i].color.b, 0);
+			tkText[i].Commit();
+			tkText[i].gameObject.AddComponent<AnimateOnce_Alpha>().init(
+				tkTextAlpha[i], 0.15f, 
+				AniEndAction.destroyScript, null
+				);
+		}
+	}
+	
+	public void DeActivate_Alpha()
+	{
+		if(!isEnabled)
+			return;
+		for(i = 0; i < myTCounter; i ++)
+		{
+			myR[i].gameObject.AddComponent<AnimateOnce_Alpha>().init(
+				0, 0.15f, 
+				AniEndAction.destroyScript, null
+				);
+		}
+		for(i = 0; i < tkTextCounter; i ++)
+		{
+			tkText[i].gameObject.AddComponent<AnimateOnce_Alpha>().init(
+				0, 0.15f, 
+				AniEndAction.destroyScript, null
+				);
+		}
+		CoroutineControl.instance.StartCoroutine(Disable(0.15f));
+	}
+	
+	public void Destroy_Alpha()
+	{
+		for(i = 0; i < myTCounter; i ++)
+		{
+			myR[i].gameObject.AddComponent<AnimateOnce_Alpha>().init(
+				0, 0.15f, 
+				AniEndAction.destroyScript, null
+				);
+		}
+		for(i = 0; i < tkTextCounter; i ++)
+		{
+			tkText[i].gameObject.AddComponent<AnimateOnce_Alpha>().init(
+				0, 0.15f, 
+				AniEndAction.destroyScript, null
+				);
+		}
+		GameObject.Destroy(myT[0].gameObject, 0.15f);
+	}
+	
+	public void Enable()
+	{
+		for(i = 0; i < myTCounter; i ++)
+		{
+			myR[i].renderer.enabled = true;
+		}
+		for(i = 0; i < tkTextCounter; i ++)
+		{
+			tkTextR[i].enabled = true;
+		}
+	}
+	IEnumerator Disable(float time)
+	{
+		yield return new WaitForSeconds(time);
+		isEnabled = false;
+		for(i = 0; i < myTCounter; i ++)
+		{
+			myR[i].renderer.enabled = false;
+		}
+		for(i = 0; i < tkTextCounter; i ++)
+		{
+			tkTextR[i].enabled = false;
+		}
+	}
+	public void Disable()
+	{
+		for(i = 0; i < myTCounter; i ++)
+		{
+			myR[i].renderer.enabled = false;
+		}
+		for(i = 0; i < tkTextCounter; i ++)
+		{
+			tkTextR[i].enabled = false;
+		}
+	}
+	
+	public void Destroy()
+	{
+		for(i = 0; i < myTCounter; i ++)
+		{
+			GameObject.Destroy(myT[i].gameObject);
+		}
+		for(i = 0; i < tkTextCounter; i ++)
+		{
+			GameObject.Destroy(tkText[i].gameObject);
+		}
+	}
+}

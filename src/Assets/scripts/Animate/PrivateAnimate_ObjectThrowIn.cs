@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PrivateAnimate_ObjectThrowIn : MonoBehaviour
+{
+	public PrivateAnimate_ObjectThrowIn(){}
+}

@@ -1,0 +1,12 @@
+public class FixedAreaDamageSkill : ActiveSkill {
+    protected int _effectID;
+    protected float _damage;
+
+  public FixedAreaDamageSkill() {
+    }
+
+    public override void Activate(PlayerMonsterInstance playerMonster) {
+        SkillInstance.skillEffect.largeEffect(_effectID, playerMonster.mData.mElement);
+        SkillInstance.lab.DamageAllEnemy(_damage, playerMonster.mData.mElement, playerMonster, true, false);
+    }
+}

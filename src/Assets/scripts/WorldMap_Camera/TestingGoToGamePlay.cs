@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class TestingGoToGamePlay : MonoBehaviour 
+{
+	void Awake()
+	{
+		Watchdog.SetTimer("landing");
+		Application.LoadLevel("GamePlay");
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+public class JFontColor {
+	public float[] letterStartX;
+	public V2Array[] uvArray;
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class Prefab_PowerUpClip : ContainerObject {
+	
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class TextField_Prefab : MonoBehaviour {
+	
+	public tk2dTextMesh title_TM;
+	
+	public void SetUp(string title)
+    {
+		title_TM.SetUpTextMesh(title, title_TM.textType, true);
+	}
+}

@@ -1,0 +1,15 @@
+public abstract class PlayerStatusActiveSkill : ActiveSkill
+{
+	protected int _numOfTurn;
+	protected int _id;
+	protected int _grouping;
+
+	public override bool CheckCanUse()
+	{
+		if (_grouping == 0)
+		{
+			return true;
+		}
+		return Status.CanUseThisPlayerStatus(_grouping);
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class GOArray: DataItem
+{
+	public GameObject[] x;
+	public int counter;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class StatusMono : MonoBehaviour
+{
+	public Status status;
+}

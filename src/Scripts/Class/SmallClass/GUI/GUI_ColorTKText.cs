@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class GUI_ColorTKText
+{	
+
+
+	public GUI_ColorTKText()
+	{
+
+	}
+	
+	
+}

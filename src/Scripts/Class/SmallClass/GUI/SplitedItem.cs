@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SplitedItem : MonoBehaviour
+{
+	Transform[] t;
+	Material[] mat;
+}

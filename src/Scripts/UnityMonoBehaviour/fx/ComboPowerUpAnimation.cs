@@ -1,0 +1,67 @@
+using UnityEngine;
+
+public class ComboPowerUpAnimation : MonoBehaviour {
+
+	public tk2dTextMesh text_tktm;
+	public tk2dTextMesh text2_tktm;
+	public tk2dSprite comboBg_tks;
+	
+	Renderer thisRender;
+	public bool fadeOut;
+	float colorAlpha;
+	
+	// Use this for initialization
+	void Start () {
+		thisRender = renderer;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		if(fadeOut)
+		{
+			FadeOutEffect();
+		}
+		
+		text_tktm.Commit();
+		
+			
+	}
+	
+	public void EnableUpdate() {
+		thisRender.enabled = false;
+		enabled = false;
+	}
+	
+	public void EnableUpdate2() {
+		thisRender.enabled = true;
+		enabled = true;
+		fadeOut = false;
+		
+		colorAlpha = 0;
+		text_tktm.color = new Color(1, 1, 1, 1);
+		text2_tktm.color = new Color(1, 1, 1, 1);
+		comboBg_tks.color = new Color(1, 1, 1, 0.7372549f);
+		
+		text_tktm.Commit();
+		text2_tktm.Commit();
+	}
+	
+	public void FadeOutEffect()
+	{
+		colorAlpha += Time.deltaTime;
+		text_tktm.color = new Color(1, 1, 1, 1 - colorAlpha);
+		text2_tktm.color = new Color(1, 1, 1, 1 - colorAlpha);
+		text2_tktm.Commit();
+		
+		comboBg_tks.color = new Color(1, 1, 1, (1 - colorAlpha) * 0.7372549f);
+		if (text_tktm.color.a <= 0)
+		{
+			fadeOut = false;
+		}
+	}
+	
+	public void PlayEffect()
+	{
+		Destroy(Instantiate(BriviriaParticleBank.instance.comboRing_GO, transform.position - new Vector3((text_tktm.renderer.bounds.size.x / 2) * 0.8f, -(text_tktm.renderer.bounds.size.y / 2) * 0.6f, 0), Quaternion.identity), 0.3f);
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class TutorSuggestion4 : Tutorial
+{	
+	void Awake()
+	{
+		instance = this;
+		this.enabled = false;
+		step = 0;
+	}
+		
+	public override void showTutorial()
+	{
+	
+	}
+}
