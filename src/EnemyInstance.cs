@@ -539,7 +539,7 @@ public class EnemyInstance : MonoBehaviour {
 	}
 	
 	
-	public void AppearFromTransparent(float time){
+	public void AppearFromTransparent(float time = 1){
 		Ani tmpAni = AniLib.ColorOnce_ConstVelocity(new Transform[4]{
 							rd_JText.myT,
 							monsterFaceT,

@@ -19,6 +19,7 @@ public class Puzzle : JO
 	public static bool duringPuzzleRound = false; // this is false if GUIButton is enable
 	public static bool duringPuzzleRoundBeforeCheckDie = false; // this is false if puzzle not trigger die when button is enable
 	public static bool duringPlayerRound = false;
+	public static bool gemsInitShowAnimation;
 	#endregion
 	
 	#region for TouchedGem

@@ -2005,6 +2005,8 @@ public class GUILib : GUILibObject {
 		t.position = new Vector3 (t.position.x, t.position.y, -((int)newGUILayer * 2) - tmpFloat);
 	}
 	
+	public enum EventLayerYPos { smallDecoration1 = (int)GUIDepthLayer.background2 }
+
 	//getLayerZPos
 	public static float getLayerZPos(int guiDepthLayer){
 		return -guiDepthLayer * 2;

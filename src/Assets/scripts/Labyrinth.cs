@@ -889,7 +889,7 @@ public class Labyrinth : MonoBehaviour
     }
 
 
-    public static void PlayerMonsterAttack(EnemyInstance aimEnemy, PlayerMonsterInstance attacker, float damage, bool considerDefence, bool canZero, bool ignoreElement = false, int element = -1)
+    public static void PlayerMonsterAttack(EnemyInstance aimEnemy, PlayerMonsterInstance attacker, float damage, bool considerDefence = true, bool canZero = false, bool ignoreElement = false, int element = -1)
     {
         if ((aimEnemy.mData == null) || aimEnemy.hided)
         {

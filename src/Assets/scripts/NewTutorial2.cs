@@ -64,7 +64,7 @@ public class NewTutorial2 : NewTutorial
 			Owl.instance.Kill();
 			GUILibObject.blockControlMaskC.enabled = false;
 			
-			GUILibObject.currentGUILayer = GUIDepthLayer.fakeStaticHUD;
+			GUILibObject.currentGUILayer = (int)GUIDepthLayer.fakeStaticHUD;
 			maskGO = GUILib.DrawMask(0.41f, 0.1f, 0.18f, 0.200f, 0.1f
 				).gameObject;
 				
@@ -144,7 +144,7 @@ public class NewTutorial2 : NewTutorial
 				{
 					maskGO = GUILib.DrawPuzzleMask(PuzzleGem.findXPos(i) * (1.0f/6), PuzzleGem.findYPos(i) * (1.0f/5), (1.0f/6), 0.111112f, 0.1f).gameObject;
 					
-					Arrow arrow = Arrow.Create(new Vector3(Puzzle.puzzleGems[i].myT.position.x, Puzzle.puzzleGems[i].myT.position.y - 0.15f,
+					arrow = Arrow.Create(new Vector3(Puzzle.puzzleGems[i].myT.position.x, Puzzle.puzzleGems[i].myT.position.y - 0.15f,
 						GUILib.getLayerZPos(GUIDepthLayer.fakePuzzleGem)), Arrow.direction.UP);
 					arrowT = arrow.transform;
 					arrow.sprite.color = UnityEngine.Color.white;

@@ -132,7 +132,7 @@ public class SecondTutorial : Tutorial
 			arrow.sprite.color = UnityEngine.Color.white;
 			arrow.PlaySmallAnimation();
 			
-			GUILibObject.currentGUILayer = GUIDepthLayer.fakeStaticHUD;
+			GUILibObject.currentGUILayer = (int)GUIDepthLayer.fakeStaticHUD;
 			maskGO = GUILib.DrawMask(0.0f, 0.0f, 0.275f, 0.095f, 0.1f
 				).gameObject;
 			ShowDialog();
@@ -149,7 +149,7 @@ public class SecondTutorial : Tutorial
 			arrow.PlaySmallAnimation();
 			arrowT.localScale = new Vector3(0.003125f, 0.003125f, 0.003125f);
 				
-			GUILibObject.currentGUILayer = GUIDepthLayer.fakeStaticHUD;
+			GUILibObject.currentGUILayer = (int)GUIDepthLayer.fakeStaticHUD;
 			maskGO = GUILib.DrawMask(0.79f, 0.0f, 0.21f, 0.097f, 0.1f
 				).gameObject;
 			ShowDialog();

@@ -55,7 +55,7 @@ public class ThirdTutorial : Tutorial
 		case 3:
 			Owl.instance.Kill();
 	
-			GUILibObject.currentGUILayer = GUIDepthLayer.fakePuzzleGem;
+			GUILibObject.currentGUILayer = (int)GUIDepthLayer.fakePuzzleGem;
 			setTargetGem(17, 12, false);
 			CreateArrow(14, Arrow.direction.LEFT, 6);
 			GUILibObject.blockControlMaskC.enabled = false;

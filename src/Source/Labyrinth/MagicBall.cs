@@ -24,7 +24,7 @@ public class MagicBall : MonoBehaviour
 
 	GameObject effect;
 	Vector3 endPos;
-	public MagicBall InitEnemyAttackEnemy(Vector3 aimPos,Vector3 startPos, float power, int element, EnemyInstance aimEnemy, PlayerMonsterInstance fromMonster, bool considerDefence = true, bool canZero = false, bool ignoreElement = false, int attackType = -1)
+	public MagicBall InitEnemyAttackEnemy(Vector3 aimPos,Vector3 startPos, float power, int element, EnemyInstance aimEnemy, PlayerMonsterInstance fromMonster = null, bool considerDefence = true, bool canZero = false, bool ignoreElement = false, int attackType = -1)
 	{
 		_attackType = attackType;
 		this.canZero = canZero;

@@ -12,7 +12,7 @@ public class DataCardIcon
 
     public int setupIndex;
 
-    public DataCardIcon(Type type, int index = 0)
+    public DataCardIcon(Type type = Type.NONE, int index = 0)
     {
         this.type = type;
         this.setupIndex = index;

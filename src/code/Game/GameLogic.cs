@@ -28,6 +28,9 @@ public class Monster
 		PLATINUM
 	}
 
+	public static class Type { public const int NONE = (int)RacialType.NONE, EARTH = (int)RacialType.FAIRY, LIGHT = (int)RacialType.DRAGON, DARK = (int)RacialType.GOD, ENHANCE = (int)RacialType.UPGRADE; }
+	public enum Element { NONE = global::Element.NONE }
+
 	public int monsterId = 1;
 	public int seriesId;
 	public int levelType;

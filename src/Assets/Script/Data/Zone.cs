@@ -13,7 +13,8 @@ public class Zone {
 		DARK,
 		TOWER,
 		SPECIAL,
-		GUILD
+		GUILD,
+		DEMO
 	}
 
 	public int zoneId;

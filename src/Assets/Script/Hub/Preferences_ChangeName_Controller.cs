@@ -99,7 +99,7 @@ public class Preferences_ChangeName_View : View
       {
       ViewController.SwitchView(ViewIndex.EMPTY_VIEW,() => {
         Game.ChangeName(name_TM.text, 
-          onComplete:() => {
+          onSuccess:() => {
             var db = new DialogBuilder();
             
             db.SetTitle(Locale.t("DIALOG_33"));

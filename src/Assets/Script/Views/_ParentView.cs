@@ -5,7 +5,7 @@ public class StepAction {
 	public IEnumeratorDelegate _autoPlayAction;
 	public IEnumeratorDelegate _pressSkipAction;
 
-	public StepAction (bool isPressToStart, IEnumeratorDelegate autoPlayAction, IEnumeratorDelegate pressSkipAction) {
+	public StepAction (bool isPressToStart, IEnumeratorDelegate autoPlayAction, IEnumeratorDelegate pressSkipAction = null) {
 		_isPressToStart = isPressToStart;
 		_autoPlayAction = autoPlayAction;
 		_pressSkipAction = pressSkipAction;

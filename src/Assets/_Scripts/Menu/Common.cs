@@ -132,7 +132,7 @@ public static class Common {
         return outputString;
     }
 
-    public static string ColorText (string text, int r, int g, int b, int a) {
+    public static string ColorText (string text, int r, int g, int b, int a = 255) {
         return ColorText(text, new Color (r / 255f, g / 255f, b / 255f, 1f));
     }
 

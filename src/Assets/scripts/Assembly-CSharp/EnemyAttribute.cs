@@ -1,4 +1,4 @@
-public abstract class EnemyAttribute
+public abstract class EnemyAttribute : UnityEngine.Object
 {
 	public static EnemyAttributeDelegate[] initEnemyAttribute = new EnemyAttributeDelegate[]
 	{

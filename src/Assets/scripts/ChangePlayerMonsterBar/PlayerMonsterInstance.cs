@@ -82,7 +82,7 @@ public class PlayerMonsterInstance : MonoBehaviour
 			mData.id = 1;
 		}
 		
-		GUILibObject.currentGUILayer = GUIDepthLayer.rpgIconBorderDown;
+		GUILibObject.currentGUILayer = (int)GUIDepthLayer.rpgIconBorderDown;
 		
 		//New Player Icon
 		myT = GUILib.addButtonM(0.00892857f + 0.16517857f * teamID, 
@@ -99,7 +99,7 @@ public class PlayerMonsterInstance : MonoBehaviour
 		oFaceHeight = aimFaceHeight = this.myT.position.y; 
 		
 		
-		GUILibObject.currentGUILayer = GUIDepthLayer.rpgIconBorderUp;
+		GUILibObject.currentGUILayer = (int)GUIDepthLayer.rpgIconBorderUp;
 		
 		
 		borderEffectT = GUILib.addPic(0.00892857f + 0.16517857f * _team ,
@@ -113,7 +113,7 @@ public class PlayerMonsterInstance : MonoBehaviour
 		
 		
 		//Attack Effect
-		GUILibObject.currentGUILayer = GUIDepthLayer.rpgIconBorderMiddle;
+		GUILibObject.currentGUILayer = (int)GUIDepthLayer.rpgIconBorderMiddle;
 		GUILib.addPic(0.00892857f + 0.16517857f * _team ,
 										0.30944002f,
 										0.15625f,

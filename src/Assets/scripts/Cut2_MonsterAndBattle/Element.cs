@@ -18,6 +18,7 @@ public class Element
 	public const int WATER = 1;
 	public const int FIRE = 2;
 	public const int GRASS = 3;
+	public const int EARTH = GRASS;
 	public const int LIGHT = 4;
 	public const int DARK = 5;
 	public const int HEART = 6;

@@ -139,7 +139,7 @@ public class OptionDialog_Prefab : iMonoBehaviour {
         }
     }
 
-	public float WalkIn(float delay) {
+	public float WalkIn(float delay = 0f) {
         iTween.Stop(gameObject);
         transform.localPosition = new Vector3(startPositionX, transform.localPosition.y, transform.localPosition.z);
 
@@ -148,7 +148,7 @@ public class OptionDialog_Prefab : iMonoBehaviour {
         return .25f;
 	}
 
-	public float WalkOut(float delay) {
+	public float WalkOut(float delay = 0f) {
         iTween.Stop(gameObject);
         transform.localPosition = new Vector3(targetPositionX, transform.localPosition.y, transform.localPosition.z);
 

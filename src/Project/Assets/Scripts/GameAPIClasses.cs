@@ -9,6 +9,7 @@ public class Game {
 	public Game () {
 		InitEvents ();
 	}
+	public static GlobalPrefab globalPrefab { get { return Core.globalPrefab; } }
 #region --- Video Ad ---
 #endregion
 
@@ -3270,6 +3271,8 @@ public class Game {
 
 public class Config{
 	public static event Action onGameConfigChanged;
+	public static int MAX_INVENTORY_CAPACITY { get { return Core.Config.MAX_INVENTORY_CAPACITY; } }
+	public static int MAX_FRIEND_CAPACITY { get { return Core.Config.MAX_FRIEND_CAPACITY; } }
 	public static bool bgmOn {
 		get {
 			return PlayerPrefs.GetInt("UserConfig_bgmOn", 1) == 1?true:false;

@@ -58,7 +58,6 @@ public enum DisplaySize {
   size3035 = 23
 }
 public delegate EnemyAttribute EnemyAttributeDelegate();
-public delegate EnemyTrait EnemyTraitDelegate();
 public delegate float FloatDelegateFloat(float a);
 public enum GUIDepthLayer {
   droppedCard = -14,
@@ -87,7 +86,12 @@ public enum GUIDepthLayer {
   tutorialPic = 10,
   onScreenKeyBoard = 10,
   dialogBoxLayer = 27,
-  blackBorder = 12
+  blackBorder = 12,
+  fakeStaticHUD = 11,
+  rpgIconBorderDown = -7,
+  rpgIconBorderMiddle = -6,
+  rpgIconBorderUp = -5,
+  enemyHPBar = -9
 }
 public delegate IEnumerator IEnumeratorDelegate();
 public delegate bool IntDelegate();
@@ -190,7 +194,8 @@ public enum ViewIndex {
   OVERLAY_GAMEPLAY_TEAM_INFO = 150015,
   GENERAL_BOXFULL = 170001,
   GENERAL_DOWNLOADCONTENT = 170002,
-  None = 0
+  None = 0,
+  NA = None
 }
 public delegate void VoidDelegate();
 public delegate void VoidDelegateActiveSkill(ActiveSkill activeSkill);

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public abstract class Status {
+public abstract class Status : Object {
 	
 	public string name;
 	public int turnLeft;

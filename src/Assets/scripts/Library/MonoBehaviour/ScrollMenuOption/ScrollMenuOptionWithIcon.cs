@@ -13,6 +13,8 @@ public class ScrollMenuOptionWithIcon : ScrollMenuOption {
 	public GameObject badge_Prefab;
 	private Badge badge;
 	private MenuIcon menuIcon;
+
+	public enum Type { ID, FRIENDLIST, FRIENDCONFIRM, REWARD }
 	
 	public class Content {
 		public string title;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class iScroll {
-	public iScroll(GameObject scrollContainer, float scrollContainerHeight, float canvasHeight, System.Action onPositionChange) {
+	public iScroll(GameObject scrollContainer, float scrollContainerHeight, float canvasHeight, System.Action onPositionChange = null) {
 		_scrollContainer = scrollContainer;
 		_scrollContainer_T = scrollContainer.transform;
 		_scrollContainerHeight = scrollContainerHeight;
