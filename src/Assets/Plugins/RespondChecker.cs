@@ -3,6 +3,8 @@ using System;
 using JsonFx.Json;
 
 public class RespondChecker {
+	public const int Success = 1;
+	public const int UnknownError = 7;
 
 	public static int lastRespondCode = 2;
 	public static void Validate<T>(URLRequest request, Action<int, T> validator) {

@@ -1,0 +1,2 @@
+// A button the views only listen to for taps (onTap).
+public class TapButton : Button { }
