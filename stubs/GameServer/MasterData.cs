@@ -4,7 +4,7 @@ using System.IO;
 using System.Text.Json;
 
 namespace GameServer {
-	public class MasterData {
+	internal class MasterData {
 		public StartData start;
 		public LevelData perLevel;
 		public int[] userExp;

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 namespace GameServer {
-	public class World {
+	internal class World {
 		// Respond codes (RespondChecker.cs): 1 success, 5 show errorMessage, 7 unknown error (callers' onFailed), 11 logout.
 		public const int Success = 1, ShowMessage = 5, UnknownError = 7, Logout = 11;
 
@@ -16,7 +16,7 @@ namespace GameServer {
 		class Account {
 			public int uid, level, exp, attribute, coin, diamond, friendPoint, currentStamina, maxStamina, teamSize, teamRoom, inventoryCapacity, friendsCapacity, helperCardId, newFriend;
 			public long lastLogin, lastStaminaRecharge;
-			public string uniqueKey, deviceKey, name, session = string.Empty, loginType = "device";
+			public string uniqueKey, name, session = string.Empty, loginType = "device";
 			public bool npc;
 			public List<CardRec> cards = new List<CardRec>();
 			public string[] teams = Enumerable.Repeat("0,0,0,0,0", 5).ToArray();
@@ -189,7 +189,7 @@ namespace GameServer {
 			if (!_md.start.partners.TryGetValue(S("attribute"), out partner)) return Refuse(ShowMessage, "Choose a partner.");
 			var st = _md.start;
 			var me = new Account {
-				uid = _nextUid++, uniqueKey = key, deviceKey = S("deviceKey"), name = S("name"), loginType = S("type"), attribute = I("attribute"),
+				uid = _nextUid++, uniqueKey = key, name = S("name"), loginType = S("type"), attribute = I("attribute"),
 				level = st.level, coin = st.coin, diamond = st.diamond, friendPoint = st.friendPoint, maxStamina = st.maxStamina, currentStamina = st.maxStamina,
 				teamSize = st.teamSize, teamRoom = st.teamRoom, inventoryCapacity = st.inventoryCapacity, friendsCapacity = st.friendsCapacity, lastStaminaRecharge = Now
 			};

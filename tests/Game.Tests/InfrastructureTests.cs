@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -24,24 +25,24 @@ public class InfrastructureTests : GameTest
 		Assert.Equal(I2.tk.DIALOG_24, Locale.t(I2.tk.DIALOG_24));
 	}
 
-	// Commit takes the staged values of its level and below; Flush writes them; Restore reads them back in place
-	// of what the application held, as after a new start.
+	// Game's setters write, Commit takes the staged values of its level and below, Flush writes them; Restore reads
+	// them back into Game in place of what it held, as after a new start.
 	[Fact]
-	public void CommittedStateIsRestoredFromTheFile()
+	public void CommittedStateIsRestoredIntoGame()
 	{
-		GameStateManager.Write("RUNTIME_DATA_CURRENT_FLOOR_HASH", "f00d");
-		GameStateManager.Write("GAMEPLAY_DATA_DUNGEON_TAG", "Stop,Stop");
+		Game.SetFloorHash("c0ffee");
+		Game.SetGamePlayDungeonTagData(new List<string> { "Stop", "Go" });
 		GameStateManager.Write("GAMEPLAY_DATA_ALL", "1,2,3");
 		GameStateManager.Commit(GameStateManager.CommitLevel.GAMEPLAY_INIT);
 		GameStateManager.Flush(true);
 		string saved = GameStateManager.Dump();
-		Assert.Contains("f00d", saved);
-		Assert.Contains("Stop,Stop", saved);
 		Assert.DoesNotContain("1,2,3", saved);
 
-		GameStateManager.Write("RUNTIME_DATA_CURRENT_FLOOR_HASH", "beef");
+		Game.SetFloorHash("beef");
 		GameStateManager.Commit(GameStateManager.CommitLevel.GAMEPLAY);
 		Assert.True(GameStateManager.Restore());
+		Assert.Equal("c0ffee", Game.runtimeData.currentFloorHash);
+		Assert.Equal(new[] { "Stop", "Go" }, Game.runtimeData.gamePlayDungeonTagData);
 		GameStateManager.Flush();
 		Assert.Equal(saved, GameStateManager.Dump());
 	}

@@ -12,7 +12,6 @@ using Xunit;
 public class NetworkTests : GameTest
 {
 	static readonly StandInServer server = StandInServer.Start();
-	const int Success = 1;	// RespondChecker.Success
 
 	static URLRequest Call(string url, Dictionary<string, object> query, Dictionary<string, object> post, int mode = 1000)
 	{
@@ -22,13 +21,18 @@ public class NetworkTests : GameTest
 		return done;
 	}
 
-	// Game.GetConfig: the config file from the config address (RETRYONLY); it names the stand-in as the API address.
+	// The config file at the config address, as API asks for it (RETRYONLY, as Game.GetConfig): RespondChecker hands it
+	// to the validator as a success, and it names the stand-in as the API address.
 	[Fact]
-	public void ConfigFileIsFetchedAndReadIntoGameJSON()
+	public void ConfigFileIsFetchedAndReadAsRespondCheckerReadsIt()
 	{
-		URLRequest request = Call(server.BaseUrl + "config/com.example.rpg.cn/android.json", new Dictionary<string, object> { { "timestamp", "1" } }, null, 1);
-		GameJSON.Config config = JsonReader.Deserialize<GameJSON.Config>(request.RespondText);
-		Assert.Equal(Success, ((GameJSON.BaseJson)config).respond);
+		Core.Config.API_Config_Base_URL = server.BaseUrl;
+		string path = "config/" + Native.SystemInformation.Namespace + "/" + Native.SystemInformation.Platform.ToLower() + ".json";
+		URLRequest request = Call(Core.Config.API_Config_Base_URL + path, new Dictionary<string, object> { { "timestamp", "1" } }, null, 1);
+		int code = -100;
+		GameJSON.Config config = null;
+		RespondChecker.Validate(request, (int respondCode, GameJSON.Config json) => { code = respondCode; config = json; });
+		Assert.Equal(RespondChecker.Success, code);
 		Assert.Equal(server.BaseUrl + "api/", config.api_url);
 		Assert.Equal(0, config.showFacebook);
 		Assert.Equal(200, request.RespondCode);
@@ -43,7 +47,7 @@ public class NetworkTests : GameTest
 		URLRequest register = Call(server.BaseUrl + "api/user/register", new Dictionary<string, object> {
 			{ "type", "device" }, { "name", "Tester" }, { "attribute", 2 }, { "uniqueKey", key }, { "deviceKey", "d" } }, null);
 		GameJSON.Login login = JsonReader.Deserialize<GameJSON.Login>(register.RespondText);
-		Assert.Equal(Success, login.respond);
+		Assert.Equal(RespondChecker.Success, login.respond);
 		Assert.True(login.data.isNewUser);
 		Assert.Equal("Tester", login.user.name);
 		Assert.Equal(login.user.helperCardId, int.Parse(login.user.team0Array.Split(',')[0]));

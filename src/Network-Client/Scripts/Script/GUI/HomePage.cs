@@ -31,6 +31,7 @@ public struct DialogBuilderButton {
   public bool isLighten;
   public bool shouldHide;
   public float CD;
+  public bool replaceBackAction;
 }
 public enum DisplaySize {
   size1010 = 1,

@@ -455,9 +455,10 @@ public class PopUpDialog : MonoBehaviour
 
             if (buttons.Count > 0)
             {
+                int backIndex = db.Buttons.FindLastIndex(b => b.replaceBackAction);
                 ViewController.SetDialogBackPress(() =>
                 {
-                    if (buttons.Count == 1)//single button => no action
+                    if (buttons.Count == 1 && backIndex < 0)//single button => no action
                     {
                         Watchdog.Log("No back action is allowed");
                         return;
@@ -465,7 +466,7 @@ public class PopUpDialog : MonoBehaviour
 
                     foreach (var btn in buttons)
                     {
-                        if (btn.title_TM.text.Equals(Locale.t("LABEL_CANCEL")) || btn.title_TM.text.Equals(Locale.t("LABEL_BACK")))
+                        if (backIndex >= 0 ? buttons.IndexOf(btn) == backIndex : btn.title_TM.text.Equals(Locale.t("LABEL_CANCEL")) || btn.title_TM.text.Equals(Locale.t("LABEL_BACK")))
                         {
                             btn.onTap();
 
