@@ -14,4 +14,10 @@ static partial class Program {
 	static partial void PointAt(string serverUrl) { Core.Config.API_Config_Base_URL = serverUrl; }
 
 	static partial void BootCompleted(ref bool completed) { completed = BootLoader.missionCompleted; }
+
+	static partial void Report() {
+		User user = Game.runtimeData.user;
+		Debug.Log("[Player] Core.Config.API_Base_URL: " + Core.Config.API_Base_URL + (user == null ? "; no user logged in"
+			: "; user " + user.uid + " '" + user.name + "' level " + user.level + ", " + user.coin + " coins, " + user.diamond + " diamonds"));
+	}
 }

@@ -39,6 +39,7 @@ static partial class Program {
 			Console.WriteLine("[Player] stopped after " + Host.frameCount + " frames: " + (completed ? "boot completed"
 				: Host.quitRequested ? "Application.Quit" : Host.frameCount - quietSince >= QuietFrames ? "boot settled (log quiet)" : "frame limit")
 				+ "; " + Host.errors.Count + " error(s) logged");
+			Report();
 		} finally {
 			if (server != null) server.Stop();
 		}
@@ -52,6 +53,8 @@ static partial class Program {
 	/// <summary>Points the game's Core.Config.API_Config_Base_URL at the server.</summary>
 	static partial void PointAt(string serverUrl);
 	static partial void BootCompleted(ref bool completed);
+	/// <summary>Prints where the boot got: the API address taken from the config, the user logged in.</summary>
+	static partial void Report();
 
 	/// <summary>Passes the log through and counts what is written, to see when the boot has gone quiet.</summary>
 	sealed class LogTap : TextWriter {

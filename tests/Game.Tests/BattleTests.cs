@@ -25,7 +25,7 @@ public class BattleTests : GameTest
 	{
 		Game.SetConfig(new GameJSON.Config { api_url = "http://127.0.0.1:9/api/" });
 		Game.SetData(new GameJSON.Login.Data {
-			normalSkills = new[] { "1|5|8|4" },
+			normalSkills = new[] { "0|0|0|1", "1|5|8|4" },
 			monsters = new[] { MonsterRow(1, Element.WATER, 21, 0, 0, 0), MonsterRow(2, Element.GRASS, 0, 0, 0, 0), MonsterRow(8, Element.FIRE, 0, 5000, 40, 10) },
 			teamSkills = new string[0],
 			stageList = new[] { "1|0|0|1|1|-|0|||STAGE_1" },
@@ -62,11 +62,10 @@ public class BattleTests : GameTest
 		return component;
 	}
 
-	// A prefab: an inactive object to instantiate, with the components the game looks for on its copies.
+	// A prefab: a blank asset (as Resources gives) with the components the game looks for on its copies.
 	static GameObject Prefab(string name, Action<GameObject> components = null)
 	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
+		GameObject go = (GameObject)Resources.Load("BattleTests/" + name);
 		if (components != null) components(go);
 		return go;
 	}

@@ -51,6 +51,39 @@ public class SkillTests : GameTest
 		return skill;
 	}
 
+	static ActiveSkill NormalSkill(PlayerMonsterInstance monster)
+	{
+		return monster.activeSkill = ActiveSkill.initActiveSkill[monster.mData.mActiveSkill.skillId]();
+	}
+
+	// The board as Puzzle.MyStart lays it out, with the elements given row by row from the top.
+	static void LayOutBoard(string elements)
+	{
+		GameObject puzzleGO = new GameObject("Puzzle");
+		puzzleGO.SetActive(false);
+		Puzzle.instance = puzzleGO.AddComponent<Puzzle>();
+		Puzzle.puzzleGemsCounter = 0;
+		for (int j = 0; j < BC.yLength; j++)
+		{
+			for (int i = 0; i < BC.xLength; i++)
+			{
+				int element = elements[Puzzle.puzzleGemsCounter] - '0';
+				Transform t = GUILib.addPicRelateToWidth(i / 6f, j / 6f, 1 / 6f, MaterialLib.puzzleMat, MaterialLib.lv1GemUV[element]);
+				Puzzle.puzzleGems[Puzzle.puzzleGemsCounter] = t.gameObject.AddComponent<PuzzleGem>();
+				Puzzle.puzzleGems[Puzzle.puzzleGemsCounter].init(t, i, j, element);
+				Puzzle.puzzleGemsCounter++;
+			}
+		}
+		PuzzleGem.StaticInit(Puzzle.puzzleGems[0].splittedPieces_Mesh);
+		PuzzleGem.highestY = PuzzleGem.positions[0].y;
+		PuzzleGem.yDifferenceBetweenElement = PuzzleGem.positions[0].y - PuzzleGem.positions[BC.xLength].y;
+	}
+
+	static string Board()
+	{
+		return string.Concat(Puzzle.puzzleGems.Select(g => g.element));
+	}
+
 	// An enemy of the battle zone with its data as Labyrinth.FormEnemy makes it.
 	static EnemyInstance AddEnemy(int element, int hp = 1000, int attack = 100)
 	{
@@ -67,12 +100,18 @@ public class SkillTests : GameTest
 	public SkillTests()
 	{
 		Game.database = new Game.Database();
+		for (int i = 0; i < ActiveSkill.initActiveSkill.Length; i++)
+		{
+			Game.database.normalSkills[i] = new NormalSkill(new string[] { i.ToString(), "1", "3", "1" });
+		}
 		Labyrinth.LevelPlayerMonster.Clear();
 		Labyrinth.BattleZoneEnemy.Clear();
 		Labyrinth.blockEndWholeRoundCounter = 0;
 		new GameObject("CoroutineControl").AddComponent<CoroutineControl>();
 		new GameObject("MaterialLib").AddComponent<MaterialLib>();
 		new GameObject("Sound1").AddComponent<Sound1>();
+		BriviriaParticleBank bank = new GameObject("BriviriaParticleBank").AddComponent<BriviriaParticleBank>();
+		bank.ChangeEle_Prefab = AssetBank.changeElementParticleGO = new GameObject("Effect");
 		GameObject labyrinthGO = new GameObject("Labyrinth");
 		labyrinthGO.SetActive(false);
 		SkillInstance.lab = Labyrinth.instance = labyrinthGO.AddComponent<Labyrinth>();
@@ -135,6 +174,28 @@ public class SkillTests : GameTest
 		Assert.Equal(130f, heal);
 		Assert.Equal(-100f, damage);
 		recovered.DeActivate(other);
+		Assert.Empty(Host.errors);
+	}
+
+	// ChangePuzzleElementActiveSkill (normal skill 50: fire to water) turns every fire gem of the board into a water
+	// one and leaves the others; each gem changed is hidden under its change animation for 0.5 s. Without fire gems
+	// the skill can't be used.
+	[Fact]
+	public void ActiveSkillChangesTheElementOfTheBoardsGems()
+	{
+		LayOutBoard("122345" + "612345" + "123456" + "222222" + "654321");
+		PlayerMonsterInstance water = AddToTeam(1, Element.WATER, normalSkill: 50);
+		ActiveSkill skill = NormalSkill(water);
+		Assert.IsType<ChangePuzzleElementActiveSkill>(skill);
+		Assert.True(skill.CheckCanUse());
+
+		skill.Activate(water);
+		Assert.Equal("111345" + "611345" + "113456" + "111111" + "654311", Board());
+		Assert.False(Puzzle.puzzleGems[1].myR.enabled);
+		Assert.True(Puzzle.puzzleGems[0].myR.enabled);
+		Host.Step(30);
+		Assert.True(Puzzle.puzzleGems.All(g => g.myR.enabled));
+		Assert.False(skill.CheckCanUse());
 		Assert.Empty(Host.errors);
 	}
 }

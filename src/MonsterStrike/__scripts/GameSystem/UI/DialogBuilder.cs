@@ -62,7 +62,7 @@ public class DialogBuilder
 	// callers but nothing in the game keeps a dialog history, so it changes nothing.
 	public void Show(bool isOwl = false, bool isAddHistory = true)
 	{
-		PopUpDialog.Create(this, isOwl).Show();
+		PopUpDialog.Create(this, isOwl)?.Show();
 	}
 
 	// Swaps the loading image of the dialog on screen (the hints shown while loading) for a button that closes it.
