@@ -1,13 +1,16 @@
 // Stand-in for the Unity player, the host's part and no more: starts the game server stand-in on 127.0.0.1 (or takes
-// the address in GAME_SERVER_URL), registers the game's first scene "BootLoader" (BootLoaderScene.cs), loads it and
-// runs frames until the boot settles or --frames N have run. The game's own log (Watchdog, Debug) goes to stdout.
+// the address in GAME_SERVER_URL), points Core.Config.API_Config_Base_URL at it, registers the game's first scene
+// "BootLoader", loads it and runs frames until the boot settles or --frames N have run. The game's own log (Watchdog,
+// Debug) goes to stdout; PlayerPrefs are kept in the persistent data folder (UNITY_PERSISTENT_DATA_PATH).
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Text;
 using UnityEngine;
 
-static partial class Program {
-	const int QuietFrames = 500; // the boot has settled when nothing was logged for this many frames (10 s game time)
+static class Program {
+	// The boot has settled when nothing was logged for 500 frames (10 s game time) and 2 s (a reply on its way).
+	const int QuietFrames = 500, QuietMilliseconds = 2000;
 
 	static int Main(string[] args) {
 		int frames = 3000;
@@ -25,38 +28,40 @@ static partial class Program {
 		Console.WriteLine("[Player] persistent data: " + Application.persistentDataPath);
 
 		try {
+			Core.Config.API_Config_Base_URL = url;
 			Host.RegisterScene("BootLoader", BootLoaderScene);
-			PointAt(url);
 			Application.LoadLevel("BootLoader");
 			long lastWritten = -1;
 			int quietSince = 0;
-			bool completed = false;
+			var clock = Stopwatch.StartNew();
+			Func<bool> quiet = () => Host.frameCount - quietSince >= QuietFrames && clock.ElapsedMilliseconds >= QuietMilliseconds;
 			Host.StepUntil(() => {
-				BootCompleted(ref completed);
-				if (log.written != lastWritten) { lastWritten = log.written; quietSince = Host.frameCount; }
-				return completed || Host.quitRequested || Host.frameCount - quietSince >= QuietFrames;
+				if (log.written != lastWritten) { lastWritten = log.written; quietSince = Host.frameCount; clock.Restart(); }
+				return BootLoader.missionCompleted || Host.quitRequested || quiet();
 			}, frames);
-			Console.WriteLine("[Player] stopped after " + Host.frameCount + " frames: " + (completed ? "boot completed"
-				: Host.quitRequested ? "Application.Quit" : Host.frameCount - quietSince >= QuietFrames ? "boot settled (log quiet)" : "frame limit")
+			Console.WriteLine("[Player] stopped after " + Host.frameCount + " frames: " + (BootLoader.missionCompleted ? "boot completed"
+				: Host.quitRequested ? "Application.Quit" : quiet() ? "boot settled (log quiet)" : "frame limit")
 				+ "; " + Host.errors.Count + " error(s) logged");
-			Report();
+			User user = Game.runtimeData.user;
+			Console.WriteLine("[Player] Core.Config.API_Base_URL: " + Core.Config.API_Base_URL + (user == null ? "; no user logged in"
+				: "; user " + user.uid + " '" + user.name + "' level " + user.level + ", " + user.coin + " coins, " + user.diamond + " diamonds"));
 		} finally {
 			if (server != null) server.Stop();
 		}
 		return 0;
 	}
 
-	static void BootLoaderScene() { BootLoaderSceneContent(); }
+	// The content of the scene "BootLoader" (the scene file is not part of the project): its objects and scripts,
+	// with their inspector fields empty (art and prefabs are not part of the project).
+	static void BootLoaderScene() {
+		var boot = new GameObject("BootLoader");
+		boot.AddComponent<Camera>();
+		boot.AddComponent<BootLoader>();
+		new GameObject("Boot_Prefab_Library").AddComponent<Boot_Prefab_Library>();
+		new GameObject("Boot_Prefab_PrintTexture").AddComponent<Boot_Prefab_PrintTexture>();
+	}
 
-	/// <summary>The BootLoader scene's objects and scripts (BootLoaderScene.cs).</summary>
-	static partial void BootLoaderSceneContent();
-	/// <summary>Points the game's Core.Config.API_Config_Base_URL at the server.</summary>
-	static partial void PointAt(string serverUrl);
-	static partial void BootCompleted(ref bool completed);
-	/// <summary>Prints where the boot got: the API address taken from the config, the user logged in.</summary>
-	static partial void Report();
-
-	/// <summary>Passes the log through and counts what is written, to see when the boot has gone quiet.</summary>
+	// Passes the log through and counts what is written, to see when the boot has gone quiet.
 	sealed class LogTap : TextWriter {
 		readonly TextWriter _out;
 		public long written;

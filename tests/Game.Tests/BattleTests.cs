@@ -28,7 +28,7 @@ public class BattleTests : GameTest
 			normalSkills = new[] { "0|0|0|1", "1|5|8|4" },
 			monsters = new[] { MonsterRow(1, Element.WATER, 21, 0, 0, 0), MonsterRow(2, Element.GRASS, 0, 0, 0, 0), MonsterRow(8, Element.FIRE, 0, 5000, 40, 10) },
 			teamSkills = new string[0],
-			stageList = new[] { "1|0|0|1|1|-|0|||STAGE_1" },
+			stageList = new[] { "1|0|0|1|1|-|0|||STAGE_1|" + (int)Stage.Scene.GREEK },
 			floorList = new[] { "1|1|1|FLOOR_1|3|2|8||0|" },
 			stageBonus = new GameJSON.StageBonus(),
 		});
@@ -105,11 +105,24 @@ public class BattleTests : GameTest
 		return go;
 	}
 
+	static Transform Quad(string name)
+	{
+		return Prefab(name, g => {
+			g.AddComponent<MeshFilter>().mesh = new Mesh { vertices = new[] { new Vector3(-0.5f, -0.5f, 0), new Vector3(-0.5f, 0.5f, 0), new Vector3(0.5f, 0.5f, 0), new Vector3(0.5f, -0.5f, 0) } };
+			g.AddComponent<MeshRenderer>();
+		}).transform;
+	}
+
 	// What CoreScene and the GamePlay scene hold for the battle, in the order their objects wake.
 	static void LoadGamePlayScene()
 	{
 		Material mat = new Material(Shader.Find("Unlit/Transparent"));
 		Make<UpdateControl>("UpdateControl");
+		Make<TextureLoader>("TextureLoader").Setup();
+		// The enemies' pictures: Resources gives a blank GameObject for an untyped load, so TextureLoader's cache
+		// is given the texture it would have loaded.
+		var textures = (Dictionary<int, Texture>)typeof(TextureLoader).GetField("_monsterTextures", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+		textures[8] = new Texture2D { width = 256, height = 256 };
 		Make<CoroutineControl>("CoroutineControl");
 		Make<Sound1>("Sound1");
 
@@ -117,6 +130,8 @@ public class BattleTests : GameTest
 		JText jText = Prefab("JText", g => { g.AddComponent<MeshFilter>(); g.AddComponent<MeshRenderer>(); }).AddComponent<JText>();
 		jText.jFont = new[] { font };
 		jText.myR = jText.GetComponent<MeshRenderer>();
+		jText.myGO = jText.gameObject;
+		jText._text = "0";
 		JTextSeparate jTextSeparate = Prefab("JTextSeparate").AddComponent<JTextSeparate>();
 		jTextSeparate.jFont = new[] { font };
 		Make<InitGUIPrefab>("GUI", p => {
@@ -130,6 +145,7 @@ public class BattleTests : GameTest
 			m.puzzleMat_ = m.puzzleAlpha35Mat_ = m.puzzleAlpha20Mat_ = m.iconMat_ = m.gamePlayMat_ = m.gamePlayMatWithColor_ = mat;
 			m.canUseActiveSkillIndicator_Mat = m.playerIconAttack_Mat = m.activeSkillJustReadyIndicator_Mat = mat;
 		});
+		MaterialLib.playerMonsterMat[0] = mat;	// the team's icons
 		Make<ShaderLib>("ShaderLib");
 		Make<AssetBankInit>("AssetBank", a => {
 			a.playerHPBarGO = HPBar("PlayerHPBar");
@@ -150,16 +166,24 @@ public class BattleTests : GameTest
 			b.Money_PS = Prefab("Money").AddComponent<ParticleSystem>();
 		});
 		Make<SkillEffect>("SkillEffect", s => s.bigEffect = Prefabs("Big"));
+		Make<BattleText>("BattleText", t => t.roundText = new GameObject("Round").AddComponent<tk2dTextMesh>());
+		GreekTerrain terrain = ((GameObject)Resources.Load("GreekTerrain")).AddComponent<GreekTerrain>();	// Labyrinth loads the floor's terrain
+		terrain.roadPrefab = Prefab("Road").transform;
+		terrain.backGround1_T = Quad("Background1"); terrain.backGround2_T = Quad("Background2"); terrain.backGround3_T = Quad("Background3");
 		GameObject rig = new GameObject("CameraRig");
 		Make<LabyrinthCamera>("LabyrinthCamera", c => c.transform.parent = rig.transform, g => g.AddComponent<Camera>());
 		Make<InactivatePuzzle>("InactivatePuzzle");
-		Make<MovePuzzleGem>("MovePuzzleGem");
+		Make<MovePuzzleGem>("MovePuzzleGem", m => m.enabled = false);
 		Make<Labyrinth>("Labyrinth", l => {
 			l.card_Prefab = Prefab("Card", g => g.AddComponent<CardController>());
 			l.warning_Prefab = Prefab("Warning");
 		});
 		Make<Puzzle>("Puzzle", p => {
-			p.timeBarPrefab = Prefab("TimeBar").transform;
+			p.timeBarPrefab = Quad("TimeBar");
+			Transform inner = new GameObject("TimeBarInner").transform;
+			inner.gameObject.AddComponent<MeshFilter>().mesh = p.timeBarPrefab.GetComponent<MeshFilter>().mesh;
+			inner.gameObject.AddComponent<MeshRenderer>();
+			inner.parent = p.timeBarPrefab;
 		});
 		Make<ActiveSkillControl>("ActiveSkillControl");
 		Host.Step();
@@ -178,6 +202,6 @@ public class BattleTests : GameTest
 	{
 		EnterFloor();
 		StartBattle();
-		Assert.Empty(Host.errors);
+		Assert.True(Host.errors.Count == 0, string.Join("\n----\n", Host.errors));
 	}
 }

@@ -75,6 +75,7 @@ public static class RestoreGameplay
 
 		Labyrinth.instance.MyStart();
 		if (isFirstTime) {
+			Puzzle.puzzleGemsCounter = 0;	// a scene loaded again (Core.Restart) lays its board out from the first gem
 			Puzzle.instance.MyStart();
 		} else {
 			Puzzle.enable();
@@ -221,7 +222,7 @@ public static class RestoreGameplay
 
 	// Ends the battle in play. late: it was won, and ends after its victory effect: result view and floor/complete.
 	// forceEnd: it was lost or given up: stage view and floor/fail; quit: the player quits it while it still goes on.
-	// Neither: it is only put away (the caller goes on elsewhere).
+	// Neither: it is only put away, its save kept (the caller goes on elsewhere and decides on resuming it).
 	public static void End(bool late, bool quit, bool forceEnd)
 	{
 		if (!Game.runtimeData.inGamePlay) {
@@ -267,8 +268,6 @@ public static class RestoreGameplay
 			Core.GamePlayVictory();
 		} else if (quit || forceEnd) {
 			Core.GamePlayDefeat();
-		} else {
-			Game.restoreOnResume = false;
 		}
 	}
 

@@ -77,9 +77,6 @@ public class Patcher
 
 		System.Action action = () => GetPatchInfo((json) => 
           {
-			// save the info file here
-			SaveFileHash(json);
-
             // The Patch List.
             Dictionary<string, string> patchItems = new Dictionary<string, string>();
 
@@ -91,6 +88,8 @@ public class Patcher
 
 				if (pendingItems.Count == 0) {
                     RemoveOddFiles(patchItems);
+					// save the info file here, once every file matches it
+					SaveFileHash(json);
 					Game.NetworkCompleted(null);
                     Game.RunAction(onComplete);
                 }
