@@ -124,7 +124,7 @@ public class BattleTests : GameTest
 		var textures = (Dictionary<int, Texture>)typeof(TextureLoader).GetField("_monsterTextures", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
 		textures[8] = new Texture2D { width = 256, height = 256 };
 		Make<CoroutineControl>("CoroutineControl");
-		Make<Sound1>("Sound1");
+		Make<Sound1>("Sound1", s => { s.middleAttackEffect = s.bigAttackEffect = new AudioClip[7]; s.combo = new AudioClip[10]; });
 
 		JFont font = Font();
 		JText jText = Prefab("JText", g => { g.AddComponent<MeshFilter>(); g.AddComponent<MeshRenderer>(); }).AddComponent<JText>();
@@ -194,14 +194,144 @@ public class BattleTests : GameTest
 	{
 		LoadGamePlayScene();
 		RestoreGameplay.StartGame();
-		Assert.True(Host.StepUntil(() => Labyrinth.BattleZoneEnemy.Count > 0 && GUILibObject.detectGUIButton.enabled, 2000), string.Join("\n", Host.errors));
+		Assert.True(Host.StepUntil(() => Labyrinth.BattleZoneEnemy.Count > 0 && GUILibObject.detectGUIButton.enabled, 2000), Errors());
 	}
 
+	static string Errors() { return string.Join("\n----\n", Host.errors); }
+
+	static void LayOut(int[] elements)
+	{
+		for (int i = 0; i < BC.totalNumGem; i++) {
+			Puzzle.puzzleGems[i].lv = 1;
+			Puzzle.puzzleGems[i].changeElement(elements[i]);
+		}
+	}
+
+	// Puzzle.detect at the end of a move: runs of three or more in rows and columns, groups of one element that
+	// touch merged into one; each group is eaten (SkillInstance.EatComboEvent), and one of five gems or more makes
+	// the next drop bring a level-2 gem of its element.
 	[Fact]
-	public void BattleStarts()
+	public void MatchesOnTheBoardAreEatenAndFiveMakeALevel2Gem()
 	{
 		EnterFloor();
 		StartBattle();
-		Assert.True(Host.errors.Count == 0, string.Join("\n----\n", Host.errors));
+		LayOut(new[] {
+			1, 1, 1, 4, 5, 4,	// a run of three
+			5, 4, 2, 5, 6, 5,
+			4, 2, 2, 2, 4, 6,	// a cross of five
+			6, 5, 2, 6, 5, 4,
+			3, 3, 3, 3, 3, 6,	// a run of five
+		});
+		var eaten = new List<int[]>();
+		int[] levelTwo = null;
+		VoidDelegateIntIntV3 onEat = (num, element, position) => eaten.Add(new[] { num, element });
+		VoidDelegate beforeDrop = () => levelTwo = (int[])Puzzle.mustDropNumOfLv2.Clone();
+		SkillInstance.eatComboEvent += onEat;
+		SkillInstance.eventCalledBeforeNewGemMoveDown += beforeDrop;
+		try {
+			Puzzle.duringPuzzleRound = Puzzle.duringPuzzleRoundBeforeCheckDie = Puzzle.duringPlayerRound = Puzzle.haveMoved = true;
+			Puzzle.detect();
+			Assert.Equal(13, Array.FindAll(Puzzle.puzzleGems, g => g.markedForRemoval).Length);
+			Assert.True(Host.StepUntil(() => levelTwo != null, 500), Errors());
+		} finally {
+			SkillInstance.eatComboEvent -= onEat;
+			SkillInstance.eventCalledBeforeNewGemMoveDown -= beforeDrop;
+		}
+		Assert.Equal(new[] { new[] { 5, 2 }, new[] { 5, 3 }, new[] { 3, 1 } }, eaten);
+		Assert.Equal(new[] { 0, 0, 1, 1, 0, 0, 0 }, levelTwo);
+		Assert.Single(Puzzle.puzzleGems, g => g.lv == 2 && g.element == 2);
+		Assert.Single(Puzzle.puzzleGems, g => g.lv == 2 && g.element == 3);
+		Assert.Equal(new int[7], Puzzle.mustDropNumOfLv2);
+		Assert.True(Host.errors.Count == 0, Errors());
+	}
+
+	// EnemyInstance.Hurt: the element factor (x1.5 better, /2 worse), then the defence, at least 1 (0 if it can be).
+	[Fact]
+	public void HurtAppliesTheElementThenTheDefenceAtLeastOne()
+	{
+		EnterFloor();
+		StartBattle();
+		EnemyInstance fire = Labyrinth.BattleZoneEnemy[0];
+		PlayerMonsterInstance grass = Labyrinth.LevelPlayerMonster[1];
+		float hp = fire.mData.mCurrentHP;
+		Assert.Equal(10f, fire.mData.mDefence);
+
+		Assert.Equal(90f, fire.Hurt(100, Element.DARK, grass));
+		Assert.Equal(40f, fire.Hurt(100, Element.GRASS, grass));
+		Assert.Equal(1f, fire.Hurt(15, Element.GRASS, grass));
+		Assert.Equal(0f, fire.Hurt(15, Element.GRASS, grass, canZero: true));
+		Assert.Equal(100f, fire.Hurt(100, Element.GRASS, grass, considerDefense: false, ignoreElement: true));
+		Assert.Equal(hp - 231, fire.mData.mCurrentHP);
+		Assert.Equal(100, RestoreGameplay.maxDamage);
+		Assert.True(Host.errors.Count == 0, Errors());
+	}
+
+	// The water leader's skill (AugmentOppositeElementDamage) listens to alterToEnemyDamageEvent, which Hurt and the
+	// battle's target prediction raise: water on fire does x2.5 instead of x1.5, until the skill stops listening.
+	[Fact]
+	public void TheLeadersSkillAltersDamageThroughTheEventItListensTo()
+	{
+		EnterFloor();
+		StartBattle();
+		EnemyInstance fire = Labyrinth.BattleZoneEnemy[0];
+		Assert.IsType<AugmentOppositeElementDamage>(Labyrinth.leaderPassiveSkill);
+
+		Assert.Equal(240f, Labyrinth.instance.PredictHurt(100, Element.WATER, fire, Labyrinth.playerLeader));
+		Assert.Equal(240f, fire.Hurt(100, Element.WATER, Labyrinth.playerLeader));
+		Labyrinth.leaderPassiveSkill.DeActivate(Labyrinth.playerLeader);
+		Assert.Equal(140f, fire.Hurt(100, Element.WATER, Labyrinth.playerLeader));
+		Assert.True(Host.errors.Count == 0, Errors());
+	}
+
+	// SaveGame writes the battle to the game state file; after a new start (BootLoader's restore flow:
+	// GameStateManager.Restore) StartGame resumes it: board, player HP, enemies with their HP, rounds and statuses,
+	// skill cooldowns and play statistics.
+	[Fact]
+	public void ASavedBattleIsResumedAfterANewStart()
+	{
+		EnterFloor();
+		StartBattle();
+		int[] board = {
+			1, 2, 3, 4, 5, 6,
+			2, 3, 4, 5, 6, 1,
+			3, 4, 5, 6, 1, 2,
+			4, 5, 6, 1, 2, 3,
+			5, 6, 1, 2, 3, 4,
+		};
+		LayOut(board);
+		Puzzle.puzzleGems[7].lv = 2;
+		EnemyInstance enemy = Labyrinth.BattleZoneEnemy[1];
+		enemy.Hurt(500, Element.DARK, Labyrinth.LevelPlayerMonster[1]);
+		enemy.AddStatus(new ReduceEnemyDefenceStatus(3, 0.5f, 33));
+		int readyRound = enemy.mData.mReadyRound;
+		float enemyX = enemy.x;
+		Labyrinth.instance.ApplyEffectToPlayer(-50);
+		float playerHP = PlayerData.mCurrentHP;
+		Labyrinth.LevelPlayerMonster[0].UpdateRound();
+		int cooldown = Labyrinth.LevelPlayerMonster[0].mData.currentActiveSkillRound;
+		RestoreGameplay.SaveGame();
+
+		RestoreGameplay.End(false, false, false);	// the application is closed
+		Host.Reset(true);
+		Game.Rebuild();
+		Assert.True(Game.restoreOnResume);
+		Assert.True(GameStateManager.Restore());
+		StartBattle();
+
+		Assert.False(RestoreGameplay.isRestoring);
+		Assert.Equal(1, Game.runtimeData.restoreCount);
+		Assert.Equal(playerHP, PlayerData.mCurrentHP);
+		Assert.Equal(board, Array.ConvertAll(Puzzle.puzzleGems, g => g.element));
+		Assert.Equal(2, Puzzle.puzzleGems[7].lv);
+		Assert.Equal(2, Labyrinth.BattleZoneEnemy.Count);
+		EnemyInstance restored = Labyrinth.BattleZoneEnemy[1];
+		Assert.Equal(5000f - 490f, restored.mData.mCurrentHP);
+		Assert.Equal(readyRound, restored.mData.mReadyRound);
+		Assert.Equal(enemyX, restored.x);
+		Assert.True(Host.StepUntil(() => restored.HaveStatus(33), 50));
+		Assert.Equal(cooldown, Labyrinth.LevelPlayerMonster[0].mData.currentActiveSkillRound);
+		Assert.Equal(490, RestoreGameplay.maxDamage);
+		Assert.Equal(50, RestoreGameplay.maxDamageTaken);
+		Assert.True(Host.errors.Count == 0, Errors());
 	}
 }

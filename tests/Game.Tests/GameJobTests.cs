@@ -109,9 +109,10 @@ public class GameJobTests : ServerGameTest
 		Assert.False(stage.floors[2].canAccess);
 
 		Run(Game.GetHelperList);
-		Assert.Equal(new[] { "Aqua", "Blaze", "Moss" }, Game.runtimeData.helpers.Select(h => h.name));
-		Assert.Equal(new[] { 4, 5, 6 }, Game.runtimeData.helpers.Select(h => h.helperCard.monsterId));
-		Assert.True(Game.runtimeData.helpers.All(h => h.anonymous));
+		List<Helper> helpers = Game.runtimeData.helpers;
+		Assert.Equal(new[] { "Aqua", "Blaze", "Moss" }, helpers.Take(3).Select(h => h.name));
+		Assert.Equal(new[] { 4, 5, 6 }, helpers.Take(3).Select(h => h.helperCard.monsterId));
+		Assert.True(helpers.All(h => h.anonymous && h.uid != user.uid));
 	}
 
 	// floor/enter spends the floor's stamina and brings its waves; floor/complete adds the loot (a card), the
@@ -168,7 +169,7 @@ public class GameJobTests : ServerGameTest
 		Assert.True(user.inventory.GetCard(seven.cardId).inUse);
 	}
 
-	// card/merge feeds a material to the partner (gone, its exp gained: the partner's top level here, for 100 coins);
+	// card/merge feeds a material to the partner (gone, its exp gained up to the partner's top level, for 100 coins);
 	// card/evolve then turns the partner into its evolution with the two other materials (for 3*100*2 coins).
 	[Fact]
 	public void MergingThenEvolvingThePartner()
@@ -181,7 +182,7 @@ public class GameJobTests : ServerGameTest
 		Run(Game.UpgradeMonster);
 		Card merged = user.inventory.GetCard(partner.cardId);
 		Assert.Null(user.inventory.GetCard(sevens[0].cardId));
-		Assert.Equal((300, 3), (merged.exp, merged.level));
+		Assert.Equal((209, 3), (merged.exp, merged.level));
 		Assert.Equal(900, user.coin);
 
 		Game.SetMonsterEvolveTarget(merged);

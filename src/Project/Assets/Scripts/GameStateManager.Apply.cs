@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using JsonFx.Json;
 
 // Restore's other half: hands the values read back to Game's setters (restore: true, so that they are not
@@ -19,7 +20,7 @@ public static partial class GameStateManager
 		if (values.TryGetValue("RUNTIME_USER_COLLECTED_MONSTER_IDS", out v)) Game.SetCollectedMonster(StringToIntArray(v), true);
 		if (values.TryGetValue("RUNTIME_USER_APPEARED_MONSTER_IDS", out v)) Game.SetAppearedMonster(StringToIntArray(v), true);
 		if (values.TryGetValue("RUNTIME_DATA_CURRENT_STAGE", out v)) Game.SetCurrentStage(Game.database.stages[int.Parse(v)], true);
-		if (values.TryGetValue("RUNTIME_DATA_CURRENT_FLOOR", out v)) Game.SetCurrentFloor(Game.database.floors[int.Parse(v)], true);
+		if (values.TryGetValue("RUNTIME_DATA_CURRENT_FLOOR", out v)) Game.SetCurrentFloor(Game.runtimeData.currentStage.floors.Values.First(f => f.floorId == int.Parse(v)), true);
 		if (values.TryGetValue("RUNTIME_DATA_CURRENT_SELECTED_HELPER", out v)) Game.SetCurrentSelectedHelper(new Helper(v.Split('|')), true);
 		if (values.TryGetValue("RUNTIME_DATA_CURRENT_TEAM_INDEX", out v)) Game.SetCurrentTeamIndex(int.Parse(v), true);
 		if (values.TryGetValue("RUNTIME_DATA_CURRENT_FLOOR_WAVES", out v)) Game.SetCurrentFloorWaves(JsonReader.Deserialize<GameJSON.Wave[]>(v), true);
