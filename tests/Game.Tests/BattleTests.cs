@@ -1,14 +1,20 @@
 using System;
 using System.Collections.Generic;
-using JsonFx.Json;
 using UnityEngine;
 using Xunit;
 
 // The puzzle battle of the GamePlay scene, started by RestoreGameplay.StartGame on a floor entered through Game's
 // setters (as floor/enter does). The scene's content (prefabs, fonts, materials) is engine content the project does
 // not hold: the tests lay out blank stand-ins with the scripts the battle expects.
-public class BattleTests : GameTest
+public class BattleTests : GameTest, IDisposable
 {
+	// A battle left going would keep its skills listening to the next test's battle.
+	public new void Dispose()
+	{
+		try { RestoreGameplay.End(false, false, false); }
+		finally { base.Dispose(); }
+	}
+
 	#region floor
 	// Monster rows as Monster(string[]) reads them: id|series|levelType|type|attribute|star|rare|size|width|height|
 	// maxLevel|expType|attackDuration|leaderSkill|normalSkill|... |minEnemyHP|incEnemyHP|minEnemyAttack|
@@ -23,6 +29,7 @@ public class BattleTests : GameTest
 	// member, and two waves of fire enemies (defence 10).
 	static void EnterFloor()
 	{
+		TutorialController.currentStepIndex = (int)TutorialController.Step.PHASE_OVER;	// a battle of a player past the tutorial
 		Game.SetConfig(new GameJSON.Config { api_url = "http://127.0.0.1:9/api/" });
 		Game.SetData(new GameJSON.Login.Data {
 			normalSkills = new[] { "0|0|0|1", "1|5|8|4" },
@@ -92,8 +99,7 @@ public class BattleTests : GameTest
 	static GameObject HPBar(string name)
 	{
 		GameObject go = Prefab(name);
-		GameObject bar = go;
-		Func<string, tk2dSlicedSprite> part = n => { var p = new GameObject(n); p.transform.parent = bar.transform; return p.AddComponent<tk2dSlicedSprite>(); };
+		Func<string, tk2dSlicedSprite> part = n => { var p = new GameObject(n); p.transform.parent = go.transform; return p.AddComponent<tk2dSlicedSprite>(); };
 		GamePlayBar hp = go.AddComponent<GamePlayBar>();
 		hp.myT = go.transform; hp.myGO = go;
 		hp.decor_Sprite = new GameObject("decor").AddComponent<tk2dSprite>();
@@ -119,10 +125,6 @@ public class BattleTests : GameTest
 		Material mat = new Material(Shader.Find("Unlit/Transparent"));
 		Make<UpdateControl>("UpdateControl");
 		Make<TextureLoader>("TextureLoader").Setup();
-		// The enemies' pictures: Resources gives a blank GameObject for an untyped load, so TextureLoader's cache
-		// is given the texture it would have loaded.
-		var textures = (Dictionary<int, Texture>)typeof(TextureLoader).GetField("_monsterTextures", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-		textures[8] = new Texture2D { width = 256, height = 256 };
 		Make<CoroutineControl>("CoroutineControl");
 		Make<Sound1>("Sound1", s => { s.middleAttackEffect = s.bigAttackEffect = new AudioClip[7]; s.combo = new AudioClip[10]; });
 
@@ -157,15 +159,26 @@ public class BattleTests : GameTest
 		Make<BriviriaParticleBank>("ParticleBank", b => {
 			b.EffectPos_T = new GameObject("EffectPos").transform;
 			b.demoBallEffect = Prefabs("Ball", g => g.AddComponent<MagicBall>());
-			b.concentrateEffect = Prefabs("Concentrate");
 			b.smallEffects = Prefabs("Small");
 			b.effects = Prefabs("Effect");
-			b.effects2 = Prefabs("Effect2");
-			b.EleBAll_GO = b.HitEffectForPlayer = b.HitEffectForRecover = b.MonsterPowerUp_Prefab = b.ApperBossEffect_Prefab = Prefab("Effect");
-			b.Treasure_Prefab = Prefab("Treasure", g => g.AddComponent<TreasureController>());
-			b.Money_PS = Prefab("Money").AddComponent<ParticleSystem>();
+			b.EleBAll_GO = b.HitEffectForPlayer = Prefab("Effect");
+			b.comboRing_GO = Prefab("ComboRing");
 		});
-		Make<SkillEffect>("SkillEffect", s => s.bigEffect = Prefabs("Big"));
+		Make<SkillEffect>("SkillEffect");
+		Func<string, tk2dTextMesh> text = n => { var g = new GameObject(n); g.AddComponent<MeshRenderer>(); g.AddComponent<Animation>(); return g.AddComponent<tk2dTextMesh>(); };
+		tk2dTextMesh tens = text("Tens"), ones = text("Ones"), powerUp = text("PowerUp"), combo = text("Combo");
+		tens.gameObject.AddComponent<One_Number>().text_tktm = tens;
+		ones.gameObject.AddComponent<One_Number>().text_tktm = ones;
+		ComboPowerUpAnimation power = powerUp.gameObject.AddComponent<ComboPowerUpAnimation>();
+		power.text_tktm = powerUp; power.text2_tktm = combo;
+		power.comboBg_tks = new GameObject("ComboBg").AddComponent<tk2dSprite>();
+		power.comboBg_tks.gameObject.AddComponent<MeshRenderer>();
+		Make<TextAni1>("ComboText", t => {
+			t.jTextSeparate = tens; t.jTextSeparate2 = ones; t.powerUpText = powerUp; t.combo_GO = combo;
+			t.comboBg_GO = power.comboBg_tks.gameObject;
+			t.FireEffect_PS = new GameObject("Fire").AddComponent<ParticleSystem>();
+			t.FireEffect10Combo_PS = new GameObject("Fire10").AddComponent<ParticleSystem>();
+		}, g => { g.AddComponent<tk2dSprite>(); g.AddComponent<Animation>(); });
 		Make<BattleText>("BattleText", t => t.roundText = new GameObject("Round").AddComponent<tk2dTextMesh>());
 		GreekTerrain terrain = ((GameObject)Resources.Load("GreekTerrain")).AddComponent<GreekTerrain>();	// Labyrinth loads the floor's terrain
 		terrain.roadPrefab = Prefab("Road").transform;
@@ -174,10 +187,7 @@ public class BattleTests : GameTest
 		Make<LabyrinthCamera>("LabyrinthCamera", c => c.transform.parent = rig.transform, g => g.AddComponent<Camera>());
 		Make<InactivatePuzzle>("InactivatePuzzle");
 		Make<MovePuzzleGem>("MovePuzzleGem", m => m.enabled = false);
-		Make<Labyrinth>("Labyrinth", l => {
-			l.card_Prefab = Prefab("Card", g => g.AddComponent<CardController>());
-			l.warning_Prefab = Prefab("Warning");
-		});
+		Make<Labyrinth>("Labyrinth");
 		Make<Puzzle>("Puzzle", p => {
 			p.timeBarPrefab = Quad("TimeBar");
 			Transform inner = new GameObject("TimeBarInner").transform;
@@ -312,7 +322,7 @@ public class BattleTests : GameTest
 		RestoreGameplay.SaveGame();
 
 		RestoreGameplay.End(false, false, false);	// the application is closed
-		Host.Reset(true);
+		Host.Reset();
 		Game.Rebuild();
 		Assert.True(Game.restoreOnResume);
 		Assert.True(GameStateManager.Restore());

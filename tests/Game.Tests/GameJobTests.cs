@@ -29,7 +29,7 @@ public class GameJobTests : ServerGameTest
 	[Fact]
 	public void DailyUpdateLogsInAgain()
 	{
-		string session = RegisterNewUser().session;
+		string session = Login().session;
 		BootLoader.gameEntered = true;
 		Game.DailyUpdateAvailable = true;
 		Assert.True(Game.DailyUpdateAvailable);

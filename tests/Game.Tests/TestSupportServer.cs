@@ -3,7 +3,9 @@
 // wrappers need (inspector fields empty: the scene's art is not part of the project, so dialogs show nothing), and a
 // player signed in the game's own way (Game.GetConfig, then Game.Register or Game.Login).
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -14,7 +16,6 @@ public abstract class ServerGameTest : GameTest
 
 	protected ServerGameTest()
 	{
-		Game.Rebuild();	// as BootLoader.Awake
 		new GameObject("Boot_Prefab_Library").AddComponent<Boot_Prefab_Library>();
 		Core.Config.API_Config_Base_URL = server.BaseUrl;
 		TutorialController.currentStepIndex = (int)TutorialController.Step.PHASE_OVER;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using JsonFx.Json;
 
 // The battle driver of the GamePlay scene: starts a battle (Labyrinth and Puzzle), saves it as it goes into the

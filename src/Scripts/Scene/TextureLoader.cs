@@ -20,7 +20,7 @@ public class TextureLoader : MonoBehaviour
 	{
 		Texture texture;
 		if (!_monsterTextures.TryGetValue(monsterId, out texture)) {
-			texture = Resources.Load(_instance.monsterTexturePath + monsterId) as Texture;
+			texture = Resources.Load(_instance.monsterTexturePath + monsterId, typeof(Texture)) as Texture;
 			_monsterTextures[monsterId] = texture;
 		}
 		return texture;
