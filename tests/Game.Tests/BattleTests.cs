@@ -1,18 +1,21 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 // The puzzle battle of the GamePlay scene, started by RestoreGameplay.StartGame on a floor entered through Game's
 // setters (as floor/enter does). The scene's content (prefabs, fonts, materials) is engine content the project does
 // not hold: the tests lay out blank stand-ins with the scripts the battle expects.
-public class BattleTests : GameTest, IDisposable
+public class BattleTests : ServerGameTest, IDisposable
 {
-	// A battle left going would keep its skills listening to the next test's battle.
+	// A battle left going would keep its skills listening to the next test's battle, and gems left falling
+	// (MovePuzzleGem's count) would fall in it.
 	public new void Dispose()
 	{
 		try { RestoreGameplay.End(false, false, false); }
-		finally { base.Dispose(); }
+		finally { Puzzle.useFixedDrop = false; MovePuzzleGem.posCounter = 0; base.Dispose(); }
 	}
 
 	#region floor
@@ -26,8 +29,8 @@ public class BattleTests : GameTest, IDisposable
 	}
 
 	// A water leader whose skill 21 (AugmentOppositeElementDamage) raises water's damage against fire, a grass
-	// member, and two waves of fire enemies (defence 10).
-	static void EnterFloor()
+	// member, and the waves given (two waves of fire enemies by default: attack 40, defence 10).
+	static void EnterFloor(params GameJSON.Wave[] waves)
 	{
 		TutorialController.currentStepIndex = (int)TutorialController.Step.PHASE_OVER;	// a battle of a player past the tutorial
 		Game.SetConfig(new GameJSON.Config { api_url = "http://127.0.0.1:9/api/" });
@@ -51,7 +54,7 @@ public class BattleTests : GameTest, IDisposable
 		Game.SetCurrentTeamIndex(0);
 		GameJSON.Enemy fire = new GameJSON.Enemy { monsterId = 8, level = 1 };
 		Game.ResetCurrentFloorWaves();
-		Game.SetCurrentFloorWaves(new[] { new GameJSON.Wave { enemies = new[] { fire, fire } }, new GameJSON.Wave { enemies = new[] { fire } } });
+		Game.SetCurrentFloorWaves(waves.Length > 0 ? waves : new[] { new GameJSON.Wave { enemies = new[] { fire, fire } }, new GameJSON.Wave { enemies = new[] { fire } } });
 		Game.SetFloorHash("hash");
 		GameStateManager.Commit(GameStateManager.CommitLevel.RUNTIME);
 	}
@@ -124,7 +127,7 @@ public class BattleTests : GameTest, IDisposable
 	{
 		Material mat = new Material(Shader.Find("Unlit/Transparent"));
 		Make<UpdateControl>("UpdateControl");
-		Make<TextureLoader>("TextureLoader").Setup();
+		Make<TextureLoader>("TextureLoader", t => t.monsterIconMaterials = new Material[0]).Setup();	// the menu's icon sheets: none
 		Make<CoroutineControl>("CoroutineControl");
 		Make<Sound1>("Sound1", s => { s.middleAttackEffect = s.bigAttackEffect = new AudioClip[7]; s.combo = new AudioClip[10]; });
 
@@ -140,7 +143,7 @@ public class BattleTests : GameTest, IDisposable
 			p.textPrefab = Prefab("Text", g => { g.AddComponent<TextMesh>(); g.AddComponent<MeshRenderer>(); });
 			p.jText = jText;
 			p.jTextSeparate = jTextSeparate;
-		}, g => { g.AddComponent<Camera>(); g.AddComponent<DetectGUIButton>(); g.AddComponent<DetectGUIButton1>(); g.AddComponent<GUILib>(); g.AddComponent<InitGUILib>(); });
+		}, g => { g.AddComponent<Camera>().orthographic = true; g.AddComponent<DetectGUIButton>(); g.AddComponent<DetectGUIButton1>(); g.AddComponent<GUILib>(); g.AddComponent<InitGUILib>(); });
 		Host.Step();
 
 		Make<MaterialLib>("MaterialLib", m => {
@@ -163,6 +166,9 @@ public class BattleTests : GameTest, IDisposable
 			b.effects = Prefabs("Effect");
 			b.EleBAll_GO = b.HitEffectForPlayer = Prefab("Effect");
 			b.comboRing_GO = Prefab("ComboRing");
+			b.Money_PS = Prefab("Money").AddComponent<ParticleSystem>();
+			b.ApperBossEffect_Prefab = Prefab("BossAppears");
+			b.Treasure_Prefab = Prefab("Treasure", g => g.AddComponent<TreasureController>().treasureAnimation = g.AddComponent<Animation>());
 		});
 		Make<SkillEffect>("SkillEffect");
 		Func<string, tk2dTextMesh> text = n => { var g = new GameObject(n); g.AddComponent<MeshRenderer>(); g.AddComponent<Animation>(); return g.AddComponent<tk2dTextMesh>(); };
@@ -180,14 +186,28 @@ public class BattleTests : GameTest, IDisposable
 			t.FireEffect10Combo_PS = new GameObject("Fire10").AddComponent<ParticleSystem>();
 		}, g => { g.AddComponent<tk2dSprite>(); g.AddComponent<Animation>(); });
 		Make<BattleText>("BattleText", t => t.roundText = new GameObject("Round").AddComponent<tk2dTextMesh>());
-		GreekTerrain terrain = ((GameObject)Resources.Load("GreekTerrain")).AddComponent<GreekTerrain>();	// Labyrinth loads the floor's terrain
-		terrain.roadPrefab = Prefab("Road").transform;
-		terrain.backGround1_T = Quad("Background1"); terrain.backGround2_T = Quad("Background2"); terrain.backGround3_T = Quad("Background3");
+		foreach (string name in new[] { "GreekTerrain", "WaterTerrain" }) {	// Labyrinth loads the terrain of the floor's scene
+			GreekTerrain terrain = ((GameObject)Resources.Load(name)).AddComponent<GreekTerrain>();
+			terrain.roadPrefab = Prefab("Road").transform;
+			terrain.backGround1_T = Quad("Background1"); terrain.backGround2_T = Quad("Background2"); terrain.backGround3_T = Quad("Background3");
+		}
 		GameObject rig = new GameObject("CameraRig");
+		rig.AddComponent<Animation>();	// it shakes as the boss appears
 		Make<LabyrinthCamera>("LabyrinthCamera", c => c.transform.parent = rig.transform, g => g.AddComponent<Camera>());
 		Make<InactivatePuzzle>("InactivatePuzzle");
 		Make<MovePuzzleGem>("MovePuzzleGem", m => m.enabled = false);
-		Make<Labyrinth>("Labyrinth");
+		Make<Labyrinth>("Labyrinth", l => {
+			Func<string, ParticleSystem> effect = n => new GameObject(n).AddComponent<ParticleSystem>();
+			l.warning_Prefab = Prefab("Warning");	// the last wave's alert
+			l.card_Prefab = Prefab("Card", g => {	// a card an enemy drops
+				GameObject body = new GameObject("CardBody");
+				body.AddComponent<MeshFilter>().mesh = new Mesh();
+				body.AddComponent<Animation>();
+				body.transform.parent = g.transform;
+				g.AddComponent<CardController>().cardBody = body;
+			});
+			l.HPRecoverEffect = effect("HPRecover"); l.HPRecoverEffect1 = effect("HPRecover1"); l.HPRecoverEffect2 = effect("HPRecover2");
+		});
 		Make<Puzzle>("Puzzle", p => {
 			p.timeBarPrefab = Quad("TimeBar");
 			Transform inner = new GameObject("TimeBarInner").transform;
@@ -197,6 +217,43 @@ public class BattleTests : GameTest, IDisposable
 		});
 		Make<ActiveSkillControl>("ActiveSkillControl");
 		Host.Step();
+
+		// The effects the enemy attributes load, with the parts they use.
+		Func<string, GameObject> load = n => (GameObject)Resources.Load(n);
+		load("HealCanAttackBossEffect").AddComponent<ParticleSystem>();
+		foreach (string name in new[] { "ElementStateEffect", "groundImpact_1" })
+			for (int i = 1; i < 7; i++) { var part = new GameObject(name + i); part.AddComponent<ParticleSystem>(); part.transform.parent = load(name).transform; }
+		tk2dSprite icon = load("ElementIcon").AddComponent<tk2dSprite>();
+		icon.Collection = icon.gameObject.AddComponent<tk2dSpriteCollectionData>();
+		load("BossRecoverEffect").AddComponent<BossRecoverEffectControl>().particles = new ParticleSystem[0];
+	}
+
+	// What of CoreScene the end of a battle goes through (Core.GamePlayVictory/GamePlayDefeat): the menu layer with
+	// its camera, background and overlay (set up as Core.Awake does), Core and the view controller as their
+	// instances (Core.Awake and ViewController.Setup build all of CoreScene's menus from its prefabs, which these
+	// tests don't hold); the views are blank empty views.
+	static void LoadCoreScene()
+	{
+		Func<string, GameObject> go = n => new GameObject(n);
+		GameObject core = go("Core");
+		core.SetActive(false);
+		typeof(Core).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, core.AddComponent<Core>());
+		MenuLayer menu = Make<MenuLayer>("MenuLayer", m => {
+			m.enabled = false;	// its Start wires the footer's buttons and the helper's card icon
+			m.interface_Camera = go("InterfaceCamera").AddComponent<Camera>();
+			m.menulayerContainer = go("Container");
+			m.background_GO = go("Background");
+			m.overlay_Sprite = go("Overlay").AddComponent<tk2dSprite>();
+			m.menuLayerHeader = go("Header").AddComponent<MenuLayerHeader>();
+			m.menuLayerHeader.expBar_9Sprite = go("ExpBar").AddComponent<tk2dSlicedSprite>();
+			m.menuLayerFooter = go("Footer").AddComponent<MenuLayerFooter>();
+			MenuLayerFooter f = m.menuLayerFooter;
+			f.teamHover_R = f.inventoryHover_R = f.shopHover_R = f.socialHover_R = f.ballTankHover_R = go("Hover").AddComponent<MeshRenderer>();
+		});
+		menu.Setup();
+		typeof(ViewController).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, go("ViewController").AddComponent<ViewController>());
+		foreach (var (path, index) in new[] { ("General/Empty_VP", ViewIndex.EMPTY_VIEW), ("WorldMap/Result_VP", ViewIndex.WORLDMAP_GAME_PLAY_RESULT), ("WorldMap/Stage_VP", ViewIndex.WORLDMAP_STAGE) })
+			((GameObject)Resources.Load(path, typeof(GameObject))).AddComponent<Empty_View>().viewIdentifier = index;
 	}
 	#endregion
 
@@ -215,6 +272,179 @@ public class BattleTests : GameTest, IDisposable
 			Puzzle.puzzleGems[i].lv = 1;
 			Puzzle.puzzleGems[i].changeElement(elements[i]);
 		}
+	}
+
+	// An enemy wave of one fire enemy of an EnemyAttribute (Enemy.characteristic), its ready rounds overridden.
+	static GameJSON.Wave FireWithAttribute(int attribute, int attackDuration = -1)
+	{
+		var extras = new GameJSON.Enemy.Extras { attackDuration = attackDuration };
+		return new GameJSON.Wave { enemies = new[] { new GameJSON.Enemy { monsterId = 8, level = 1, characteristic = attribute, extras = extras } } };
+	}
+
+	// A board with no match: moving gem 26 (grass) right makes a run of three water gems in the bottom row and a
+	// column of three grass gems; the drops (fixed, as the tutorials fix them) make no new match. Gems 0 and 1
+	// swapped make no match.
+	static readonly int[] board = {
+		4, 5, 6, 4, 5, 6,
+		5, 6, 4, 5, 6, 4,
+		4, 5, 6, 3, 4, 5,
+		6, 4, 5, 3, 6, 4,
+		1, 1, 3, 1, 4, 6,
+	};
+
+	// The screen point of a gem for the touch input (GUILib.screenToGUIWorldPos and Puzzle's touched gem, inverted).
+	static Vector2 ScreenPoint(int gem)
+	{
+		float x = (gem % BC.xLength + 0.5f) * Puzzle.puzzleWorldWidth;
+		float y = -(gem / BC.xLength + 0.5f) * Puzzle.puzzleWorldWidth - Puzzle.puzzleUpperPartWorldHeight;
+		return new Vector2((x - GUILibObject.wholeScreenLeft) / GUILibObject.wholeScreenWidth * GUILibObject.wholeScreenWidthInPixel,
+			(1 - (GUILibObject.wholeScreenTop - y) / GUILibObject.wholeScreenHeight) * GUILibObject.wholeScreenHeightInPixel);
+	}
+
+	// The player's move on the board above as the input path makes it (a finger down on a gem, dragged to the next,
+	// lifted), then the rounds run until the board takes input again (or until the given end). The groups eaten
+	// (size, element) are returned.
+	static List<int[]> Move(int from, int to, Func<bool> until = null)
+	{
+		LayOut(board);
+		Puzzle.useFixedDrop = true;
+		Puzzle.fixedDropArray = new[] { 5, 6, 4, 6, 4, 5 };
+		var eaten = new List<int[]>();
+		VoidDelegateIntIntV3 onEat = (num, element, position) => eaten.Add(new[] { num, element });
+		SkillInstance.eatComboEvent += onEat;
+		try {
+			foreach (var (gem, phase) in new[] { (from, TouchPhase.Began), (to, TouchPhase.Moved), (to, TouchPhase.Ended) }) {
+				Host.SetTouches(new Touch { position = ScreenPoint(gem), phase = phase });
+				Host.Step();
+			}
+			Assert.True(Host.StepUntil(until ?? (() => !Puzzle.duringPuzzleRound && GUILibObject.detectGUIButton.enabled), 3000), Errors());
+		} finally {
+			SkillInstance.eatComboEvent -= onEat;
+		}
+		return eaten;
+	}
+
+	static float HPLost() { return Labyrinth.BattleZoneEnemy.Sum(e => e.mData.mMaxHP - e.mData.mCurrentHP); }
+
+	// A move's combos (grass eaten first, then water) and its damage: each member's power is its attack (110) for
+	// its run of three plus a quarter of it for the second combo; water on fire x2.5 with the leader's skill, grass
+	// on fire /2, less the defence (10) each.
+	[Fact]
+	public void AMovesCombosDamageTheEnemies()
+	{
+		EnterFloor();
+		StartBattle();
+		Assert.Equal(new[] { new[] { 3, 3 }, new[] { 3, 1 } }, Move(26, 27));
+		Assert.Equal(2, RestoreGameplay.maxCombo);
+		Assert.Equal(137.5f * 2.5f - 10 + 137.5f / 2 - 10, HPLost());
+		Assert.True(Host.errors.Count == 0, Errors());
+	}
+
+	// The enemies' turn: each attacks the player (its attack, 40) after its ready rounds (2 to 4 at first), the
+	// moves making no match.
+	[Fact]
+	public void EnemiesAttackThePlayerAfterTheirReadyRounds()
+	{
+		EnterFloor();
+		StartBattle();
+		int[] ready = Labyrinth.BattleZoneEnemy.Select(e => e.mData.mReadyRound).ToArray();
+		for (int round = 1; round <= ready.Max(); round++) {
+			Assert.Empty(Move(0, 1));
+			Assert.Equal(PlayerData.mMaxHP - 40 * ready.Count(r => r <= round), PlayerData.mCurrentHP);
+		}
+		Assert.True(Host.errors.Count == 0, Errors());
+	}
+
+	// EnemyAttribute 2 (AllDamage1ExceptRecover): each hit of the move above does 1.
+	[Fact]
+	public void AnEnemyOfAttributeAllDamage1TakesOneAHit()
+	{
+		EnterFloor(FireWithAttribute(2));
+		StartBattle();
+		Move(26, 27);
+		Assert.Equal(2f, HPLost());
+		Assert.True(Host.errors.Count == 0, Errors());
+	}
+
+	// Labyrinth.PlayerMonsterAttack considers the defence unless told not to: active skill 92
+	// (SingleMultipleDamageSkill, five hits) calls it so; the grass member's attack (110) halved on fire, less 10.
+	[Fact]
+	public void AMultipleHitSkillConsidersTheDefence()
+	{
+		EnterFloor();
+		StartBattle();
+		ActiveSkill.initActiveSkill[92]().Activate(Labyrinth.LevelPlayerMonster[1]);
+		Host.Step(150);
+		Assert.Equal(5 * (110 / 2f - 10), HPLost());
+		Assert.True(Host.errors.Count == 0, Errors());
+	}
+
+	// EnemyAttribute 21 (ThreeElementsAttribute): ready every round, the enemy attacks one round and changes its
+	// element the next: fire, earth (Element.EARTH, grass), water, fire again.
+	[Fact]
+	public void AThreeElementsEnemyTurnsFireEarthWater()
+	{
+		EnterFloor(FireWithAttribute(21, attackDuration: 1));
+		StartBattle();
+		EnemyInstance enemy = Labyrinth.BattleZoneEnemy[0];
+		var elements = new List<int>();
+		var damage = new List<float>();
+		for (int round = 0; round < 6; round++) {
+			Move(0, 1);
+			elements.Add(enemy.mData.mElement);
+			damage.Add(PlayerData.mMaxHP - PlayerData.mCurrentHP);
+		}
+		Assert.Equal(new[] { Element.FIRE, Element.GRASS, Element.GRASS, Element.WATER, Element.WATER, Element.FIRE }, elements);
+		Assert.Equal(new[] { 40f, 40f, 80f, 80f, 120f, 120f }, damage);
+		Assert.True(Host.errors.Count == 0, Errors());
+	}
+
+	// A battle on floor 1 of the game server stand-in (two waves): each wave's enemies brought to the edge of death,
+	// the move that follows ends them. The last one dying wins: Core.GamePlayVictory shows the result view and
+	// completes the floor (its coins and exp added by floor/complete).
+	[Fact]
+	public void WinningCompletesTheFloor()
+	{
+		RegisterNewUser();
+		EnterFloor(1);
+		User user = Game.runtimeData.user;
+		LoadCoreScene();
+		StartBattle();
+		for (int wave = 0; wave < 2; wave++) {
+			foreach (EnemyInstance enemy in Labyrinth.BattleZoneEnemy)
+				enemy.Hurt(enemy.mData.mCurrentHP, Element.DARK, Labyrinth.playerLeader, considerDefense: false, ignoreElement: true);
+			Move(0, 1, () => RestoreGameplay.gameState == 1 || Labyrinth.BattleZoneEnemy.Count > 0 && GUILibObject.detectGUIButton.enabled);
+		}
+		Assert.True(Host.StepUntil(() => Game.runtimeData.user != user, 3000), Errors());
+		Assert.True(Host.StepUntil(() => ViewController.currentViewIndex == ViewIndex.WORLDMAP_GAME_PLAY_RESULT, 100), Errors());
+		Assert.True(Game.runtimeData.user.coin > user.coin);
+		Assert.False(Game.runtimeData.inGamePlay);
+		Assert.True(Host.errors.Count == 0, Errors());
+	}
+
+	// The player's HP brought to 0 (the game over, then the retry dialog): the player declines to retry (Cancel) and
+	// confirms giving up (OK): Core.GamePlayDefeat goes back to the stage view and fails the floor (floor/fail: its
+	// run dropped, nothing left to resume).
+	[Fact]
+	public void LosingFailsTheFloor()
+	{
+		RegisterNewUser();
+		EnterFloor(1);
+		User user = Game.runtimeData.user;
+		LoadCoreScene();
+		DialogTests.MakeDialogPrefabs();
+		StartBattle();
+		Labyrinth.instance.ApplyEffectToPlayer(-PlayerData.mCurrentHP);
+		foreach (string answer in new[] { "LABEL_CANCEL", "LABEL_OK" }) {
+			Assert.True(Host.StepUntil(() => PopUpDialog.instance != null && PopUpDialog.instance.GetComponentsInChildren<SingleButton_Prefab>().Length == 2, 500), Errors());
+			Host.Step(20);
+			PopUpDialog.instance.GetComponentsInChildren<SingleButton_Prefab>().Single(b => b.title_TM.text == answer).Tap();
+		}
+		Assert.True(Host.StepUntil(() => Game.runtimeData.user != user, 3000), Errors());
+		Assert.Equal(ViewIndex.WORLDMAP_STAGE, ViewController.nextViewIndex);
+		Assert.Equal(2, RestoreGameplay.gameState);
+		Assert.False(Game.floorDataReady || Game.restoreOnResume);
+		Assert.True(Host.errors.Count == 0, Errors());
 	}
 
 	// Puzzle.detect at the end of a move: runs of three or more in rows and columns, groups of one element that

@@ -26,7 +26,7 @@ public class DialogTests : GameTest
 
 	// The scene content of Boot_Prefab_Library a dialog is made of (a box with its touch blocker, a text mesh, a
 	// button), kept off screen.
-	static void MakeDialogPrefabs()
+	internal static void MakeDialogPrefabs()
 	{
 		Boot_Prefab_Library library = new GameObject("Boot_Prefab_Library").AddComponent<Boot_Prefab_Library>();
 		Vector3 away = new Vector3(5000f, 5000f, 0f);

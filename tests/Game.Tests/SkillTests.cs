@@ -1,201 +1,142 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The skills of the monsters, made as Labyrinth.SetTeam makes them: from the ids of the leader and normal skills of
-// the cards (master data) through PassiveSkill2.initPassiveSkill and ActiveSkill.initActiveSkill. The battle around
-// them is laid out without its scene: the team and the enemies of the battle zone in Labyrinth's lists, the board as
-// Puzzle.MyStart lays it out, Labyrinth.instance (not awoken: its HUD is scene content).
-public class SkillTests : GameTest
+// The monsters' skills in a battle (TestBattle): Labyrinth.SetTeam makes the leader's passive skill from its id
+// through PassiveSkill2.initPassiveSkill and each member's active skill through ActiveSkill.initActiveSkill; the
+// battle reaches the passive ones through the SkillInstance events; a member uses its active one by Activate (as
+// PlayerMonsterInstance.SkillSeperate does).
+public class SkillTests : GameTest, IDisposable
 {
-	static int nextMonsterId = 1;
-
-	// A monster of the master data (Monster's cached-data row) with its stats at level 1.
-	static int AddMonster(int race, int element, int leaderSkill, int normalSkill, int hp, int attack, int recover)
+	// A battle left going would keep its skills listening to the next test's battle.
+	public new void Dispose()
 	{
-		int id = nextMonsterId++;
-		string[] row = new string[43];
-		for (int i = 0; i < row.Length; i++) row[i] = "0";
-		row[0] = id.ToString(); row[3] = race.ToString(); row[4] = element.ToString(); row[10] = "1"; row[11] = "1";
-		row[12] = "3"; row[13] = leaderSkill.ToString(); row[14] = normalSkill.ToString();
-		row[22] = row[23] = row[28] = hp.ToString();
-		row[24] = row[25] = row[30] = attack.ToString();
-		row[26] = row[27] = recover.ToString();
-		row[32] = "10";		// enemy defence
-		Game.database.monsters[id] = new Monster(row);
-		return id;
+		try { RestoreGameplay.End(false, false, false); }
+		finally { base.Dispose(); }
 	}
 
-	// A team member as Labyrinth.SetTeam adds it (its icon and attack glow without their art).
-	static PlayerMonsterInstance AddToTeam(int race, int element, int leaderSkill = 0, int normalSkill = 0, int attack = 100, int recover = 100)
+	const int FIRE_ENEMY = 9;
+
+	// Monsters 1, 2, ... as the team (the first leads) against two fire enemies (HP 5000, attack 40, defence 10).
+	static void StartBattle(params string[] team)
 	{
-		int id = AddMonster(race, element, leaderSkill, normalSkill, 1000, attack, recover);
-		GameObject go = new GameObject("Monster " + id);
-		go.AddComponent<MeshRenderer>();
-		PlayerMonsterInstance monster = go.AddComponent<PlayerMonsterInstance>();
-		monster.mData = new PlayerMonsterData(Labyrinth.LevelPlayerMonster.Count, new Card(id, 1));
-		monster.myT = go.transform;
-		monster.attackEffect = go.AddComponent<PlayerIconAttackMatControl>();
-		Labyrinth.LevelPlayerMonster.Add(monster);
-		PlayerData.mMaxHP = PlayerData.mCurrentHP = Labyrinth.LevelPlayerMonster.Sum(m => m.mData.mHP);
-		PlayerData.mHeal = Labyrinth.LevelPlayerMonster.Sum(m => m.mData.mRecover);
-		return monster;
+		string[] monsters = team.Concat(new[] { TestBattle.MonsterRow(FIRE_ENEMY, 0, Element.FIRE, 0, 0, 0, 0, 0, 5000, 40, 10) }).ToArray();
+		TestBattle.EnterFloor(monsters, Enumerable.Range(1, team.Length).ToArray(), FIRE_ENEMY, FIRE_ENEMY);
+		TestBattle.Start();
 	}
 
-	static PassiveSkill2 LeaderSkill(PlayerMonsterInstance leader)
+	static string Member(int id, int race, int element, int leaderSkill = 0, int normalSkill = 0, int recover = 100)
 	{
-		PassiveSkill2 skill = PassiveSkill2.initPassiveSkill[leader.mData.mPassiveSkill.skillId]();
-		skill.Activate(leader);
-		return skill;
+		return TestBattle.MonsterRow(id, race, element, leaderSkill, normalSkill, 1000, 100, recover);
 	}
 
-	static ActiveSkill NormalSkill(PlayerMonsterInstance monster)
-	{
-		return monster.activeSkill = ActiveSkill.initActiveSkill[monster.mData.mActiveSkill.skillId]();
-	}
-
-	// The board as Puzzle.MyStart lays it out, with the elements given row by row from the top.
-	static void LayOutBoard(string elements)
-	{
-		GameObject puzzleGO = new GameObject("Puzzle");
-		puzzleGO.SetActive(false);
-		Puzzle.instance = puzzleGO.AddComponent<Puzzle>();
-		Puzzle.puzzleGemsCounter = 0;
-		for (int j = 0; j < BC.yLength; j++)
-		{
-			for (int i = 0; i < BC.xLength; i++)
-			{
-				int element = elements[Puzzle.puzzleGemsCounter] - '0';
-				Transform t = GUILib.addPicRelateToWidth(i / 6f, j / 6f, 1 / 6f, MaterialLib.puzzleMat, MaterialLib.lv1GemUV[element]);
-				Puzzle.puzzleGems[Puzzle.puzzleGemsCounter] = t.gameObject.AddComponent<PuzzleGem>();
-				Puzzle.puzzleGems[Puzzle.puzzleGemsCounter].init(t, i, j, element);
-				Puzzle.puzzleGemsCounter++;
-			}
-		}
-		PuzzleGem.StaticInit(Puzzle.puzzleGems[0].splittedPieces_Mesh);
-		PuzzleGem.highestY = PuzzleGem.positions[0].y;
-		PuzzleGem.yDifferenceBetweenElement = PuzzleGem.positions[0].y - PuzzleGem.positions[BC.xLength].y;
-	}
-
-	static string Board()
-	{
-		return string.Concat(Puzzle.puzzleGems.Select(g => g.element));
-	}
-
-	// An enemy of the battle zone with its data as Labyrinth.FormEnemy makes it.
-	static EnemyInstance AddEnemy(int element, int hp = 1000, int attack = 100)
-	{
-		int id = AddMonster(0, element, 0, 0, hp, attack, 0);
-		EnemyInstance enemy = new GameObject("Enemy " + id).AddComponent<EnemyInstance>();
-		enemy.mData = new EnemyData(Labyrinth.BattleZoneEnemy.Count, new Enemy(id, 1), enemy);
-		enemy.monsterFaceT = enemy.transform;
-		Labyrinth.BattleZoneEnemy.Add(enemy);
-		Labyrinth.totalBattleZoneEnemy = Labyrinth.BattleZoneEnemy.Count;
-		Labyrinth.InitBattleZoneEnemyPredict();
-		return enemy;
-	}
-
-	public SkillTests()
-	{
-		Game.database = new Game.Database();
-		for (int i = 0; i < ActiveSkill.initActiveSkill.Length; i++)
-		{
-			Game.database.normalSkills[i] = new NormalSkill(new string[] { i.ToString(), "1", "3", "1" });
-		}
-		Labyrinth.LevelPlayerMonster.Clear();
-		Labyrinth.BattleZoneEnemy.Clear();
-		Labyrinth.blockEndWholeRoundCounter = 0;
-		new GameObject("CoroutineControl").AddComponent<CoroutineControl>();
-		new GameObject("MaterialLib").AddComponent<MaterialLib>();
-		new GameObject("Sound1").AddComponent<Sound1>();
-		BriviriaParticleBank bank = new GameObject("BriviriaParticleBank").AddComponent<BriviriaParticleBank>();
-		bank.ChangeEle_Prefab = AssetBank.changeElementParticleGO = new GameObject("Effect");
-		GameObject labyrinthGO = new GameObject("Labyrinth");
-		labyrinthGO.SetActive(false);
-		SkillInstance.lab = Labyrinth.instance = labyrinthGO.AddComponent<Labyrinth>();
-	}
-
-	// Damage dealt: AddSpecificElementDamage (id 3, fire x1.5) raises the fire monster's damage before the enemy's
-	// defence (Labyrinth.PredictHurt, as the battle aims), not the water one's, nor an enemy's; gone once deactivated.
-	// Damage taken: ReduceSpecificElementDamage (id 18, light x0.5) halves the light enemy's attack, so it no longer
-	// threatens to kill (Labyrinth.CalculateCanKill), while the water one still does.
+	// AddSpecificElementDamage (leader skill 3: fire x1.5) raises the team's fire damage before the enemy's defence,
+	// dealt (EnemyInstance.Hurt) as foreseen (Labyrinth.PredictHurt); not light damage, nor fire between enemies.
 	[Fact]
-	public void PassiveSkillsChangeTheDamageOfTheirElementOnly()
+	public void ElementDamageSkillRaisesTheTeamsDamageOfItsElementOnly()
 	{
-		PlayerMonsterInstance fire = AddToTeam(1, Element.FIRE, leaderSkill: 3);
-		PlayerMonsterInstance water = AddToTeam(1, Element.WATER, leaderSkill: 18);
-		EnemyInstance lightEnemy = AddEnemy(Element.LIGHT, attack: 1200);
-		EnemyInstance waterEnemy = AddEnemy(Element.WATER, attack: 1200);
-		PlayerData.mCurrentHP = 1000;
+		StartBattle(Member(1, 1, Element.FIRE, leaderSkill: 3), Member(2, 1, Element.LIGHT));
+		Assert.IsType<AddSpecificElementDamage>(Labyrinth.leaderPassiveSkill);
+		EnemyInstance enemy = Labyrinth.BattleZoneEnemy[0];
+		PlayerMonsterInstance fire = Labyrinth.LevelPlayerMonster[0], light = Labyrinth.LevelPlayerMonster[1];
 
-		PassiveSkill2 addFire = LeaderSkill(fire);
-		Assert.IsType<AddSpecificElementDamage>(addFire);
-		Assert.Equal(140f, Labyrinth.instance.PredictHurt(100, Element.FIRE, lightEnemy, fire));
-		Assert.Equal(90f, Labyrinth.instance.PredictHurt(100, Element.WATER, lightEnemy, water));
-		float enemyDamage = 100;
-		SkillInstance.AlterToEnemyDamageEvent(null, ref enemyDamage, Element.FIRE, lightEnemy);
-		Assert.Equal(100f, enemyDamage);
-		addFire.DeActivate(fire);
-		Assert.Equal(90f, Labyrinth.instance.PredictHurt(100, Element.FIRE, lightEnemy, fire));
-
-		Assert.True(Labyrinth.CalculateCanKill(lightEnemy));
-		PassiveSkill2 reduceLight = LeaderSkill(water);
-		Assert.IsType<ReduceSpecificElementDamage>(reduceLight);
-		Assert.False(Labyrinth.CalculateCanKill(lightEnemy));
-		Assert.True(Labyrinth.CalculateCanKill(waterEnemy));
-		reduceLight.DeActivate(water);
-		Assert.Empty(Host.errors);
+		Assert.Equal(140f, Labyrinth.instance.PredictHurt(100, Element.FIRE, enemy, fire));
+		Assert.Equal(140f, enemy.Hurt(100, Element.FIRE, fire));
+		Assert.Equal(90f, enemy.Hurt(100, Element.LIGHT, light));
+		Assert.Equal(90f, enemy.Hurt(100, Element.FIRE, null));
+		Assert.True(Host.errors.Count == 0, TestBattle.Errors());
 	}
 
-	// IncreaseRecoverBasedOnRace (id 36, race 2 x2) doubles the recover of the race's monsters and the team's heal
-	// with it, and gives them back when the battle ends; IncreaseRecoveredValue (id 101, +30%) raises every heal the
-	// player gets (Labyrinth.ApplyEffectToPlayer raises AlterPlayerHPEvent), not damage.
+	// IncreaseRecoverBasedOnRace (leader skill 36: race 2 x2) doubles the recover of the race's members, and the
+	// team's heal with it, while the battle lasts.
 	[Fact]
-	public void PassiveSkillsRaiseRecovery()
+	public void RaceRecoverSkillDoublesTheRecoverOfItsRace()
 	{
-		PlayerMonsterInstance monsterRace = AddToTeam((int)Monster.RacialType.MONSTER, Element.FIRE, leaderSkill: 36, recover: 100);
-		PlayerMonsterInstance other = AddToTeam((int)Monster.RacialType.HUMAN, Element.FIRE, leaderSkill: 101, recover: 50);
-		Assert.Equal(150f, PlayerData.mHeal);
+		StartBattle(Member(1, (int)Monster.RacialType.MONSTER, Element.FIRE, leaderSkill: 36, recover: 100),
+			Member(2, (int)Monster.RacialType.HUMAN, Element.WATER, recover: 50),
+			Member(3, (int)Monster.RacialType.MONSTER, Element.WATER, recover: 30));
+		Assert.IsType<IncreaseRecoverBasedOnRace>(Labyrinth.leaderPassiveSkill);
 
-		PassiveSkill2 raceRecover = LeaderSkill(monsterRace);
-		Assert.Equal(200f, monsterRace.mData.mRecover);
-		Assert.Equal(50f, other.mData.mRecover);
-		Assert.Equal(250f, PlayerData.mHeal);
-		raceRecover.DeActivate(monsterRace);
-		Assert.Equal(100f, monsterRace.mData.mRecover);
-		Assert.Equal(150f, PlayerData.mHeal);
+		Assert.Equal(new[] { 200f, 50f, 60f }, Labyrinth.LevelPlayerMonster.Select(m => m.mData.mRecover));
+		Assert.Equal(310f, PlayerData.mHeal);
+		RestoreGameplay.End(false, false, false);
+		Assert.Equal(180f, PlayerData.mHeal);
+		Assert.True(Host.errors.Count == 0, TestBattle.Errors());
+	}
 
-		PassiveSkill2 recovered = LeaderSkill(other);
-		float heal = 100, damage = -100;
-		SkillInstance.AlterPlayerHPEvent(ref heal);
-		SkillInstance.AlterPlayerHPEvent(ref damage);
-		Assert.Equal(130f, heal);
-		Assert.Equal(-100f, damage);
-		recovered.DeActivate(other);
-		Assert.Empty(Host.errors);
+	// RetributeAll (leader skill 61: light x1) answers an enemy's attack on the player: each enemy is struck back
+	// with the damage taken, in light (40 - defence 10).
+	[Fact]
+	public void RetributeSkillStrikesBackEveryEnemy()
+	{
+		StartBattle(Member(1, 1, Element.WATER, leaderSkill: 61), Member(2, 1, Element.GRASS));
+		Assert.IsType<RetributeAll>(Labyrinth.leaderPassiveSkill);
+		float hp = PlayerData.mCurrentHP;
+
+		Labyrinth.instance.EnemyStartAttack(Labyrinth.BattleZoneEnemy[0]);
+		Assert.True(Host.StepUntil(() => Labyrinth.BattleZoneEnemy.All(e => e.mData.mCurrentHP < 5000), 100), TestBattle.Errors());
+		Assert.Equal(hp - 40, PlayerData.mCurrentHP);
+		Assert.Equal(new[] { 4970f, 4970f }, Labyrinth.BattleZoneEnemy.Select(e => e.mData.mCurrentHP));
+		Assert.True(Host.errors.Count == 0, TestBattle.Errors());
 	}
 
 	// ChangePuzzleElementActiveSkill (normal skill 50: fire to water) turns every fire gem of the board into a water
 	// one and leaves the others; each gem changed is hidden under its change animation for 0.5 s. Without fire gems
-	// the skill can't be used.
+	// left the skill can't be used.
 	[Fact]
-	public void ActiveSkillChangesTheElementOfTheBoardsGems()
+	public void ChangeElementSkillTurnsTheBoardsGemsOfOneElementIntoAnother()
 	{
-		LayOutBoard("122345" + "612345" + "123456" + "222222" + "654321");
-		PlayerMonsterInstance water = AddToTeam(1, Element.WATER, normalSkill: 50);
-		ActiveSkill skill = NormalSkill(water);
-		Assert.IsType<ChangePuzzleElementActiveSkill>(skill);
-		Assert.True(skill.CheckCanUse());
+		StartBattle(Member(1, 1, Element.WATER, normalSkill: 50), Member(2, 1, Element.GRASS));
+		PlayerMonsterInstance water = Labyrinth.LevelPlayerMonster[0];
+		Assert.IsType<ChangePuzzleElementActiveSkill>(water.activeSkill);
+		TestBattle.LayOut(
+			1, 2, 2, 3, 4, 5,
+			6, 1, 2, 3, 4, 5,
+			1, 2, 3, 4, 5, 6,
+			2, 2, 2, 2, 2, 2,
+			6, 5, 4, 3, 2, 1);
+		Assert.True(water.activeSkill.CheckCanUse());
 
-		skill.Activate(water);
-		Assert.Equal("111345" + "611345" + "113456" + "111111" + "654311", Board());
+		water.activeSkill.Activate(water);
+		Assert.Equal(new[] {
+			1, 1, 1, 3, 4, 5,
+			6, 1, 1, 3, 4, 5,
+			1, 1, 3, 4, 5, 6,
+			1, 1, 1, 1, 1, 1,
+			6, 5, 4, 3, 1, 1 }, Puzzle.puzzleGems.Select(g => g.element));
 		Assert.False(Puzzle.puzzleGems[1].myR.enabled);
 		Assert.True(Puzzle.puzzleGems[0].myR.enabled);
 		Host.Step(30);
 		Assert.True(Puzzle.puzzleGems.All(g => g.myR.enabled));
-		Assert.False(skill.CheckCanUse());
-		Assert.Empty(Host.errors);
+		Assert.False(water.activeSkill.CheckCanUse());
+		Assert.True(Host.errors.Count == 0, TestBattle.Errors());
+	}
+
+	// EraseGemAndDamage (normal skill 80: grass gems, water damage) erases the 7 grass gems (new gems drop into their
+	// places) and strikes every enemy with 7 times the attack: 700, x1.5 water on fire, - defence 10.
+	[Fact]
+	public void EraseGemSkillErasesItsGemsAndDamagesEveryEnemy()
+	{
+		StartBattle(Member(1, 1, Element.WATER, normalSkill: 80), Member(2, 1, Element.FIRE));
+		PlayerMonsterInstance water = Labyrinth.LevelPlayerMonster[0];
+		Assert.IsType<EraseGemAndDamage>(water.activeSkill);
+		TestBattle.LayOut(
+			1, 2, 3, 1, 2, 4,
+			3, 4, 5, 6, 1, 2,
+			4, 5, 3, 1, 3, 4,
+			5, 6, 1, 3, 4, 5,
+			6, 1, 2, 3, 3, 6);
+		Vector3 top = Puzzle.puzzleGems[0].myT.position;
+
+		water.activeSkill.Activate(water);
+		Assert.Equal(new[] { 3960f, 3960f }, Labyrinth.BattleZoneEnemy.Select(e => e.mData.mCurrentHP));
+		Assert.True(Puzzle.puzzleGems[2].myT.position.y > top.y);	// column 2's gems erased drop in from above
+		Assert.True(Host.StepUntil(() => !Puzzle.movePuzzleGem.enabled, 200), TestBattle.Errors());
+		for (int i = 0; i < BC.totalNumGem; i++) {
+			Assert.Equal(PuzzleGem.positions[i], Puzzle.puzzleGems[i].myT.position);
+			Assert.Equal(i, Puzzle.puzzleGems[i].pos);
+		}
+		Assert.True(Host.errors.Count == 0, TestBattle.Errors());
 	}
 }

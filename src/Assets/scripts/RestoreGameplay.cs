@@ -72,6 +72,7 @@ public static class RestoreGameplay
 		gameObjectDisableEachGameT.gameObject.SetActive(true);
 		gameObjectDestoryEachGameT = new GameObject("DestroyEachGame").transform;
 
+		Puzzle.timeBarCountDownTime = Puzzle.oriTimeBarCountDownTime = 5f;	// a move's time; GodFinger stretches it to 6 or 8
 		Labyrinth.instance.MyStart();
 		if (isFirstTime) {
 			Puzzle.puzzleGemsCounter = 0;	// a scene loaded again (Core.Restart) lays its board out from the first gem
