@@ -1,34 +1,33 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The monsters' skills in a battle (TestBattle): Labyrinth.SetTeam makes the leader's passive skill from its id
+// The monsters' skills in a battle (BattleTest): Labyrinth.SetTeam makes the leader's passive skill from its id
 // through PassiveSkill2.initPassiveSkill and each member's active skill through ActiveSkill.initActiveSkill; the
 // battle reaches the passive ones through the SkillInstance events; a member uses its active one by Activate (as
 // PlayerMonsterInstance.SkillSeperate does).
-public class SkillTests : GameTest, IDisposable
+public class SkillTests : BattleTest
 {
-	// A battle left going would keep its skills listening to the next test's battle.
-	public new void Dispose()
-	{
-		try { RestoreGameplay.End(false, false, false); }
-		finally { base.Dispose(); }
-	}
-
-	const int FIRE_ENEMY = 9;
-
-	// Monsters 1, 2, ... as the team (the first leads) against two fire enemies (HP 5000, attack 40, defence 10).
+	// Monsters 1, 2, ... as the team (the first leads) against two fire enemies.
 	static void StartBattle(params string[] team)
 	{
-		string[] monsters = team.Concat(new[] { TestBattle.MonsterRow(FIRE_ENEMY, 0, Element.FIRE, 0, 0, 0, 0, 0, 5000, 40, 10) }).ToArray();
-		TestBattle.EnterFloor(monsters, Enumerable.Range(1, team.Length).ToArray(), FIRE_ENEMY, FIRE_ENEMY);
-		TestBattle.Start();
+		EnterFloor(team);
+		BattleTest.StartBattle();
 	}
 
 	static string Member(int id, int race, int element, int leaderSkill = 0, int normalSkill = 0, int recover = 100)
 	{
-		return TestBattle.MonsterRow(id, race, element, leaderSkill, normalSkill, 1000, 100, recover);
+		return MonsterRow(id, race, element, leaderSkill, normalSkill, 1000, 100, recover);
+	}
+
+	// A water leader with the normal skill (of the type T) and a member of the element given, on the board laid out.
+	static PlayerMonsterInstance StartWithSkill<T>(int normalSkill, int element, params int[] board)
+	{
+		StartBattle(Member(1, 1, Element.WATER, normalSkill: normalSkill), Member(2, 1, element));
+		PlayerMonsterInstance water = Labyrinth.LevelPlayerMonster[0];
+		Assert.IsType<T>(water.activeSkill);
+		LayOut(board);
+		return water;
 	}
 
 	// AddSpecificElementDamage (leader skill 3: fire x1.5) raises the team's fire damage before the enemy's defence,
@@ -45,7 +44,7 @@ public class SkillTests : GameTest, IDisposable
 		Assert.Equal(140f, enemy.Hurt(100, Element.FIRE, fire));
 		Assert.Equal(90f, enemy.Hurt(100, Element.LIGHT, light));
 		Assert.Equal(90f, enemy.Hurt(100, Element.FIRE, null));
-		Assert.True(Host.errors.Count == 0, TestBattle.Errors());
+		Assert.True(Host.errors.Count == 0, Errors());
 	}
 
 	// IncreaseRecoverBasedOnRace (leader skill 36: race 2 x2) doubles the recover of the race's members, and the
@@ -62,7 +61,7 @@ public class SkillTests : GameTest, IDisposable
 		Assert.Equal(310f, PlayerData.mHeal);
 		RestoreGameplay.End(false, false, false);
 		Assert.Equal(180f, PlayerData.mHeal);
-		Assert.True(Host.errors.Count == 0, TestBattle.Errors());
+		Assert.True(Host.errors.Count == 0, Errors());
 	}
 
 	// RetributeAll (leader skill 61: light x1) answers an enemy's attack on the player: each enemy is struck back
@@ -75,10 +74,10 @@ public class SkillTests : GameTest, IDisposable
 		float hp = PlayerData.mCurrentHP;
 
 		Labyrinth.instance.EnemyStartAttack(Labyrinth.BattleZoneEnemy[0]);
-		Assert.True(Host.StepUntil(() => Labyrinth.BattleZoneEnemy.All(e => e.mData.mCurrentHP < 5000), 100), TestBattle.Errors());
+		Assert.True(Host.StepUntil(() => Labyrinth.BattleZoneEnemy.All(e => e.mData.mCurrentHP < 5000), 100), Errors());
 		Assert.Equal(hp - 40, PlayerData.mCurrentHP);
 		Assert.Equal(new[] { 4970f, 4970f }, Labyrinth.BattleZoneEnemy.Select(e => e.mData.mCurrentHP));
-		Assert.True(Host.errors.Count == 0, TestBattle.Errors());
+		Assert.True(Host.errors.Count == 0, Errors());
 	}
 
 	// ChangePuzzleElementActiveSkill (normal skill 50: fire to water) turns every fire gem of the board into a water
@@ -87,10 +86,7 @@ public class SkillTests : GameTest, IDisposable
 	[Fact]
 	public void ChangeElementSkillTurnsTheBoardsGemsOfOneElementIntoAnother()
 	{
-		StartBattle(Member(1, 1, Element.WATER, normalSkill: 50), Member(2, 1, Element.GRASS));
-		PlayerMonsterInstance water = Labyrinth.LevelPlayerMonster[0];
-		Assert.IsType<ChangePuzzleElementActiveSkill>(water.activeSkill);
-		TestBattle.LayOut(
+		PlayerMonsterInstance water = StartWithSkill<ChangePuzzleElementActiveSkill>(50, Element.GRASS,
 			1, 2, 2, 3, 4, 5,
 			6, 1, 2, 3, 4, 5,
 			1, 2, 3, 4, 5, 6,
@@ -110,7 +106,7 @@ public class SkillTests : GameTest, IDisposable
 		Host.Step(30);
 		Assert.True(Puzzle.puzzleGems.All(g => g.myR.enabled));
 		Assert.False(water.activeSkill.CheckCanUse());
-		Assert.True(Host.errors.Count == 0, TestBattle.Errors());
+		Assert.True(Host.errors.Count == 0, Errors());
 	}
 
 	// EraseGemAndDamage (normal skill 80: grass gems, water damage) erases the 7 grass gems (new gems drop into their
@@ -118,10 +114,7 @@ public class SkillTests : GameTest, IDisposable
 	[Fact]
 	public void EraseGemSkillErasesItsGemsAndDamagesEveryEnemy()
 	{
-		StartBattle(Member(1, 1, Element.WATER, normalSkill: 80), Member(2, 1, Element.FIRE));
-		PlayerMonsterInstance water = Labyrinth.LevelPlayerMonster[0];
-		Assert.IsType<EraseGemAndDamage>(water.activeSkill);
-		TestBattle.LayOut(
+		PlayerMonsterInstance water = StartWithSkill<EraseGemAndDamage>(80, Element.FIRE,
 			1, 2, 3, 1, 2, 4,
 			3, 4, 5, 6, 1, 2,
 			4, 5, 3, 1, 3, 4,
@@ -132,11 +125,11 @@ public class SkillTests : GameTest, IDisposable
 		water.activeSkill.Activate(water);
 		Assert.Equal(new[] { 3960f, 3960f }, Labyrinth.BattleZoneEnemy.Select(e => e.mData.mCurrentHP));
 		Assert.True(Puzzle.puzzleGems[2].myT.position.y > top.y);	// column 2's gems erased drop in from above
-		Assert.True(Host.StepUntil(() => !Puzzle.movePuzzleGem.enabled, 200), TestBattle.Errors());
+		Assert.True(Host.StepUntil(() => !Puzzle.movePuzzleGem.enabled, 200), Errors());
 		for (int i = 0; i < BC.totalNumGem; i++) {
 			Assert.Equal(PuzzleGem.positions[i], Puzzle.puzzleGems[i].myT.position);
 			Assert.Equal(i, Puzzle.puzzleGems[i].pos);
 		}
-		Assert.True(Host.errors.Count == 0, TestBattle.Errors());
+		Assert.True(Host.errors.Count == 0, Errors());
 	}
 }

@@ -1,17 +1,30 @@
 using System;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// A battle to test in: the GamePlay scene and a floor entered through Game's setters (as floor/enter does), started
-// by RestoreGameplay.StartGame. The scene's content (prefabs, fonts, materials) is engine content the project does
-// not hold: blank stand-ins with the scripts the battle expects (as in BattleTests).
-public static class TestBattle
+// Test support for the puzzle battle of the GamePlay scene, started by RestoreGameplay.StartGame on a floor entered
+// through Game's setters (as floor/enter does) or on a floor of the game server stand-in (ServerGameTest). The scene's
+// content (prefabs, fonts, materials) is engine content the project does not hold: blank stand-ins with the scripts
+// the battle expects.
+public abstract class BattleTest : ServerGameTest, IDisposable
 {
+	// A battle left going would keep its skills listening to the next test's battle, and gems left falling
+	// (MovePuzzleGem's count) would fall in it.
+	public new void Dispose()
+	{
+		try { RestoreGameplay.End(false, false, false); }
+		finally { Puzzle.useFixedDrop = false; MovePuzzleGem.posCounter = 0; base.Dispose(); }
+	}
+
+	protected const int FIRE_ENEMY = 9;
+
 	// A monster row as Monster(string[]) reads it: id|series|levelType|type (race)|attribute (element)|star|rare|
 	// size|width|height|maxLevel|expType|attackDuration|leaderSkill|normalSkill|7 x coins and exp|card HP, attack,
 	// recover (min|max)|enemy HP, attack, defence (min|inc)|evolve|rules x5|shadowX|shadowY|shadowType. A card has
 	// the same HP, attack and recover at every level; an enemy (level 1) attacks every 3 rounds.
-	public static string MonsterRow(int id, int race, int element, int leaderSkill, int normalSkill,
+	protected static string MonsterRow(int id, int race, int element, int leaderSkill, int normalSkill,
 		int hp, int attack, int recover, int enemyHP = 0, int enemyAttack = 0, int enemyDefence = 0)
 	{
 		return id + "|" + id + "|1|" + race + "|" + element + "|2|2|3|1|1|10|1|3|" + leaderSkill + "|" + normalSkill
@@ -19,24 +32,19 @@ public static class TestBattle
 			+ enemyHP + "|0|" + enemyAttack + "|0|" + enemyDefence + "|0|0|0|0|0|0|0|0|0|1";
 	}
 
-	// Floor 1 of stage 1 with the team (card i+1 of monster team[i], the first one leads), a wave of the enemies
-	// (monster ids, level 1) and a last (boss) wave of the first one. Every normal skill of ActiveSkill.initActiveSkill
-	// is in the master data (cooldown 1).
-	public static void EnterFloor(string[] monsters, int[] team, params int[] enemies)
+	// Floor 1 of stage 1 with the team (monsters 1, 2, ... as cards 1, 2, ...; the first leads) against the waves
+	// given, by default a wave of two fire enemies (FIRE_ENEMY, level 1: HP 5000, attack 40, defence 10) and a last
+	// (boss) wave of one. Every normal skill of ActiveSkill.initActiveSkill is in the master data (cooldown 8).
+	protected static void EnterFloor(string[] team, params GameJSON.Wave[] waves)
 	{
-		TutorialController.currentStepIndex = (int)TutorialController.Step.PHASE_OVER;	// a player past the tutorial
 		string[] normalSkills = new string[ActiveSkill.initActiveSkill.Length];
-		for (int i = 0; i < normalSkills.Length; i++) normalSkills[i] = i + "|1|1|1";
-		GameJSON.Card[] cards = new GameJSON.Card[team.Length];
+		for (int i = 0; i < normalSkills.Length; i++) normalSkills[i] = i + "|5|8|4";
 		string[] teamIds = { "0", "0", "0", "0", "0" };
-		for (int i = 0; i < team.Length; i++) {
-			cards[i] = new GameJSON.Card { cardId = i + 1, monsterId = team[i], level = 1, skillLevel = 1 };
-			teamIds[i] = (i + 1).ToString();
-		}
+		for (int i = 0; i < team.Length; i++) teamIds[i] = (i + 1).ToString();
 		Game.SetConfig(new GameJSON.Config { api_url = "http://127.0.0.1:9/api/" });
 		Game.SetData(new GameJSON.Login.Data {
 			normalSkills = normalSkills,
-			monsters = monsters,
+			monsters = team.Append(MonsterRow(FIRE_ENEMY, 1, Element.FIRE, 0, 0, 0, 0, 0, 5000, 40, 10)).ToArray(),
 			teamSkills = new string[0],
 			stageList = new[] { "1|0|0|1|1|-|0|||STAGE_1|" + (int)Stage.Scene.GREEK },
 			floorList = new[] { "1|1|1|FLOOR_1|3|2|8||0|" },
@@ -46,31 +54,31 @@ public static class TestBattle
 			user = new GameJSON.User { uid = 7, name = "Tester", level = 1, teamSize = 5, teamRoom = 1, inventoryCapacity = 50,
 				team0Array = string.Join(",", teamIds), team1Array = "0,0,0,0,0", team2Array = "0,0,0,0,0", team3Array = "0,0,0,0,0", team4Array = "0,0,0,0,0",
 				dailyUpdateExpire = 86400 },
-			cards = cards,
+			cards = Enumerable.Range(1, team.Length).Select(i => new GameJSON.Card { cardId = i, monsterId = i, level = 1, skillLevel = 1 }).ToArray(),
 		});
 		Stage stage = Game.database.stages[1];
 		Game.SetCurrentStage(stage);
 		Game.SetCurrentFloor(stage.floors[1]);
 		Game.SetCurrentTeamIndex(0);
+		GameJSON.Enemy fire = new GameJSON.Enemy { monsterId = FIRE_ENEMY, level = 1 };
 		Game.ResetCurrentFloorWaves();
-		GameJSON.Enemy[] wave = Array.ConvertAll(enemies, id => new GameJSON.Enemy { monsterId = id, level = 1 });
-		Game.SetCurrentFloorWaves(new[] { new GameJSON.Wave { enemies = wave }, new GameJSON.Wave { enemies = new[] { wave[0] } } });
+		Game.SetCurrentFloorWaves(waves.Length > 0 ? waves : new[] { new GameJSON.Wave { enemies = new[] { fire, fire } }, new GameJSON.Wave { enemies = new[] { fire } } });
 		Game.SetFloorHash("hash");
 		GameStateManager.Commit(GameStateManager.CommitLevel.RUNTIME);
 	}
 
 	// Loads the scene and starts the battle; returns once its enemies are in and the board can be played.
-	public static void Start()
+	protected static void StartBattle()
 	{
 		LoadGamePlayScene();
 		RestoreGameplay.StartGame();
 		Assert.True(Host.StepUntil(() => Labyrinth.BattleZoneEnemy.Count > 0 && GUILibObject.detectGUIButton.enabled, 2000), Errors());
 	}
 
-	public static string Errors() { return string.Join("\n----\n", Host.errors); }
+	protected static string Errors() { return string.Join("\n----\n", Host.errors); }
 
 	// Puts the elements on the board (level-1 gems), row by row from the top.
-	public static void LayOut(params int[] elements)
+	protected static void LayOut(params int[] elements)
 	{
 		for (int i = 0; i < BC.totalNumGem; i++) {
 			Puzzle.puzzleGems[i].lv = 1;
@@ -92,7 +100,7 @@ public static class TestBattle
 	// A prefab: a blank asset (as Resources gives) with the components the game looks for on its copies.
 	static GameObject Prefab(string name, Action<GameObject> components = null)
 	{
-		GameObject go = (GameObject)Resources.Load("TestBattle/" + name);
+		GameObject go = (GameObject)Resources.Load("Battle/" + name);
 		if (components != null) components(go);
 		return go;
 	}
@@ -144,7 +152,7 @@ public static class TestBattle
 	{
 		Material mat = new Material(Shader.Find("Unlit/Transparent"));
 		Make<UpdateControl>("UpdateControl");
-		Make<TextureLoader>("TextureLoader").Setup();
+		Make<TextureLoader>("TextureLoader", t => t.monsterIconMaterials = new Material[0]).Setup();	// the menu's icon sheets: none
 		Make<CoroutineControl>("CoroutineControl");
 		Make<Sound1>("Sound1", s => { s.middleAttackEffect = s.bigAttackEffect = new AudioClip[7]; s.combo = new AudioClip[10]; });
 
@@ -160,7 +168,7 @@ public static class TestBattle
 			p.textPrefab = Prefab("Text", g => { g.AddComponent<TextMesh>(); g.AddComponent<MeshRenderer>(); });
 			p.jText = jText;
 			p.jTextSeparate = jTextSeparate;
-		}, g => { g.AddComponent<Camera>(); g.AddComponent<DetectGUIButton>(); g.AddComponent<DetectGUIButton1>(); g.AddComponent<GUILib>(); g.AddComponent<InitGUILib>(); });
+		}, g => { g.AddComponent<Camera>().orthographic = true; g.AddComponent<DetectGUIButton>(); g.AddComponent<DetectGUIButton1>(); g.AddComponent<GUILib>(); g.AddComponent<InitGUILib>(); });
 		Host.Step();
 
 		Make<MaterialLib>("MaterialLib", m => {
@@ -183,6 +191,9 @@ public static class TestBattle
 			b.effects = Prefabs("Effect");
 			b.EleBAll_GO = b.HitEffectForPlayer = b.ChangeEle_Prefab = Prefab("Effect");
 			b.comboRing_GO = Prefab("ComboRing");
+			b.Money_PS = Prefab("Money").AddComponent<ParticleSystem>();
+			b.ApperBossEffect_Prefab = Prefab("BossAppears");
+			b.Treasure_Prefab = Prefab("Treasure", g => g.AddComponent<TreasureController>().treasureAnimation = g.AddComponent<Animation>());
 		});
 		Make<SkillEffect>("SkillEffect", e => e.bigEffect = Prefabs("Big"));
 		Func<string, tk2dTextMesh> text = n => { var g = new GameObject(n); g.AddComponent<MeshRenderer>(); g.AddComponent<Animation>(); return g.AddComponent<tk2dTextMesh>(); };
@@ -200,14 +211,28 @@ public static class TestBattle
 			t.FireEffect10Combo_PS = new GameObject("Fire10").AddComponent<ParticleSystem>();
 		}, g => { g.AddComponent<tk2dSprite>(); g.AddComponent<Animation>(); });
 		Make<BattleText>("BattleText", t => t.roundText = new GameObject("Round").AddComponent<tk2dTextMesh>());
-		GreekTerrain terrain = ((GameObject)Resources.Load("GreekTerrain")).AddComponent<GreekTerrain>();	// Labyrinth loads the floor's terrain
-		terrain.roadPrefab = Prefab("Road").transform;
-		terrain.backGround1_T = Quad("Background1"); terrain.backGround2_T = Quad("Background2"); terrain.backGround3_T = Quad("Background3");
+		foreach (string name in new[] { "GreekTerrain", "WaterTerrain" }) {	// Labyrinth loads the terrain of the floor's scene
+			GreekTerrain terrain = ((GameObject)Resources.Load(name)).AddComponent<GreekTerrain>();
+			terrain.roadPrefab = Prefab("Road").transform;
+			terrain.backGround1_T = Quad("Background1"); terrain.backGround2_T = Quad("Background2"); terrain.backGround3_T = Quad("Background3");
+		}
 		GameObject rig = new GameObject("CameraRig");
+		rig.AddComponent<Animation>();	// it shakes as the boss appears
 		Make<LabyrinthCamera>("LabyrinthCamera", c => c.transform.parent = rig.transform, g => g.AddComponent<Camera>());
 		Make<InactivatePuzzle>("InactivatePuzzle");
 		Make<MovePuzzleGem>("MovePuzzleGem", m => m.enabled = false);
-		Make<Labyrinth>("Labyrinth");
+		Make<Labyrinth>("Labyrinth", l => {
+			Func<string, ParticleSystem> effect = n => new GameObject(n).AddComponent<ParticleSystem>();
+			l.warning_Prefab = Prefab("Warning");	// the last wave's alert
+			l.card_Prefab = Prefab("Card", g => {	// a card an enemy drops
+				GameObject body = new GameObject("CardBody");
+				body.AddComponent<MeshFilter>().mesh = new Mesh();
+				body.AddComponent<Animation>();
+				body.transform.parent = g.transform;
+				g.AddComponent<CardController>().cardBody = body;
+			});
+			l.HPRecoverEffect = effect("HPRecover"); l.HPRecoverEffect1 = effect("HPRecover1"); l.HPRecoverEffect2 = effect("HPRecover2");
+		});
 		Make<Puzzle>("Puzzle", p => {
 			p.timeBarPrefab = Quad("TimeBar");
 			Transform inner = new GameObject("TimeBarInner").transform;
@@ -217,5 +242,42 @@ public static class TestBattle
 		});
 		Make<ActiveSkillControl>("ActiveSkillControl");
 		Host.Step();
+
+		// The effects the enemy attributes load, with the parts they use.
+		Func<string, GameObject> load = n => (GameObject)Resources.Load(n);
+		load("HealCanAttackBossEffect").AddComponent<ParticleSystem>();
+		foreach (string name in new[] { "ElementStateEffect", "groundImpact_1" })
+			for (int i = 1; i < 7; i++) { var part = new GameObject(name + i); part.AddComponent<ParticleSystem>(); part.transform.parent = load(name).transform; }
+		tk2dSprite icon = load("ElementIcon").AddComponent<tk2dSprite>();
+		icon.Collection = icon.gameObject.AddComponent<tk2dSpriteCollectionData>();
+		load("BossRecoverEffect").AddComponent<BossRecoverEffectControl>().particles = new ParticleSystem[0];
+	}
+
+	// What of CoreScene the end of a battle goes through (Core.GamePlayVictory/GamePlayDefeat): the menu layer with
+	// its camera, background and overlay (set up as Core.Awake does), Core and the view controller as their
+	// instances (Core.Awake and ViewController.Setup build all of CoreScene's menus from its prefabs, which these
+	// tests don't hold); the views are blank empty views.
+	protected static void LoadCoreScene()
+	{
+		Func<string, GameObject> go = n => new GameObject(n);
+		GameObject core = go("Core");
+		core.SetActive(false);
+		typeof(Core).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, core.AddComponent<Core>());
+		MenuLayer menu = Make<MenuLayer>("MenuLayer", m => {
+			m.enabled = false;	// its Start wires the footer's buttons and the helper's card icon
+			m.interface_Camera = go("InterfaceCamera").AddComponent<Camera>();
+			m.menulayerContainer = go("Container");
+			m.background_GO = go("Background");
+			m.overlay_Sprite = go("Overlay").AddComponent<tk2dSprite>();
+			m.menuLayerHeader = go("Header").AddComponent<MenuLayerHeader>();
+			m.menuLayerHeader.expBar_9Sprite = go("ExpBar").AddComponent<tk2dSlicedSprite>();
+			m.menuLayerFooter = go("Footer").AddComponent<MenuLayerFooter>();
+			MenuLayerFooter f = m.menuLayerFooter;
+			f.teamHover_R = f.inventoryHover_R = f.shopHover_R = f.socialHover_R = f.ballTankHover_R = go("Hover").AddComponent<MeshRenderer>();
+		});
+		menu.Setup();
+		typeof(ViewController).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, go("ViewController").AddComponent<ViewController>());
+		foreach (var (path, index) in new[] { ("General/Empty_VP", ViewIndex.EMPTY_VIEW), ("WorldMap/Result_VP", ViewIndex.WORLDMAP_GAME_PLAY_RESULT), ("WorldMap/Stage_VP", ViewIndex.WORLDMAP_STAGE) })
+			((GameObject)Resources.Load(path, typeof(GameObject))).AddComponent<Empty_View>().viewIdentifier = index;
 	}
 }

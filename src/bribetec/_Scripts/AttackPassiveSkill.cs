@@ -3,37 +3,10 @@ using UnityEngine;
 /// <summary>
 /// 全員の攻撃力・回復力アップ: every monster's attack and recover x multiplier.
 /// </summary>
-public class IncreaseRecoverAttack : PassiveSkill2
+public class IncreaseRecoverAttack : IncreaseRecoverAttackBaseOnRace
 {
-	float _multiplier;
-	float _addedRecover;
-
-	public IncreaseRecoverAttack(float multiplier)
+	public IncreaseRecoverAttack(float multiplier) : base(ANY_RACE, multiplier)
 	{
-		_multiplier = multiplier;
-	}
-
-	public override void Activate(PlayerMonsterInstance caster)
-	{
-		_addedRecover = 0;
-		for(int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
-		{
-			PlayerMonsterData data = Labyrinth.LevelPlayerMonster[i].mData;
-			_addedRecover += data.mRecover * (_multiplier - 1);
-			data.mRecover *= _multiplier;
-			data.mAttack *= _multiplier;
-		}
-		PlayerData.mHeal += _addedRecover;
-	}
-
-	public override void DeActivate(PlayerMonsterInstance caster)
-	{
-		for(int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
-		{
-			Labyrinth.LevelPlayerMonster[i].mData.mRecover /= _multiplier;
-			Labyrinth.LevelPlayerMonster[i].mData.mAttack /= _multiplier;
-		}
-		PlayerData.mHeal -= _addedRecover;
 	}
 }
 

@@ -40,186 +40,173 @@ public class IncreaseSpecificRaceDamage : PassiveSkill2
 }
 
 /// <summary>
-/// 指定種族のHPアップ: the race's HP x multiplier, and the team's HP with it.
+/// Base of the skills that raise the stats of the team's monsters of the race (of every race where race is ANY_RACE)
+/// while active: Raise changes one monster and gives what it adds to the team, Lower takes the change back.
 /// </summary>
-public class IncreaseHPBasedOnRace : PassiveSkill2
+public abstract class RaceStatPassiveSkill : PassiveSkill2
 {
+	protected const int ANY_RACE = -1;
 	int _race;
-	float _multiplier;
-	float _addedHP;
+	protected float _multiplier;
 
-	public IncreaseHPBasedOnRace(int race, float multiplier)
+	protected RaceStatPassiveSkill(int race, float multiplier)
 	{
 		_race = race;
 		_multiplier = multiplier;
 	}
 
-	public override void Activate(PlayerMonsterInstance caster)
+	protected abstract float Raise(PlayerMonsterData data);
+	protected abstract void Lower(PlayerMonsterData data);
+
+	/// Raises the monsters of the race; gives what they add to the team.
+	protected float RaiseRace()
 	{
-		_addedHP = 0;
+		float added = 0;
 		for(int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
 		{
 			PlayerMonsterData data = Labyrinth.LevelPlayerMonster[i].mData;
-			if(data.race == _race)
+			if(_race == ANY_RACE || data.race == _race)
 			{
-				_addedHP += data.mHP * (_multiplier - 1);
-				data.mHP *= _multiplier;
+				added += Raise(data);
 			}
 		}
+		return added;
+	}
+
+	protected void LowerRace()
+	{
+		for(int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
+		{
+			PlayerMonsterData data = Labyrinth.LevelPlayerMonster[i].mData;
+			if(_race == ANY_RACE || data.race == _race)
+			{
+				Lower(data);
+			}
+		}
+	}
+}
+
+/// <summary>
+/// 指定種族のHPアップ: the race's HP x multiplier, and the team's HP with it.
+/// </summary>
+public class IncreaseHPBasedOnRace : RaceStatPassiveSkill
+{
+	float _addedHP;
+
+	public IncreaseHPBasedOnRace(int race, float multiplier) : base(race, multiplier)
+	{
+	}
+
+	public override void Activate(PlayerMonsterInstance caster)
+	{
+		_addedHP = RaiseRace();
 		PlayerData.mMaxHP += _addedHP;
 		PlayerData.mCurrentHP += _addedHP;
 	}
 
 	public override void DeActivate(PlayerMonsterInstance caster)
 	{
-		for(int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
-		{
-			if(Labyrinth.LevelPlayerMonster[i].mData.race == _race)
-			{
-				Labyrinth.LevelPlayerMonster[i].mData.mHP /= _multiplier;
-			}
-		}
+		LowerRace();
 		PlayerData.mMaxHP -= _addedHP;
 		if(PlayerData.mCurrentHP > PlayerData.mMaxHP)
 		{
 			PlayerData.mCurrentHP = PlayerData.mMaxHP;
 		}
 	}
+
+	protected override float Raise(PlayerMonsterData data)
+	{
+		float added = data.mHP * (_multiplier - 1);
+		data.mHP *= _multiplier;
+		return added;
+	}
+
+	protected override void Lower(PlayerMonsterData data)
+	{
+		data.mHP /= _multiplier;
+	}
 }
 
 /// <summary>
 /// 指定種族の回復力アップ: the race's recover x multiplier, and the team's heal with it.
 /// </summary>
-public class IncreaseRecoverBasedOnRace : PassiveSkill2
+public class IncreaseRecoverBasedOnRace : RaceStatPassiveSkill
 {
-	int _race;
-	float _multiplier;
 	float _addedRecover;
 
-	public IncreaseRecoverBasedOnRace(int race, float multiplier)
+	public IncreaseRecoverBasedOnRace(int race, float multiplier) : base(race, multiplier)
 	{
-		_race = race;
-		_multiplier = multiplier;
 	}
 
 	public override void Activate(PlayerMonsterInstance caster)
 	{
-		_addedRecover = 0;
-		for(int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
-		{
-			PlayerMonsterData data = Labyrinth.LevelPlayerMonster[i].mData;
-			if(data.race == _race)
-			{
-				_addedRecover += data.mRecover * (_multiplier - 1);
-				data.mRecover *= _multiplier;
-			}
-		}
+		_addedRecover = RaiseRace();
 		PlayerData.mHeal += _addedRecover;
 	}
 
 	public override void DeActivate(PlayerMonsterInstance caster)
 	{
-		for(int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
-		{
-			if(Labyrinth.LevelPlayerMonster[i].mData.race == _race)
-			{
-				Labyrinth.LevelPlayerMonster[i].mData.mRecover /= _multiplier;
-			}
-		}
+		LowerRace();
 		PlayerData.mHeal -= _addedRecover;
+	}
+
+	protected override float Raise(PlayerMonsterData data)
+	{
+		float added = data.mRecover * (_multiplier - 1);
+		data.mRecover *= _multiplier;
+		return added;
+	}
+
+	protected override void Lower(PlayerMonsterData data)
+	{
+		data.mRecover /= _multiplier;
 	}
 }
 
 /// <summary>
 /// 指定種族の攻撃力・回復力アップ: the race's attack and recover x multiplier.
 /// </summary>
-public class IncreaseRecoverAttackBaseOnRace : PassiveSkill2
+public class IncreaseRecoverAttackBaseOnRace : IncreaseRecoverBasedOnRace
 {
-	int _race;
-	float _multiplier;
-	float _addedRecover;
-
-	public IncreaseRecoverAttackBaseOnRace(int race, float multiplier)
+	public IncreaseRecoverAttackBaseOnRace(int race, float multiplier) : base(race, multiplier)
 	{
-		_race = race;
-		_multiplier = multiplier;
 	}
 
-	public override void Activate(PlayerMonsterInstance caster)
+	protected override float Raise(PlayerMonsterData data)
 	{
-		_addedRecover = 0;
-		for(int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
-		{
-			PlayerMonsterData data = Labyrinth.LevelPlayerMonster[i].mData;
-			if(data.race == _race)
-			{
-				_addedRecover += data.mRecover * (_multiplier - 1);
-				data.mRecover *= _multiplier;
-				data.mAttack *= _multiplier;
-			}
-		}
-		PlayerData.mHeal += _addedRecover;
+		data.mAttack *= _multiplier;
+		return base.Raise(data);
 	}
 
-	public override void DeActivate(PlayerMonsterInstance caster)
+	protected override void Lower(PlayerMonsterData data)
 	{
-		for(int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
-		{
-			PlayerMonsterData data = Labyrinth.LevelPlayerMonster[i].mData;
-			if(data.race == _race)
-			{
-				data.mRecover /= _multiplier;
-				data.mAttack /= _multiplier;
-			}
-		}
-		PlayerData.mHeal -= _addedRecover;
+		base.Lower(data);
+		data.mAttack /= _multiplier;
 	}
 }
 
 /// <summary>
 /// 指定種族の攻撃力アップ・回復力固定加算: the race's attack x multiplier and recover + a fixed value.
 /// </summary>
-public class IncreaseAttackFixedRecoverBasedOnRace : PassiveSkill2
+public class IncreaseAttackFixedRecoverBasedOnRace : IncreaseRecoverBasedOnRace
 {
-	int _race;
-	float _multiplier;
 	int _recover;
-	float _addedRecover;
 
-	public IncreaseAttackFixedRecoverBasedOnRace(int race, float multiplier, int recover)
+	public IncreaseAttackFixedRecoverBasedOnRace(int race, float multiplier, int recover) : base(race, multiplier)
 	{
-		_race = race;
-		_multiplier = multiplier;
 		_recover = recover;
 	}
 
-	public override void Activate(PlayerMonsterInstance caster)
+	protected override float Raise(PlayerMonsterData data)
 	{
-		_addedRecover = 0;
-		for(int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
-		{
-			PlayerMonsterData data = Labyrinth.LevelPlayerMonster[i].mData;
-			if(data.race == _race)
-			{
-				_addedRecover += _recover;
-				data.mRecover += _recover;
-				data.mAttack *= _multiplier;
-			}
-		}
-		PlayerData.mHeal += _addedRecover;
+		data.mRecover += _recover;
+		data.mAttack *= _multiplier;
+		return _recover;
 	}
 
-	public override void DeActivate(PlayerMonsterInstance caster)
+	protected override void Lower(PlayerMonsterData data)
 	{
-		for(int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++)
-		{
-			PlayerMonsterData data = Labyrinth.LevelPlayerMonster[i].mData;
-			if(data.race == _race)
-			{
-				data.mRecover -= _recover;
-				data.mAttack /= _multiplier;
-			}
-		}
-		PlayerData.mHeal -= _addedRecover;
+		data.mRecover -= _recover;
+		data.mAttack /= _multiplier;
 	}
 }

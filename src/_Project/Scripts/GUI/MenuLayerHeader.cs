@@ -66,43 +66,37 @@ public class MenuLayerHeader : iMonoBehaviour {
 
 	#region Walk and Hide
 	public void WalkOut(float delay) {
-		//cancel previous "Move" event
-		iTween.Stop(this.gameObject);
-		transform.localPosition = new Vector3(transform.localPosition.x, targetPositionY, transform.localPosition.z);
-
-		iTween.MoveTo(this.gameObject, iTween.Hash(
-			"y", startPositionY,
-			"islocal", true,
-			"time", 0.3f,
-			"easetype", iTween.EaseType.easeInCubic,
-			"delay", delay
-		));
+		_Walk(targetPositionY, startPositionY, iTween.EaseType.easeInCubic, delay);
 	}
 
 	public void ForceOut() {
-		iTween.Stop(this.gameObject);
-		transform.localPosition = new Vector3(transform.localPosition.x, startPositionY, transform.localPosition.z);
+		_Place(startPositionY);
 	}
 
 	public float WalkIn(float delay) {
-		//cancel previous "Move" event
-		iTween.Stop(this.gameObject);
-		transform.localPosition = new Vector3(transform.localPosition.x, startPositionY, transform.localPosition.z);
-
-		iTween.MoveTo(this.gameObject, iTween.Hash(
-			"y", targetPositionY,
-			"islocal", true,
-			"time", 0.3f,
-			"easetype", iTween.EaseType.easeOutCubic,
-			"delay", delay
-		));
-
-		return 0.3f;
+		return _Walk(startPositionY, targetPositionY, iTween.EaseType.easeOutCubic, delay);
 	}
 
 	public void ForceIn() {
+		_Place(targetPositionY);
+	}
+
+	//cancels the previous "Move" event and sets the header at y
+	private void _Place(float y) {
 		iTween.Stop(this.gameObject);
-		transform.localPosition = new Vector3(transform.localPosition.x, targetPositionY, transform.localPosition.z);
+		transform.localPosition = new Vector3(transform.localPosition.x, y, transform.localPosition.z);
+	}
+
+	private float _Walk(float fromY, float toY, iTween.EaseType easeType, float delay) {
+		_Place(fromY);
+		iTween.MoveTo(this.gameObject, iTween.Hash(
+			"y", toY,
+			"islocal", true,
+			"time", 0.3f,
+			"easetype", easeType,
+			"delay", delay
+		));
+		return 0.3f;
 	}
 	#endregion
 }
