@@ -8,9 +8,7 @@ namespace GameServer {
 		public StartData start;
 		public LevelData perLevel;
 		public int[] userExp;
-		public int staminaSeconds;
-		public PriceData prices;
-		public int extendStep, maxInventoryCapacity, maxFriendsCapacity;
+		public int staminaSeconds, diamondPrice, extendStep, maxInventoryCapacity, maxFriendsCapacity;
 		public FriendPointData friendPoints;
 		public Dictionary<string, DrawData> luckyDraw;
 		public string[] monsters, normalSkills, teamSkills;
@@ -18,18 +16,17 @@ namespace GameServer {
 		public FloorData[] floors;
 		public NpcData[] helpers;
 
-		public class StartData { public int level, coin, diamond, friendPoint, maxStamina, teamSize, teamRoom, inventoryCapacity, friendsCapacity; public Dictionary<string, int> partners; public int[] cards; public RewardData[] rewards; }
+		public class StartData { public int coin, diamond, friendPoint, maxStamina, teamSize, teamRoom, inventoryCapacity, friendsCapacity; public Dictionary<string, int> partners; public int[] cards; public RewardData[] rewards; }
 		public class LevelData { public int maxStamina, teamSize; }
-		public class PriceData { public int retry, restoreStamina, extendBox, extendFriend; }
 		public class FriendPointData { public int friend, other; }
 		public class DrawData { public int cost; public int[] monsters; }
 		public class RewardData { public int rewardType; public string rewardValue, title; }
-		public class StageData { public int stageId, prevId, nextId, zoneId, type, stoneType, clearDiamonds; public string name; public int? scene; }
-		public class FloorData { public int floorId, stageId, index, stamina, bossMonsterId, exp, maxTeamCost; public string name; public int? stoneType, tutorialStep; public WaveData[] waves; }
+		public class StageData { public int stageId, zoneId, type, stoneType, scene, clearDiamonds; public string name; }
+		public class FloorData { public int floorId, stageId, index, stamina, bossMonsterId, exp, maxTeamCost; public string name; public WaveData[] waves; }
 		public class WaveData { public bool alert; public EnemyData[] enemies; }
-		public class EnemyData { public int monsterId, level, characteristic; public EnemyData child; public LootData loot; public Dictionary<string, int> extras; }
+		public class EnemyData { public int monsterId, level, characteristic; public LootData loot; }
 		public class LootData { public string type; public int amount, monsterId; }
-		public class NpcData { public int uid, level, attribute, monsterId, cardLevel, skillLevel; public string name; }
+		public class NpcData { public int uid, level, monsterId; public string name; }
 
 		/// <summary>One monster row, with the fields the server's rules use (indexes of Monster(string[])).</summary>
 		public class MonsterRow {
@@ -50,7 +47,7 @@ namespace GameServer {
 		public Dictionary<int, MonsterRow> monsterRows = new Dictionary<int, MonsterRow>();
 
 		public static MasterData Load(string path) {
-			var data = JsonSerializer.Deserialize<MasterData>(File.ReadAllText(path), new JsonSerializerOptions { IncludeFields = true, ReadCommentHandling = JsonCommentHandling.Skip });
+			var data = JsonSerializer.Deserialize<MasterData>(File.ReadAllText(path), new JsonSerializerOptions { IncludeFields = true });
 			foreach (string row in data.monsters) { var m = new MonsterRow(row); data.monsterRows[m.id] = m; }
 			return data;
 		}

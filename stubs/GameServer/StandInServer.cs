@@ -11,10 +11,9 @@ using System.Text.Json;
 using System.Threading;
 
 namespace GameServer {
-	public sealed class StandInServer : IDisposable {
+	public sealed class StandInServer {
 		readonly HttpListener _listener;
 		readonly World _world;
-		readonly Thread _thread;
 
 		/// <summary>The server's address, e.g. "http://127.0.0.1:PORT/": the value for Core.Config.API_Config_Base_URL.</summary>
 		public string BaseUrl { get; private set; }
@@ -23,14 +22,12 @@ namespace GameServer {
 			_listener = listener;
 			BaseUrl = baseUrl;
 			_world = new World(data, baseUrl);
-			_thread = new Thread(Serve) { IsBackground = true, Name = "GameServer" };
-			_thread.Start();
+			new Thread(Serve) { IsBackground = true, Name = "GameServer" }.Start();
 		}
 
-		/// <summary>Starts a server on a free port of 127.0.0.1 with the master data file beside this assembly (or the one given).</summary>
-		public static StandInServer Start(string dataFile = null) {
-			dataFile = dataFile ?? Path.Combine(Path.GetDirectoryName(typeof(StandInServer).Assembly.Location), "GameServer.data.json");
-			MasterData data = MasterData.Load(dataFile);
+		/// <summary>Starts a server on a free port of 127.0.0.1 with the master data file beside this assembly.</summary>
+		public static StandInServer Start() {
+			MasterData data = MasterData.Load(Path.Combine(Path.GetDirectoryName(typeof(StandInServer).Assembly.Location), "GameServer.data.json"));
 			for (int attempt = 0; ; attempt++) {
 				var probe = new TcpListener(IPAddress.Loopback, 0);
 				probe.Start();
@@ -51,21 +48,9 @@ namespace GameServer {
 			}
 		}
 
-		public void Stop() {
-			if (_listener.IsListening) _listener.Stop();
-			_listener.Close();
-		}
-
-		public void Dispose() { Stop(); }
-
 		void Serve() {
 			while (true) {
-				HttpListenerContext context;
-				try {
-					context = _listener.GetContext();
-				} catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is InvalidOperationException) {
-					return;
-				}
+				HttpListenerContext context = _listener.GetContext();
 				try {
 					Answer(context);
 				} catch (Exception e) {
@@ -88,8 +73,7 @@ namespace GameServer {
 				if (path.StartsWith("/config/") && path.EndsWith(".json")) reply = _world.Config();
 				else if (path.StartsWith("/api/")) reply = _world.Handle(path.Substring(5), param);
 			}
-			if (path.StartsWith("/chat/")) Write(context.Response, 200, "text/plain", "Chat " + path.Substring(6));
-			else if (reply == null) Write(context.Response, 404, "text/plain", "Not found: " + path);
+			if (reply == null) Write(context.Response, 404, "text/plain", "Not found: " + path);
 			else Write(context.Response, 200, "application/json", JsonSerializer.Serialize(reply));
 		}
 

@@ -11,22 +11,20 @@ namespace GameServer {
 		public const int Success = 1, ShowMessage = 5, UnknownError = 7, Logout = 11;
 
 		class CardRec { public int cardId, monsterId, exp, level, skillLevel; }
-		class RewardRec { public int rewardId, rewardType, claimed; public string rewardValue, title; }
+		class RewardRec { public int rewardId, rewardType; public string rewardValue, title; }
 		class Run { public int floorId, helperUid; public string hash; public List<MasterData.LootData> loot = new List<MasterData.LootData>(); public int killCoin; }
 		class Account {
-			public int uid, level, exp, attribute, coin, diamond, friendPoint, currentStamina, maxStamina, teamSize, teamRoom, inventoryCapacity, friendsCapacity, helperCardId, newFriend;
+			public int uid, level = 1, exp, attribute, coin, diamond, friendPoint, currentStamina, inventoryCapacity, friendsCapacity, helperCardId, newFriend;
 			public long lastLogin, lastStaminaRecharge;
 			public string uniqueKey, name, session = string.Empty, loginType = "device";
-			public bool npc;
 			public List<CardRec> cards = new List<CardRec>();
 			public string[] teams = Enumerable.Repeat("0,0,0,0,0", 5).ToArray();
-			public SortedSet<int> completedStages = new SortedSet<int>(), completedFloors = new SortedSet<int>(), playedFloors = new SortedSet<int>(), collected = new SortedSet<int>(), appeared = new SortedSet<int>();
+			public SortedSet<int> completedFloors = new SortedSet<int>(), playedFloors = new SortedSet<int>(), collected = new SortedSet<int>(), appeared = new SortedSet<int>();
 			public int[] bookmarks = new int[0];
 			public List<int> friends = new List<int>(), requests = new List<int>();
 			public List<RewardRec> rewards = new List<RewardRec>();
 			public Run run;
 			public CardRec Card(int id) { return cards.FirstOrDefault(c => c.cardId == id); }
-			public IEnumerable<int> TeamCardIds { get { return teams.SelectMany(t => t.Split(',')).Select(int.Parse).Where(id => id != 0); } }
 		}
 
 		readonly MasterData _md;
@@ -42,44 +40,36 @@ namespace GameServer {
 			_baseUrl = baseUrl;
 			_endpoints = Endpoints();
 			foreach (var h in data.helpers) {
-				var a = new Account { uid = h.uid, name = h.name, level = h.level, attribute = h.attribute, npc = true, friendsCapacity = data.start.friendsCapacity, lastLogin = Now };
-				var card = NewCard(a, h.monsterId, h.cardLevel);
-				card.skillLevel = h.skillLevel;
-				a.helperCardId = card.cardId;
-				a.teams[0] = card.cardId + ",0,0,0,0";
+				var a = new Account { uid = h.uid, name = h.name, level = h.level, attribute = data.monsterRows[h.monsterId].attribute, friendsCapacity = data.start.friendsCapacity, lastLogin = Now };
+				a.helperCardId = NewCard(a, h.monsterId, h.level).cardId;
+				a.teams[0] = a.helperCardId + ",0,0,0,0";
 				_accounts[a.uid] = a;
 			}
 		}
 
 		static long Now { get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
 
-		/// <summary>The config file (config/{namespace}/{platform}.json): the fields Game.SetConfig reads.</summary>
+		/// <summary>The config file (config/{namespace}/{platform}.json): the fields Game.SetConfig reads (the others are left empty).</summary>
 		public Dictionary<string, object> Config() {
-			return new Dictionary<string, object> {
-				{ "respond", Success }, { "api_url", _baseUrl + "api/" }, { "patch_url_android", string.Empty },
-				{ "showFacebook", 0 }, { "showTwitter", 0 }, { "showWeibo", 0 }, { "analytics_id", string.Empty },
-				{ "support_url", string.Empty }, { "dfp_android_low", string.Empty }, { "dfp_android_high", string.Empty }, { "dfp_id", string.Empty }
-			};
+			return new Dictionary<string, object> { { "respond", Success }, { "api_url", _baseUrl + "api/" } };
 		}
 
 		/// <summary>Answers api/{path}; null for an unknown path.</summary>
 		public Dictionary<string, object> Handle(string path, Dictionary<string, string> param) {
 			_p = param;
 			switch (path) {
-				case "user/check_exist": return Ok(null, new { exist = _accounts.Values.Any(a => a.uniqueKey != null && a.uniqueKey == S("uniqueKey")) });
-				case "user/verify": return Ok(null, new { exist = _accounts.Values.Any(a => a.uniqueKey != null && a.uniqueKey == S("device")) });
+				case "user/check_exist": return Ok(null, new { exist = ByKey(S("uniqueKey")) != null });
+				case "user/verify": return Ok(null, new { exist = ByKey(S("device")) != null });
 				case "user/bind": return Ok(null, new { uniqueKey = S("type") + ":" + (S("user_id") != string.Empty ? S("user_id") : S("code")) });
 				case "user/register": return Register();
-				case "user/login": return Login();
+				case "user/login": Account known = ByKey(S("uniqueKey")); return known == null ? Refuse(ShowMessage, "No account for this device.") : LoginReply(known, false);
 			}
 			Func<Account, Dictionary<string, object>> endpoint;
 			if (!_endpoints.TryGetValue(path, out endpoint)) return null;
-			Account me;
-			if (!_accounts.TryGetValue(I("uid"), out me) || me.npc || me.session == string.Empty || me.session != S("session")) {
-				return Refuse(Logout, "Session expired.");
-			}
+			Account me = Other(I("uid"));
+			if (me == null || me.session == string.Empty || me.session != S("session")) return Refuse(Logout, "Session expired.");
 			RegenStamina(me);
-			if (_p.ContainsKey("bookmarks")) me.bookmarks = S("bookmarks").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray();
+			if (_p.ContainsKey("bookmarks")) me.bookmarks = Ids(S("bookmarks")).ToArray();
 			return endpoint(me);
 		}
 
@@ -102,182 +92,149 @@ namespace GameServer {
 				{ "card/merge", Merge },
 				{ "card/evolve", Evolve },
 				{ "card/sell", Sell },
-				{ "floor/helpers", me => Ok(me, new { helperList = HelperRows(me) }) },
+				{ "floor/helpers", me => Ok(null, new { helperList = Rows(me, _accounts.Keys.Where(uid => uid != me.uid).OrderBy(uid => !me.friends.Contains(uid)).Take(10)) }) },
 				{ "floor/enter", EnterFloor },
-				{ "floor/retry", me => {
-					if (me.run == null || me.run.floorId != I("floorId")) return Refuse(ShowMessage, "You are not on this floor.");
-					if (me.diamond < _md.prices.retry) return Refuse(UnknownError, "Not enough diamonds.");
-					me.diamond -= _md.prices.retry;
-					return Ok(me);
-				} },
+				{ "floor/retry", me => me.run == null || me.run.floorId != I("floorId") ? Refuse(ShowMessage, "You are not on this floor.") : Buy(me, () => { }, null, UnknownError) },
 				{ "floor/complete", CompleteFloor },
 				{ "floor/fail", me => { me.run = null; return Ok(me); } },
-				{ "user/diamond/restore_stamina", me => {
-					if (me.diamond < _md.prices.restoreStamina) return Refuse(ShowMessage, "Not enough diamonds.");
-					me.diamond -= _md.prices.restoreStamina;
-					me.currentStamina = me.maxStamina;
-					return Ok(me);
-				} },
-				{ "user/diamond/extend_box", me => {
-					if (me.diamond < _md.prices.extendBox) return Refuse(ShowMessage, "Not enough diamonds.");
-					if (me.inventoryCapacity >= _md.maxInventoryCapacity) return Refuse(ShowMessage, "The box is at its largest.");
-					me.diamond -= _md.prices.extendBox;
-					me.inventoryCapacity = Math.Min(_md.maxInventoryCapacity, me.inventoryCapacity + _md.extendStep);
-					return Ok(me);
-				} },
-				{ "user/diamond/extend_friend", me => {
-					if (me.diamond < _md.prices.extendFriend) return Refuse(ShowMessage, "Not enough diamonds.");
-					if (me.friendsCapacity >= _md.maxFriendsCapacity) return Refuse(ShowMessage, "The friend list is at its largest.");
-					me.diamond -= _md.prices.extendFriend;
-					me.friendsCapacity = Math.Min(_md.maxFriendsCapacity, me.friendsCapacity + _md.extendStep);
-					return Ok(me);
-				} },
+				{ "user/diamond/restore_stamina", me => Buy(me, () => me.currentStamina = MaxStamina(me)) },
+				{ "user/diamond/extend_box", me => Buy(me, () => me.inventoryCapacity = Math.Min(_md.maxInventoryCapacity, me.inventoryCapacity + _md.extendStep),
+					me.inventoryCapacity >= _md.maxInventoryCapacity ? "The box is at its largest." : null) },
+				{ "user/diamond/extend_friend", me => Buy(me, () => me.friendsCapacity = Math.Min(_md.maxFriendsCapacity, me.friendsCapacity + _md.extendStep),
+					me.friendsCapacity >= _md.maxFriendsCapacity ? "The friend list is at its largest." : null) },
 				{ "user/diamond/luckydraw", me => LuckyDraw(me, "diamond") },
 				{ "user/friendpoint/luckydraw", me => LuckyDraw(me, "friendpoint") },
 				{ "user/search", me => {
 					Account target = Other(I("targetUid"));
 					if (target == null || target == me) return Refuse(UnknownError, "No such player.");
-					return Ok(me, new { user = HelperObject(me, target) });
+					return Ok(null, new { user = HelperObject(me, target) });
 				} },
-				{ "user/request/list", me => Ok(me, new { friendRequestList = me.requests.Select(uid => Row(_accounts[uid], me)).ToArray() }) },
+				{ "user/request/list", me => Ok(null, new { friendRequestList = Rows(me, me.requests) }) },
 				{ "user/request/send", SendRequest },
 				{ "user/request/accept", me => {
 					Account target = Other(I("targetUid"));
 					if (target == null || !me.requests.Contains(target.uid)) return Refuse(UnknownError, "No such request.");
-					if (me.friends.Count >= me.friendsCapacity || target.friends.Count >= target.friendsCapacity) return Refuse(UnknownError, "Friend list full.");
+					if (Full(me) || Full(target)) return Refuse(UnknownError, "Friend list full.");
 					MakeFriends(me, target);
-					return Ok(me);
+					return Ok(null);
 				} },
-				{ "user/request/remove", me => { me.requests.Remove(I("targetUid")); return Ok(me); } },
+				{ "user/request/remove", me => { me.requests.Remove(I("targetUid")); return Ok(null); } },
 				{ "user/request/accept_all", me => {
-					foreach (int uid in me.requests.ToList()) {
-						if (me.friends.Count >= me.friendsCapacity) break;
-						if (_accounts[uid].friends.Count < _accounts[uid].friendsCapacity) MakeFriends(me, _accounts[uid]);
-					}
-					return Ok(me, new { friendRequestList = me.requests.Select(uid => Row(_accounts[uid], me)).ToArray() });
+					foreach (int uid in me.requests.ToList()) if (!Full(me) && !Full(_accounts[uid])) MakeFriends(me, _accounts[uid]);
+					return Ok(me, new { friendRequestList = Rows(me, me.requests) });
 				} },
-				{ "user/request/delete_all", me => { me.requests.Clear(); return Ok(me); } },
-				{ "user/friend/list", me => { me.newFriend = 0; return Ok(me, new { friendList = me.friends.Select(uid => Row(_accounts[uid], me)).ToArray() }); } },
+				{ "user/request/delete_all", me => { me.requests.Clear(); return Ok(null); } },
+				{ "user/friend/list", me => { me.newFriend = 0; return Ok(null, new { friendList = Rows(me, me.friends) }); } },
 				{ "user/friend/remove", me => {
 					Account target = Other(I("targetUid"));
 					if (target == null || !me.friends.Contains(target.uid)) return Refuse(ShowMessage, "Not a friend.");
 					me.friends.Remove(target.uid);
 					target.friends.Remove(me.uid);
-					return Ok(me);
+					return Ok(null);
 				} },
-				{ "user/reward/list", me => Ok(me, new { rewards = RewardList(me) }) },
+				{ "user/reward/list", me => Ok(null, new { rewards = RewardList(me) }) },
 				{ "user/reward/claim", ClaimReward },
 				{ "user/reward/remove", me => {
 					me.rewards.RemoveAll(r => r.rewardId == I("rewardId"));
-					return Ok(me, new { rewards = RewardList(me) });
+					return Ok(null, new { rewards = RewardList(me) });
 				} },
-				{ "user/achievement", me => Ok(me) },
-				{ "notification", me => Ok(me) },
+				{ "user/achievement", me => Ok(null) },
+				{ "notification", me => Ok(null) },
 				{ "chat", me => {
 					if (!me.friends.Contains(I("targetUid"))) return Refuse(UnknownError, "Not a friend.");
-					return Ok(me, new { url = _baseUrl + "chat/" + me.uid + "/" + I("targetUid") });
+					return Ok(null, new { url = _baseUrl + "chat/" + me.uid + "/" + I("targetUid") });
 				} }
 			};
 		}
 
 		#region Accounts
+		Account ByKey(string key) { return _accounts.Values.FirstOrDefault(a => a.uniqueKey == key); }
+
 		Dictionary<string, object> Register() {
 			string key = S("uniqueKey");
-			if (key == string.Empty || _accounts.Values.Any(a => a.uniqueKey == key)) return Refuse(ShowMessage, "This account already exists.");
+			if (key == string.Empty || ByKey(key) != null) return Refuse(ShowMessage, "This account already exists.");
 			if (!ValidName(S("name"))) return Refuse(ShowMessage, "Names have 1 to 8 characters.");
 			int partner;
 			if (!_md.start.partners.TryGetValue(S("attribute"), out partner)) return Refuse(ShowMessage, "Choose a partner.");
 			var st = _md.start;
 			var me = new Account {
-				uid = _nextUid++, uniqueKey = key, name = S("name"), loginType = S("type"), attribute = I("attribute"),
-				level = st.level, coin = st.coin, diamond = st.diamond, friendPoint = st.friendPoint, maxStamina = st.maxStamina, currentStamina = st.maxStamina,
-				teamSize = st.teamSize, teamRoom = st.teamRoom, inventoryCapacity = st.inventoryCapacity, friendsCapacity = st.friendsCapacity, lastStaminaRecharge = Now
+				uid = _nextUid++, uniqueKey = key, name = S("name"), loginType = S("type"), attribute = I("attribute"), coin = st.coin, diamond = st.diamond,
+				friendPoint = st.friendPoint, currentStamina = st.maxStamina, inventoryCapacity = st.inventoryCapacity, friendsCapacity = st.friendsCapacity
 			};
-			var partnerCard = NewCard(me, partner, 1);
+			me.helperCardId = NewCard(me, partner, 1).cardId;
 			foreach (int monsterId in st.cards) NewCard(me, monsterId, 1);
-			me.helperCardId = partnerCard.cardId;
-			me.teams[0] = partnerCard.cardId + ",0,0,0,0";
-			foreach (var r in st.rewards) AddReward(me, r.rewardType, r.rewardValue, r.title);
+			me.teams[0] = me.helperCardId + ",0,0,0,0";
+			foreach (var r in st.rewards) me.rewards.Add(new RewardRec { rewardId = _nextRewardId++, rewardType = r.rewardType, rewardValue = r.rewardValue, title = r.title });
 			_accounts[me.uid] = me;
 			return LoginReply(me, true);
-		}
-
-		Dictionary<string, object> Login() {
-			Account me = _accounts.Values.FirstOrDefault(a => a.uniqueKey != null && a.uniqueKey == S("uniqueKey"));
-			if (me == null) return Refuse(ShowMessage, "No account for this device.");
-			RegenStamina(me);
-			return LoginReply(me, false);
 		}
 
 		Dictionary<string, object> LoginReply(Account me, bool isNewUser) {
 			me.session = Guid.NewGuid().ToString("N");
 			me.lastLogin = Now;
+			RegenStamina(me);
 			var md = _md;
 			return Ok(me, new Dictionary<string, object> {
-				{ "isNewUser", isNewUser }, { "showMessage", false },
-				{ "normalSkills", md.normalSkills }, { "monsters", md.monsters }, { "teamSkills", md.teamSkills },
-				{ "stageList", md.stages.Select(s => string.Join("|", s.stageId, s.prevId, s.nextId, s.zoneId, s.type, "-", s.stoneType, string.Empty, string.Empty, s.name, s.scene.HasValue ? s.scene.ToString() : string.Empty).TrimEnd('|')).ToArray() },
-				{ "floorList", md.floors.Select(f => string.Join("|", f.floorId, f.stageId, f.index, f.name, f.stamina, f.waves.Length, f.bossMonsterId,
-					f.stoneType.HasValue ? f.stoneType.ToString() : string.Empty, f.maxTeamCost, f.tutorialStep.HasValue ? f.tutorialStep.ToString() : string.Empty)).ToArray() },
-				{ "stageBonus", new { stages = new object[0], startTime = 0, endTime = 0 } },
-				{ "stageMessage", string.Empty }, { "luckyDrawMessage", string.Empty }, { "dailyMessage", string.Empty }, { "rewardMessage", string.Empty }
+				{ "isNewUser", isNewUser }, { "normalSkills", md.normalSkills }, { "monsters", md.monsters }, { "teamSkills", md.teamSkills },
+				{ "stageList", md.stages.Select(s => string.Join("|", s.stageId, 0, 0, s.zoneId, s.type, "-", s.stoneType, string.Empty, string.Empty, s.name, s.scene)).ToArray() },
+				{ "floorList", md.floors.Select(f => string.Join("|", f.floorId, f.stageId, f.index, f.name, f.stamina, f.waves.Length, f.bossMonsterId, string.Empty, f.maxTeamCost)).ToArray() }
 			});
 		}
 
 		static bool ValidName(string name) { return name.Trim().Length > 0 && name.Length <= 8; }
 
+		int MaxStamina(Account me) { return _md.start.maxStamina + (me.level - 1) * _md.perLevel.maxStamina; }
+
+		int TeamSize(Account me) { return _md.start.teamSize + (me.level - 1) * _md.perLevel.teamSize; }
+
+		// Stamina comes back one point each staminaSeconds, up to the maximum.
 		void RegenStamina(Account me) {
-			long now = Now;
-			if (me.currentStamina >= me.maxStamina) { me.lastStaminaRecharge = now; return; }
-			long n = (now - me.lastStaminaRecharge) / _md.staminaSeconds;
-			if (n <= 0) return;
-			me.currentStamina = (int)Math.Min(me.maxStamina, me.currentStamina + n);
-			me.lastStaminaRecharge = me.currentStamina >= me.maxStamina ? now : me.lastStaminaRecharge + n * _md.staminaSeconds;
+			long n = (Now - me.lastStaminaRecharge) / _md.staminaSeconds;
+			me.currentStamina = (int)Math.Min(MaxStamina(me), me.currentStamina + n);
+			me.lastStaminaRecharge = me.currentStamina >= MaxStamina(me) ? Now : me.lastStaminaRecharge + n * _md.staminaSeconds;
 		}
 
-		void GainExp(Account me, int exp) {
-			me.exp += exp;
-			int level = 1;
-			while (level < _md.userExp.Length && _md.userExp[level] <= me.exp) level++;
-			if (level > me.level) {
-				me.maxStamina += (level - me.level) * _md.perLevel.maxStamina;
-				me.teamSize += (level - me.level) * _md.perLevel.teamSize;
-				me.currentStamina = Math.Max(me.currentStamina, me.maxStamina);
-				me.level = level;
-			}
+		/// <summary>Spends the price in diamonds on a purchase: refused with code when too few, or with full (the limit reached).</summary>
+		Dictionary<string, object> Buy(Account me, Action purchase, string full = null, int code = ShowMessage) {
+			if (me.diamond < _md.diamondPrice) return Refuse(code, "Not enough diamonds.");
+			if (full != null) return Refuse(ShowMessage, full);
+			me.diamond -= _md.diamondPrice;
+			purchase();
+			return Ok(me);
 		}
 		#endregion
 
 		#region Cards
 		CardRec NewCard(Account me, int monsterId, int level) {
-			var m = _md.monsterRows[monsterId];
-			var card = new CardRec { cardId = _nextCardId++, monsterId = monsterId, exp = m.LevelToExp(level), level = level, skillLevel = 1 };
+			var card = new CardRec { cardId = _nextCardId++, monsterId = monsterId, exp = _md.monsterRows[monsterId].LevelToExp(level), level = level, skillLevel = 1 };
 			me.cards.Add(card);
 			me.collected.Add(monsterId);
 			me.appeared.Add(monsterId);
 			return card;
 		}
 
+		static IEnumerable<int> Ids(string csv) { return csv.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).Where(id => id != 0); }
+
+		int Cost(Account me, IEnumerable<int> cardIds) { return cardIds.Sum(id => _md.monsterRows[me.Card(id).monsterId].size); }
+
+		static int ByLevel(int value, int increase, int level) { return value + increase * (level - 1); }
+
 		/// <summary>The cards named in targetCardIds, or null when one isn't the player's, is the source, or is in a team or the helper.</summary>
-		List<CardRec> Materials(Account me, int sourceId) {
-			var result = new List<CardRec>();
-			foreach (string s in S("targetCardIds").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)) {
-				int id;
-				CardRec card = int.TryParse(s, out id) ? me.Card(id) : null;
-				if (card == null || id == sourceId || id == me.helperCardId || me.TeamCardIds.Contains(id) || result.Contains(card)) return null;
-				result.Add(card);
-			}
-			return result.Count > 0 ? result : null;
+		List<CardRec> Materials(Account me) {
+			var ids = Ids(S("targetCardIds")).ToList();
+			if (ids.Count == 0 || ids.Distinct().Count() != ids.Count) return null;
+			if (ids.Any(id => me.Card(id) == null || id == I("sourceCardId") || id == me.helperCardId || me.teams.SelectMany(Ids).Contains(id))) return null;
+			return ids.Select(me.Card).ToList();
 		}
 
 		Dictionary<string, object> Merge(Account me) {
 			CardRec source = me.Card(I("sourceCardId"));
-			List<CardRec> targets = Materials(me, I("sourceCardId"));
+			List<CardRec> targets = Materials(me);
 			if (source == null || targets == null) return Refuse(ShowMessage, "These cards can't be merged.");
 			int cost = targets.Sum(t => t.level * 100);
 			if (me.coin < cost) return Refuse(ShowMessage, "Not enough coins.");
 			var m = _md.monsterRows[source.monsterId];
-			int exp = targets.Sum(t => _md.monsterRows[t.monsterId].baseMergeExp + _md.monsterRows[t.monsterId].incMergeExp * (t.level - 1));
+			int exp = targets.Sum(t => ByLevel(_md.monsterRows[t.monsterId].baseMergeExp, _md.monsterRows[t.monsterId].incMergeExp, t.level));
 			int bonus = targets.All(t => _md.monsterRows[t.monsterId].attribute == m.attribute) ? 1 : 0;
 			if (bonus == 1) exp = exp * 3 / 2;
 			me.coin -= cost;
@@ -289,7 +246,7 @@ namespace GameServer {
 
 		Dictionary<string, object> Evolve(Account me) {
 			CardRec source = me.Card(I("sourceCardId"));
-			List<CardRec> targets = Materials(me, I("sourceCardId"));
+			List<CardRec> targets = Materials(me);
 			if (source == null || targets == null) return Refuse(ShowMessage, "These cards can't evolve.");
 			var m = _md.monsterRows[source.monsterId];
 			if (m.evolveMonsterId == 0 || source.level < m.maxLevel) return Refuse(ShowMessage, "The card must be at its top level.");
@@ -307,24 +264,20 @@ namespace GameServer {
 		}
 
 		Dictionary<string, object> Sell(Account me) {
-			List<CardRec> targets = Materials(me, 0);
+			List<CardRec> targets = Materials(me);
 			if (targets == null) return Refuse(ShowMessage, "These cards can't be sold.");
-			me.coin += targets.Sum(t => _md.monsterRows[t.monsterId].baseSellCoin + _md.monsterRows[t.monsterId].incSellCoin * (t.level - 1));
+			me.coin += targets.Sum(t => ByLevel(_md.monsterRows[t.monsterId].baseSellCoin, _md.monsterRows[t.monsterId].incSellCoin, t.level));
 			me.cards.RemoveAll(targets.Contains);
 			return Ok(me);
 		}
 
 		Dictionary<string, object> SaveTeams(Account me) {
 			var teams = (string[])me.teams.Clone();
-			for (int i = 0; i < me.teamRoom; i++) {
-				if (!_p.ContainsKey("team" + i)) continue;
-				string[] ids = S("team" + i).Split(',');
-				int[] parsed = new int[ids.Length];
-				if (ids.Length != 5 || !ids.Select((s, k) => int.TryParse(s, out parsed[k])).All(ok => ok)) return Refuse(ShowMessage, "A team has five places.");
-				var cards = parsed.Where(id => id != 0).ToList();
-				if (parsed[0] == 0 || cards.Distinct().Count() != cards.Count || cards.Any(id => me.Card(id) == null)) return Refuse(ShowMessage, "This team can't be saved.");
-				if (cards.Sum(id => _md.monsterRows[me.Card(id).monsterId].size) > me.teamSize) return Refuse(ShowMessage, "The team costs too much.");
-				teams[i] = string.Join(",", parsed);
+			for (int i = 0; i < _md.start.teamRoom; i++) {
+				var cards = Ids(S("team" + i)).ToList();
+				if (S("team" + i).StartsWith("0,") || cards.Distinct().Count() != cards.Count || cards.Any(id => me.Card(id) == null)) return Refuse(ShowMessage, "This team can't be saved.");
+				if (Cost(me, cards) > TeamSize(me)) return Refuse(ShowMessage, "The team costs too much.");
+				teams[i] = S("team" + i);
 			}
 			me.teams = teams;
 			return Ok(me);
@@ -341,27 +294,23 @@ namespace GameServer {
 		#endregion
 
 		#region Floors
-		MasterData.FloorData FloorData(int id) { return _md.floors.FirstOrDefault(f => f.floorId == id); }
-
-		/// <summary>A floor is open when its stage's previous stage is cleared and the floor before it in its stage is cleared.</summary>
+		/// <summary>A floor is open when the floor before it in its stage is cleared.</summary>
 		bool FloorOpen(Account me, MasterData.FloorData f) {
-			var stage = _md.stages.First(s => s.stageId == f.stageId);
-			if (stage.prevId != 0 && !me.completedStages.Contains(stage.prevId)) return false;
 			var previous = _md.floors.FirstOrDefault(o => o.stageId == f.stageId && o.index == f.index - 1);
 			return previous == null || me.completedFloors.Contains(previous.floorId);
 		}
 
+		bool StageCleared(Account me, int stageId) { return _md.floors.Where(f => f.stageId == stageId).All(f => me.completedFloors.Contains(f.floorId)); }
+
 		Dictionary<string, object> EnterFloor(Account me) {
-			var floor = FloorData(I("floorId"));
+			var floor = _md.floors.FirstOrDefault(f => f.floorId == I("floorId"));
 			if (floor == null) return Refuse(ShowMessage, "No such floor.");
 			if (!FloorOpen(me, floor)) return Refuse(ShowMessage, "This floor is locked.");
 			if (me.currentStamina < floor.stamina) return Refuse(ShowMessage, "Not enough stamina.");
 			if (me.cards.Count >= me.inventoryCapacity) return Refuse(ShowMessage, "The box is full.");
 			int team = I("team");
-			if (team < 0 || team >= me.teamRoom || me.teams[team].StartsWith("0,")) return Refuse(ShowMessage, "Choose a team.");
-			if (floor.maxTeamCost > 0 && me.teams[team].Split(',').Select(int.Parse).Where(id => id != 0).Sum(id => _md.monsterRows[me.Card(id).monsterId].size) > floor.maxTeamCost) {
-				return Refuse(ShowMessage, "The team costs too much for this floor.");
-			}
+			if (team < 0 || team >= _md.start.teamRoom || me.teams[team].StartsWith("0,")) return Refuse(ShowMessage, "Choose a team.");
+			if (floor.maxTeamCost > 0 && Cost(me, Ids(me.teams[team])) > floor.maxTeamCost) return Refuse(ShowMessage, "The team costs too much for this floor.");
 			Account helper = Other(I("helperUid"));
 			if (floor.floorId != 1 && helper == null) return Refuse(ShowMessage, "Choose a helper.");
 			me.currentStamina -= floor.stamina;
@@ -375,42 +324,31 @@ namespace GameServer {
 		object EnemyJson(Account me, Run run, MasterData.EnemyData e) {
 			var m = _md.monsterRows[e.monsterId];
 			me.appeared.Add(e.monsterId);
-			run.killCoin += m.baseKillCoin + m.incKillCoin * (e.level - 1);
+			run.killCoin += ByLevel(m.baseKillCoin, m.incKillCoin, e.level);
 			var loot = e.loot ?? new MasterData.LootData { type = "none" };
-			if (loot.type != "none") run.loot.Add(loot);
+			if (e.loot != null) run.loot.Add(loot);
 			return new {
 				monsterId = e.monsterId, level = e.level, characteristic = e.characteristic,
-				child = e.child != null ? EnemyJson(me, run, e.child) : null,
-				lootItem = new { type = loot.type, amount = loot.type == "monster" ? 1 : loot.amount, card = loot.type == "monster" ? new { cardId = 0, monsterId = loot.monsterId, exp = 0, level = 1, skillLevel = 1 } : null },
-				extras = e.extras
+				lootItem = new { type = loot.type, amount = loot.type == "monster" ? 1 : loot.amount, card = loot.type == "monster" ? new { cardId = 0, monsterId = loot.monsterId, exp = 0, level = 1, skillLevel = 1 } : null }
 			};
 		}
 
 		Dictionary<string, object> CompleteFloor(Account me) {
 			Run run = me.run;
 			if (run == null || run.floorId != I("floorId") || run.hash != S("floorHash")) return Refuse(ShowMessage, "This battle has already ended.");
-			var floor = FloorData(run.floorId);
+			var floor = _md.floors.First(f => f.floorId == run.floorId);
 			me.run = null;
-			me.completedFloors.Add(floor.floorId);
-			var loot = new List<object>();
-			int coinGain = run.killCoin, diamonds = 0;
-			foreach (var l in run.loot) {
-				if (l.type == "monster") loot.Add(CardJson(NewCard(me, l.monsterId, 1)));
-				else if (l.type == "money") coinGain += l.amount;
-				else if (l.type == "diamond") diamonds += l.amount;
-			}
-			bool stageClear = false;
-			if (!me.completedStages.Contains(floor.stageId) && _md.floors.Where(f => f.stageId == floor.stageId).All(f => me.completedFloors.Contains(f.floorId))) {
-				me.completedStages.Add(floor.stageId);
-				stageClear = true;
-				diamonds += _md.stages.First(s => s.stageId == floor.stageId).clearDiamonds;
-			}
-			int friendpoint = 0;
-			if (run.helperUid != 0) friendpoint = me.friends.Contains(run.helperUid) ? _md.friendPoints.friend : _md.friendPoints.other;
+			bool stageClear = me.completedFloors.Add(floor.floorId) && StageCleared(me, floor.stageId);
+			int diamonds = stageClear ? _md.stages.First(s => s.stageId == floor.stageId).clearDiamonds : 0;
+			int coinGain = run.killCoin + run.loot.Where(l => l.type == "money").Sum(l => l.amount);
+			var loot = run.loot.Where(l => l.type == "monster").Select(l => CardJson(NewCard(me, l.monsterId, 1))).ToList();
+			int friendpoint = run.helperUid != 0 ? FriendPoints(me, run.helperUid) : 0;
 			me.coin += coinGain;
 			me.diamond += diamonds;
 			me.friendPoint += friendpoint;
-			GainExp(me, floor.exp);
+			me.exp += floor.exp;
+			int level = _md.userExp.Count(e => e <= me.exp);
+			if (level > me.level) { me.level = level; me.currentStamina = MaxStamina(me); }
 			return Ok(me, new { lootItems = loot, levelUpCardIds = new int[0], friendpoint, coinGain, expGain = floor.exp, stageClear, diamonds });
 		}
 		#endregion
@@ -418,14 +356,18 @@ namespace GameServer {
 		#region Friends
 		Account Other(int uid) { Account a; return _accounts.TryGetValue(uid, out a) ? a : null; }
 
+		static bool Full(Account a) { return a.friends.Count >= a.friendsCapacity; }
+
+		int FriendPoints(Account me, int uid) { return me.friends.Contains(uid) ? _md.friendPoints.friend : _md.friendPoints.other; }
+
 		Dictionary<string, object> SendRequest(Account me) {
 			Account target = Other(I("targetUid"));
 			if (target == null || target == me) return Refuse(UnknownError, "No such player.");
 			if (me.friends.Contains(target.uid) || target.requests.Contains(me.uid)) return Refuse(UnknownError, "Already a friend or asked.");
-			if (me.friends.Count >= me.friendsCapacity || target.friends.Count + target.requests.Count >= target.friendsCapacity) return Refuse(UnknownError, "Friend list full.");
-			if (me.requests.Contains(target.uid)) { MakeFriends(me, target); return Ok(me); }
-			target.requests.Add(me.uid);
-			return Ok(me);
+			if (Full(me) || target.friends.Count + target.requests.Count >= target.friendsCapacity) return Refuse(UnknownError, "Friend list full.");
+			if (me.requests.Contains(target.uid)) MakeFriends(me, target);
+			else target.requests.Add(me.uid);
+			return Ok(null);
 		}
 
 		void MakeFriends(Account a, Account b) {
@@ -434,60 +376,37 @@ namespace GameServer {
 			if (!b.friends.Contains(a.uid)) { b.friends.Add(a.uid); b.newFriend++; }
 		}
 
-		/// <summary>Helper/friend row: uid|name|lastLogin|level|totalFriends|friendsCapacity|attribute|cardId|monsterId|exp|cardLevel|skillLevel|anonymous|earnFriendPoint</summary>
-		string Row(Account a, Account viewer) {
-			CardRec c = a.Card(a.helperCardId);
-			bool friend = viewer.friends.Contains(a.uid);
-			return string.Join("|", a.uid, a.name, a.lastLogin, a.level, a.friends.Count, a.friendsCapacity, a.attribute, c.cardId, c.monsterId, c.exp, c.level, c.skillLevel,
-				friend ? 0 : 1, friend ? _md.friendPoints.friend : _md.friendPoints.other);
-		}
-
-		string[] HelperRows(Account me) {
-			return me.friends.Select(uid => _accounts[uid])
-				.Concat(_accounts.Values.Where(a => a != me && !me.friends.Contains(a.uid) && a.Card(a.helperCardId) != null))
-				.Take(10).Select(a => Row(a, me)).ToArray();
+		/// <summary>Helper/friend rows: uid|name|lastLogin|level|totalFriends|friendsCapacity|-|cardId|monsterId|exp|cardLevel|skillLevel|anonymous|earnFriendPoint</summary>
+		string[] Rows(Account viewer, IEnumerable<int> uids) {
+			return uids.Select(uid => _accounts[uid]).Select(a => {
+				CardRec c = a.Card(a.helperCardId);
+				return string.Join("|", a.uid, a.name, a.lastLogin, a.level, a.friends.Count, a.friendsCapacity, "-", c.cardId, c.monsterId, c.exp, c.level, c.skillLevel,
+					viewer.friends.Contains(a.uid) ? 0 : 1, FriendPoints(viewer, a.uid));
+			}).ToArray();
 		}
 
 		Dictionary<string, object> HelperObject(Account viewer, Account a) {
-			bool friend = viewer.friends.Contains(a.uid);
 			var user = BaseUserJson(a);
 			user["helperCard"] = CardJson(a.Card(a.helperCardId));
-			user["anonymous"] = !friend;
-			user["earnFriendPoint"] = friend ? _md.friendPoints.friend : _md.friendPoints.other;
+			user["anonymous"] = !viewer.friends.Contains(a.uid);
+			user["earnFriendPoint"] = FriendPoints(viewer, a.uid);
 			return user;
 		}
 		#endregion
 
 		#region Rewards
-		void AddReward(Account me, int type, string value, string title) {
-			me.rewards.Add(new RewardRec { rewardId = _nextRewardId++, rewardType = type, rewardValue = value, title = title });
-		}
-
 		object[] RewardList(Account me) {
-			return me.rewards.Select(r => (object)new { r.rewardId, r.rewardType, r.rewardValue, r.title, r.claimed }).ToArray();
+			return me.rewards.Select(r => (object)new { r.rewardId, r.rewardType, r.rewardValue, r.title, claimed = 0 }).ToArray();
 		}
 
+		/// <summary>Claims a reward (type 1 diamonds or 3 a card, the kinds given at registration); claimed, it is gone.</summary>
 		Dictionary<string, object> ClaimReward(Account me) {
 			RewardRec r = me.rewards.FirstOrDefault(x => x.rewardId == I("rewardId"));
-			if (r == null || r.claimed == 1) return Refuse(ShowMessage, "This reward is gone.");
-			int value;
-			int.TryParse(r.rewardValue, out value);
-			object card = null;
-			switch (r.rewardType) {
-				case 1: me.diamond += value; break;
-				case 2: me.coin += value; break;
-				case 3:
-				case 6:
-					if (me.cards.Count >= me.inventoryCapacity) return Refuse(ShowMessage, "The box is full.");
-					var draw = _md.luckyDraw["friendpoint"].monsters;
-					card = CardJson(NewCard(me, r.rewardType == 3 ? value : draw[_random.Next(draw.Length)], 1));
-					break;
-				case 4: me.friendPoint += value; break;
-				case 5: me.currentStamina = Math.Max(me.currentStamina, me.maxStamina); break;
-			}
-			r.claimed = 1;
+			if (r == null) return Refuse(ShowMessage, "This reward is gone.");
+			if (r.rewardType == 3 && me.cards.Count >= me.inventoryCapacity) return Refuse(ShowMessage, "The box is full.");
 			me.rewards.Remove(r);
-			return Ok(me, new { card });
+			if (r.rewardType == 1) me.diamond += int.Parse(r.rewardValue);
+			return Ok(me, new { card = r.rewardType == 3 ? CardJson(NewCard(me, int.Parse(r.rewardValue), 1)) : null });
 		}
 		#endregion
 
@@ -496,8 +415,9 @@ namespace GameServer {
 			return new Dictionary<string, object> { { "respond", code }, { "errorMessage", message } };
 		}
 
+		/// <summary>A success; with the player's user and cards when me is given (the callers that SetUser).</summary>
 		Dictionary<string, object> Ok(Account me, object data = null) {
-			var reply = new Dictionary<string, object> { { "respond", Success }, { "errorMessage", string.Empty } };
+			var reply = new Dictionary<string, object> { { "respond", Success } };
 			if (me != null) {
 				reply["user"] = UserJson(me);
 				reply["cards"] = me.cards.Select(CardJson).ToArray();
@@ -511,21 +431,23 @@ namespace GameServer {
 		Dictionary<string, object> BaseUserJson(Account a) {
 			return new Dictionary<string, object> {
 				{ "uid", a.uid }, { "name", a.name }, { "locale", "en" }, { "level", a.level }, { "attribute", a.attribute }, { "helperCardId", a.helperCardId },
-				{ "lastLogin", a.lastLogin }, { "totalFriends", a.friends.Count }, { "friendsCapacity", a.friendsCapacity }, { "loginType", a.loginType }
+				{ "lastLogin", a.lastLogin }, { "totalFriends", a.friends.Count }, { "friendsCapacity", a.friendsCapacity }
 			};
 		}
 
 		Dictionary<string, object> UserJson(Account a) {
 			var u = BaseUserJson(a);
 			long now = Now;
-			u["exp"] = a.exp; u["maxStamina"] = a.maxStamina; u["currentStamina"] = a.currentStamina; u["lastStaminaRecharge"] = a.lastStaminaRecharge;
+			u["loginType"] = a.loginType;
+			u["exp"] = a.exp; u["maxStamina"] = MaxStamina(a); u["currentStamina"] = a.currentStamina; u["lastStaminaRecharge"] = a.lastStaminaRecharge;
 			u["coin"] = a.coin; u["diamond"] = a.diamond; u["friendPoint"] = a.friendPoint;
-			u["teamSize"] = a.teamSize; u["teamRoom"] = a.teamRoom; u["inventoryCapacity"] = a.inventoryCapacity;
+			u["teamSize"] = TeamSize(a); u["teamRoom"] = _md.start.teamRoom; u["inventoryCapacity"] = a.inventoryCapacity;
 			u["session"] = a.session; u["banned"] = 0; u["servertime"] = now; u["timezone"] = 0;
 			u["dailyUpdateExpire"] = 86400 - now % 86400;
 			u["bookmarks"] = a.bookmarks;
-			u["newFriend"] = a.newFriend; u["newRequest"] = a.requests.Count; u["newReward"] = a.rewards.Count(r => r.claimed == 0);
-			u["completedStageIds"] = a.completedStages.ToArray(); u["completedFloorIds"] = a.completedFloors.ToArray(); u["playedFloorIds"] = a.playedFloors.ToArray();
+			u["newFriend"] = a.newFriend; u["newRequest"] = a.requests.Count; u["newReward"] = a.rewards.Count;
+			u["completedStageIds"] = _md.stages.Where(s => StageCleared(a, s.stageId)).Select(s => s.stageId).ToArray();
+			u["completedFloorIds"] = a.completedFloors.ToArray(); u["playedFloorIds"] = a.playedFloors.ToArray();
 			u["lockedFloorIds"] = _md.floors.Where(f => !FloorOpen(a, f)).Select(f => f.floorId).ToArray();
 			u["collectedMonsterIds"] = a.collected.ToArray(); u["appearedMonsterIds"] = a.appeared.ToArray();
 			for (int i = 0; i < 5; i++) u["team" + i + "Array"] = a.teams[i];

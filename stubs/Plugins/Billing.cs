@@ -1,6 +1,5 @@
 // Stand-ins for the billing SDKs: Prime31 Google IAB (Android In-App Billing) and China Telecom eGame (EgameManager).
-// They answer unpaid: billing is reported not supported, a purchase ends in its failure event, a login fails. Only a
-// test may set another answer (testBillingSupported, testPaid).
+// They answer unpaid: billing is reported not supported, a purchase ends in its failure event, a login fails.
 using System;
 using UnityEngine;
 
@@ -16,8 +15,6 @@ public class GooglePurchase { }
 
 public class GoogleIAB
 {
-	public static bool testBillingSupported;
-
 	// Like the device, answers on a later frame through GoogleIABManager.
 	public static void init(string publicKey) { new GameObject("GoogleIABManager").AddComponent<GoogleIABManager>(); }
 	public static void enableLogging(bool shouldEnable) { }
@@ -30,16 +27,12 @@ public class GoogleIABManager : MonoBehaviour
 
 	void Start()
 	{
-		if (GoogleIAB.testBillingSupported) { if (billingSupportedEvent != null) billingSupportedEvent(); }
-		else if (billingNotSupportedEvent != null) billingNotSupportedEvent("Billing service unavailable on device.");
+		if (billingNotSupportedEvent != null) billingNotSupportedEvent("Billing service unavailable on device.");
 	}
 }
 
 public class EgameManager
 {
-	// Set only by tests: the next Pay succeeds with this message.
-	public static string testPaid;
-
 	public static event Action<string, string> onLoginSuccess;
 	public static event Action<string> onLoginFailure;
 	public static event Action<string> purchaseSuccessfulEvent;
@@ -58,9 +51,6 @@ public class EgameManager
 
 	public static void Pay(string openId, string uid, string uniqueKey)
 	{
-		string paid = testPaid;
-		testPaid = null;
-		if (paid != null) { if (purchaseSuccessfulEvent != null) purchaseSuccessfulEvent(paid); }
-		else if (purchaseFailedEvent != null) purchaseFailedEvent("eGame payment is not available.");
+		if (purchaseFailedEvent != null) purchaseFailedEvent("eGame payment is not available.");
 	}
 }

@@ -225,9 +225,8 @@ public class iTween : MonoBehaviour
 				if (args.Contains("a")) c1.a = (float)args["a"];
 				break;
 			case "audio":
-				audioSource = args.Contains("audiosource") ? (AudioSource)args["audiosource"] : GetComponent<AudioSource>();
-				v0 = new Vector3(audioSource.volume, audioSource.pitch, 0);
-				v1 = new Vector3(args.Contains("volume") ? (float)args["volume"] : v0.x, args.Contains("pitch") ? (float)args["pitch"] : v0.y, 0);
+				audioSource = (AudioSource)args["audiosource"];
+				v0.x = audioSource.volume; v1.x = (float)args["volume"];
 				break;
 		}
 	}
@@ -242,7 +241,7 @@ public class iTween : MonoBehaviour
 			case "scale": t.localScale = Ease(v0, v1); break;
 			case "rotate": if (isLocal) t.localEulerAngles = Ease(v0, v1); else t.eulerAngles = Ease(v0, v1); break;
 			case "color": if (rend != null) rend.material.color = Ease(c0, c1); break;
-			case "audio": audioSource.volume = Ease(v0.x, v1.x); audioSource.pitch = Ease(v0.y, v1.y); break;
+			case "audio": audioSource.volume = Ease(v0.x, v1.x); break;
 		}
 	}
 

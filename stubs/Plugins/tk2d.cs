@@ -1,24 +1,9 @@
-// Stand-in for 2D Toolkit (Unikron Software): sprites, sliced sprites and text meshes hold their state (sprite id
-// looked up by name in the sprite collection, colour, scale, anchor, dimensions, text); nothing is drawn.
+// Stand-in for 2D Toolkit (Unikron Software): sprites, sliced sprites and text meshes hold their state (colour, scale,
+// anchor, dimensions, text); nothing is drawn. Sprite collections hold no sprite definitions, so every name gives id 0.
 using System.Collections.Generic;
 using UnityEngine;
 
-public class tk2dSpriteDefinition
-{
-	public string name;
-}
-
-public class tk2dSpriteCollectionData : MonoBehaviour
-{
-	public tk2dSpriteDefinition[] spriteDefinitions = new tk2dSpriteDefinition[0];
-
-	// As tk2d: the index of the sprite with this name, 0 when there is none.
-	public int GetSpriteIdByName(string name)
-	{
-		for (int i = 0; i < spriteDefinitions.Length; i++) if (spriteDefinitions[i].name == name) return i;
-		return 0;
-	}
-}
+public class tk2dSpriteCollectionData : MonoBehaviour { }
 
 public class tk2dBaseSprite : MonoBehaviour
 {
@@ -29,7 +14,7 @@ public class tk2dBaseSprite : MonoBehaviour
 	public Color color { get; set; } = Color.white;
 	public Vector3 scale { get; set; } = Vector3.one;
 
-	public int GetSpriteIdByName(string name) { return Collection.GetSpriteIdByName(name); }
+	public int GetSpriteIdByName(string name) { return 0; }
 	public void SwitchCollectionAndSprite(tk2dSpriteCollectionData newCollection, int newSpriteId)
 	{
 		Collection = newCollection;

@@ -9,9 +9,8 @@ namespace UnityEngine {
 		public float pitch { get; set; } = 1f;
 		public int priority { get; set; } = 128;
 		public float volume { get; set; } = 1f;
-		public bool isPlaying { get; private set; }
-		public void Play() => isPlaying = clip != null;
+		public void Play() { }
 		public void PlayOneShot(AudioClip clip) { }
-		public void Stop() => isPlaying = false;
+		public void Stop() { }
 	}
 }

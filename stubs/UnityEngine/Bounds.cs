@@ -1,5 +1,7 @@
-// Engine stand-in for UnityEngine.Bounds (axis-aligned box: center/size/extents/min/max, Contains, IntersectRay).
+// Engine stand-in for UnityEngine.Bounds (axis-aligned box: center/size/extents/min/max, IntersectRay).
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -10,8 +12,6 @@ namespace UnityEngine
 		public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
-		public bool Contains(Vector3 p) { Vector3 lo = min, hi = max; return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z; }
-		public bool IntersectRay(Ray ray) { float d; return IntersectRay(ray, out d); }
 		// Slab test; distance is where the ray enters the box (negative when the origin is inside).
 		public bool IntersectRay(Ray ray, out float distance)
 		{
@@ -27,6 +27,23 @@ namespace UnityEngine
 			}
 			distance = tmin;
 			return tmax >= tmin && tmax >= 0;
+		}
+		// The smallest box holding the points.
+		internal static Bounds Around(IEnumerable<Vector3> points)
+		{
+			Vector3 lo = Vector3.one * float.MaxValue, hi = -lo;
+			foreach (Vector3 p in points)
+			{
+				lo = new Vector3(Math.Min(lo.x, p.x), Math.Min(lo.y, p.y), Math.Min(lo.z, p.z));
+				hi = new Vector3(Math.Max(hi.x, p.x), Math.Max(hi.y, p.y), Math.Max(hi.z, p.z));
+			}
+			return new Bounds((lo + hi) / 2, hi - lo);
+		}
+		// World-space box around this box in the local space of t.
+		internal Bounds Under(Transform t)
+		{
+			Bounds b = this;
+			return Around(Enumerable.Range(0, 8).Select(i => t.TransformPoint(b.center + Vector3.Scale(b.extents, new Vector3((i & 1) * 2 - 1, (i & 2) - 1, (i & 4) / 2 - 1)))));
 		}
 	}
 }

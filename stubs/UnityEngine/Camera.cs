@@ -17,7 +17,7 @@ namespace UnityEngine
 				foreach (Object o in Resources.FindObjectsOfTypeAll(typeof(Camera)))
 				{
 					Camera c = o as Camera;
-					if (c != null && c.enabled && Physics.InActiveTree(c)) return c;
+					if (c != null && c.enabled && c.gameObject.activeInHierarchy) return c;
 				}
 				return null;
 			}

@@ -4,9 +4,9 @@ namespace UnityEngine {
 	public class Collider : Component {
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
-		public Bounds bounds { get { LocalBox(out Vector3 c, out Vector3 s); return WorldBox.Of(transform, c, s); } }
-		protected virtual void LocalBox(out Vector3 center, out Vector3 size) { center = Vector3.zero; size = Vector3.zero; }
-		internal Mesh FilterMesh() { MeshFilter mf = GetComponent<MeshFilter>(); return mf == null ? null : mf.mesh; }
+		public Bounds bounds { get { return LocalBounds().Under(transform); } }
+		// The shape in the object's own space: the mesh bounds (an empty box without a mesh) unless a BoxCollider.
+		internal virtual Bounds LocalBounds() { return MeshBounds(Vector3.zero); }
 	}
 
 	public class BoxCollider : Collider {
@@ -16,20 +16,15 @@ namespace UnityEngine {
 		void Fit() {
 			if (_fitted) return;
 			_fitted = true;
-			Mesh m = FilterMesh();
-			if (m == null) { _center = Vector3.zero; _size = Vector3.one; } else { _center = m.bounds.center; _size = m.bounds.size; }
+			Bounds b = MeshBounds(Vector3.one);
+			_center = b.center; _size = b.size;
 		}
 		public Vector3 center { get { Fit(); return _center; } set { Fit(); _center = value; } }
 		public Vector3 size { get { Fit(); return _size; } set { Fit(); _size = value; } }
-		protected override void LocalBox(out Vector3 c, out Vector3 s) { c = center; s = size; }
+		internal override Bounds LocalBounds() { return new Bounds(center, size); }
 	}
 
-	public class MeshCollider : Collider {
-		protected override void LocalBox(out Vector3 c, out Vector3 s) {
-			Mesh m = FilterMesh();
-			c = m == null ? Vector3.zero : m.bounds.center; s = m == null ? Vector3.zero : m.bounds.size;
-		}
-	}
+	public class MeshCollider : Collider { }
 
 	public class Rigidbody : Component {
 		public bool isKinematic { get; set; }

@@ -1,4 +1,4 @@
-// Engine stand-in for UnityEngine.Color32 (RGBA bytes, convertible to and from Color).
+// Engine stand-in for UnityEngine.Color32 (RGBA bytes, convertible from Color).
 namespace UnityEngine
 {
 	public struct Color32
@@ -7,6 +7,5 @@ namespace UnityEngine
 		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		static byte B(float f) { return (byte)Mathf.Round(Mathf.Clamp01(f) * 255f); }
 		public static implicit operator Color32(Color c) { return new Color32(B(c.r), B(c.g), B(c.b), B(c.a)); }
-		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
 	}
 }

@@ -1,21 +1,21 @@
 // Engine stand-in for UnityEngine.SystemInfo, RenderSettings, TouchScreenKeyboard and GUI: plain values of a
 // device; the keyboard opens but never completes by itself, GUI draws nothing and reports no press.
 namespace UnityEngine {
-	public enum NPOTSupport { None = 0, Restricted = 1, Full = 2 }
+	public enum NPOTSupport { Full = 2 }
 
 	public static class SystemInfo {
-		public static string deviceModel { get; set; } = "StandIn Device";
-		public static string deviceUniqueIdentifier { get; set; } = "0123456789abcdef0123456789abcdef";
-		public static string graphicsDeviceName { get; set; } = "StandIn GPU";
-		public static string graphicsDeviceVendor { get; set; } = "StandIn";
-		public static string graphicsDeviceVersion { get; set; } = "OpenGL ES 2.0";
-		public static int graphicsMemorySize { get; set; } = 256;
-		public static int maxTextureSize { get; set; } = 4096;
-		public static NPOTSupport npotSupport { get; set; } = NPOTSupport.Full;
-		public static string operatingSystem { get; set; } = "Android OS 4.4.2 / API-19";
-		public static int processorCount { get; set; } = 4;
-		public static string processorType { get; set; } = "ARMv7 VFPv3 NEON";
-		public static int systemMemorySize { get; set; } = 2048;
+		public static string deviceModel { get; } = "StandIn Device";
+		public static string deviceUniqueIdentifier { get; } = "0123456789abcdef0123456789abcdef";
+		public static string graphicsDeviceName { get; } = "StandIn GPU";
+		public static string graphicsDeviceVendor { get; } = "StandIn";
+		public static string graphicsDeviceVersion { get; } = "OpenGL ES 2.0";
+		public static int graphicsMemorySize { get; } = 256;
+		public static int maxTextureSize { get; } = 4096;
+		public static NPOTSupport npotSupport { get; } = NPOTSupport.Full;
+		public static string operatingSystem { get; } = "Android OS 4.4.2 / API-19";
+		public static int processorCount { get; } = 4;
+		public static string processorType { get; } = "ARMv7 VFPv3 NEON";
+		public static int systemMemorySize { get; } = 2048;
 	}
 
 	public static class RenderSettings {
@@ -27,7 +27,7 @@ namespace UnityEngine {
 	public class TouchScreenKeyboard {
 		public string text { get; set; }
 		public bool active { get; set; }
-		public bool done { get; set; }
+		public bool done { get; }
 		public static TouchScreenKeyboard Open(string text) => Open(text, TouchScreenKeyboardType.Default);
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType) => new TouchScreenKeyboard { text = text, active = true };
 	}

@@ -1,4 +1,4 @@
-// Engine stand-in for UnityEngine.GameObject: components, activation, messages and lookup by name.
+// Engine stand-in for UnityEngine.GameObject: components, activation and messages.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -68,9 +68,7 @@ namespace UnityEngine
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -87,20 +85,6 @@ namespace UnityEngine
 					World.Call(mb, m, m.GetParameters().Length == 0 ? null : new[] { value });
 				}
 			if (receivers == 0 && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public static GameObject Find(string name)
-		{
-			string[] parts = name.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
-			bool rooted = name.StartsWith("/");
-			foreach (GameObject go in World.objects.ToArray())
-			{
-				if (go.destroyed || !go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
-				Transform t = go.tr; int i = parts.Length - 1;
-				while (i > 0 && t.parentT != null && t.parentT.gameObject.name == parts[i - 1]) { t = t.parentT; i--; }
-				if (i == 0 && (!rooted || t.parentT == null)) return go;
-			}
-			return null;
 		}
 	}
 }

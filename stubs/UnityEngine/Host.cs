@@ -35,6 +35,5 @@ namespace UnityEngine
 
 		public static void SetTouches(params Touch[] touches) { Input.next = touches; }
 		public static void SetMouse(Vector3 position, bool down) { Input.nextMouse = position; Input.nextMouseDown = down; }
-		public static void SetKey(KeyCode key, bool down) { if (down) Input.nextKeys.Add(key); else Input.nextKeys.Remove(key); }
 	}
 }

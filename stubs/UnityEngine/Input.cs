@@ -1,15 +1,11 @@
 // Engine stand-in for UnityEngine.Input, Touch and TouchPhase: fed only by the Host (no device).
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended = 3, Canceled }
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -20,41 +16,33 @@ namespace UnityEngine
 		internal static Touch[] next;
 		internal static Vector3 nextMouse, mouse;
 		internal static bool nextMouseDown;
-		static bool mouseDown, mouseWasDown;
-		internal static readonly HashSet<KeyCode> nextKeys = new HashSet<KeyCode>();
-		static HashSet<KeyCode> keys = new HashSet<KeyCode>(), previousKeys = new HashSet<KeyCode>();
+		static bool mouseDown;
 
 		public static Touch[] touches { get { return (Touch[])current.Clone(); } }
 		public static int touchCount { get { return current.Length; } }
 		public static Touch GetTouch(int index) { return current[index]; }
 		public static Vector3 mousePosition { get { return mouse; } }
 		public static bool GetMouseButton(int button) { return button == 0 && mouseDown; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown && !mouseWasDown; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && !mouseDown && mouseWasDown; }
-		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key) && !previousKeys.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return !keys.Contains(key) && previousKeys.Contains(key); }
+		public static bool GetKeyUp(KeyCode key) { return false; }
 		public static Vector3 acceleration { get { return new Vector3(0f, 0f, -1f); } }
 
 		// Touches given to the host last only one frame and, as on a device, move the mouse (button 0 held while the
-		// first touch is not ended); the host's mouse and keys hold their state until changed.
+		// first touch is not ended); the host's mouse holds its state until changed. No key is ever pressed.
 		internal static void NextFrame()
 		{
 			current = next ?? none; next = null;
-			mouseWasDown = mouseDown;
 			if (current.Length > 0)
 			{
 				nextMouse = current[0].position; nextMouseDown = false;
 				mouse = nextMouse; mouseDown = current[0].phase != TouchPhase.Ended && current[0].phase != TouchPhase.Canceled;
 			}
 			else { mouse = nextMouse; mouseDown = nextMouseDown; }
-			previousKeys = keys; keys = new HashSet<KeyCode>(nextKeys);
 		}
 
 		internal static void Reset()
 		{
 			current = none; next = null; nextMouse = mouse = Vector3.zero;
-			nextMouseDown = mouseDown = mouseWasDown = false;
-			nextKeys.Clear(); keys.Clear(); previousKeys.Clear();
+			nextMouseDown = mouseDown = false;
 		}
 	}
 }

@@ -2,8 +2,6 @@
 namespace UnityEngine {
 	public struct LayerMask {
 		public int value { get; set; }
-		public static implicit operator int(LayerMask mask) => mask.value;
-		public static implicit operator LayerMask(int intVal) => new LayerMask { value = intVal };
 		// Only the builtin layers exist (no project layer settings): any other name is -1, as Unity answers.
 		public static int NameToLayer(string layerName) {
 			switch (layerName) {

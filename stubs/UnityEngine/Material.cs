@@ -4,8 +4,7 @@ using System.Collections.Generic;
 namespace UnityEngine {
 	public class Material : Object {
 		readonly Dictionary<string, Texture> _tex = new Dictionary<string, Texture>();
-		readonly Dictionary<string, Vector2> _offset = new Dictionary<string, Vector2>(), _scale = new Dictionary<string, Vector2>();
-		readonly Dictionary<string, Matrix4x4> _matrix = new Dictionary<string, Matrix4x4>();
+		readonly Dictionary<string, Vector2> _offset = new Dictionary<string, Vector2>();
 		internal Renderer owner;	// the renderer whose instance this is (Renderer.material)
 		public Shader shader { get; set; }
 		Material() { }	// for assets made by the Resources stand-in
@@ -13,18 +12,18 @@ namespace UnityEngine {
 		public Material(Material source) {
 			shader = source.shader; name = source.name;
 			_tex = new Dictionary<string, Texture>(source._tex); _offset = new Dictionary<string, Vector2>(source._offset);
-			_scale = new Dictionary<string, Vector2>(source._scale); _matrix = new Dictionary<string, Matrix4x4>(source._matrix);
 			color = source.color;
 		}
 		public Color color { get; set; } = Color.white;
 		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 		public Vector2 mainTextureOffset { get => _offset.TryGetValue("_MainTex", out Vector2 v) ? v : Vector2.zero; set => SetTextureOffset("_MainTex", value); }
-		public Vector2 mainTextureScale { get => _scale.TryGetValue("_MainTex", out Vector2 v) ? v : new Vector2(1, 1); set => SetTextureScale("_MainTex", value); }
+		public Vector2 mainTextureScale { set { } }
 		public Texture GetTexture(string propertyName) => _tex.TryGetValue(propertyName, out Texture t) ? t : null;
 		public void SetTexture(string propertyName, Texture texture) => _tex[propertyName] = texture;
 		public void SetTextureOffset(string propertyName, Vector2 offset) => _offset[propertyName] = offset;
-		public void SetTextureScale(string propertyName, Vector2 scale) => _scale[propertyName] = scale;
-		public void SetMatrix(string propertyName, Matrix4x4 matrix) => _matrix[propertyName] = matrix;
+		// Nothing reads texture scales or shader matrices back.
+		public void SetTextureScale(string propertyName, Vector2 scale) { }
+		public void SetMatrix(string propertyName, Matrix4x4 matrix) { }
 	}
 
 	public class Shader : Object {

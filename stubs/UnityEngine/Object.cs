@@ -23,16 +23,12 @@ namespace UnityEngine
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public static implicit operator bool(Object exists) { return Alive(exists); }
-		public override bool Equals(object other) { return other == null ? !Alive(this) : other is Object && this == (Object)other; }
-		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
 
 		public static void Destroy(Object obj) { World.Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { World.Destroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { World.DestroyNow(obj); }
 		public static void DestroyObject(Object obj) { World.Destroy(obj, 0f); }
-		public static void DestroyObject(Object obj, float t) { World.Destroy(obj, t); }
 
 		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, position, rotation); }

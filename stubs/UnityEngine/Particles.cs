@@ -28,7 +28,7 @@ namespace UnityEngine {
 	}
 
 	public struct Particle {
-		public Vector3 position, velocity;
+		public Vector3 velocity;
 	}
 	public class ParticleEmitter : Component {
 		public Particle[] particles { get; set; } = new Particle[0];

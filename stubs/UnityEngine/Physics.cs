@@ -21,20 +21,13 @@ namespace UnityEngine
 			foreach (Object o in Resources.FindObjectsOfTypeAll(typeof(Collider)))
 			{
 				Collider c = o as Collider; float d;
-				if (c == null || !c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0 || !InActiveTree(c)) continue;
+				if (c == null || !c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0 || !c.gameObject.activeInHierarchy) continue;
 				// A collider holding the ray origin is not hit, as in Unity.
 				if (c.bounds.IntersectRay(ray, out d) && d >= 0 && d <= distance)
-					hits.Add(new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) });
+					hits.Add(new RaycastHit { collider = c, distance = d });
 			}
 			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
 			return hits.ToArray();
-		}
-
-		// True when the component's game object and all its parents are active.
-		internal static bool InActiveTree(Component c)
-		{
-			for (Transform t = c.transform; t != null; t = t.parent) if (!t.gameObject.activeSelf) return false;
-			return true;
 		}
 	}
 }

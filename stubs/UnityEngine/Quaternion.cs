@@ -34,7 +34,6 @@ namespace UnityEngine
 			}
 		}
 		static float Norm(float a) { a = Mathf.Repeat(a, 360f); return a >= 360f ? 0f : a; }
-		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
 		{
 			Vector3 f = forward.normalized; if (f.sqrMagnitude == 0) return identity;
@@ -64,6 +63,5 @@ namespace UnityEngine
 		}
 		public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
 		public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
 	}
 }

@@ -3,9 +3,8 @@ namespace UnityEngine
 {
 	public static class Random
 	{
-		static int s = System.Environment.TickCount;
-		static System.Random rng = new System.Random(s);
-		public static int seed { get { return s; } set { s = value; rng = new System.Random(value); } }
+		static System.Random rng = new System.Random();
+		public static int seed { set { rng = new System.Random(value); } }
 		public static float value { get { return (float)rng.NextDouble(); } }
 		// Float range: both ends included.
 		public static float Range(float min, float max) { return min + (max - min) * value; }

@@ -12,7 +12,6 @@ namespace UnityEngine
 		internal static readonly List<MonoBehaviour> scripts = new List<MonoBehaviour>();
 		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		internal static int buildingAsset;
-		internal static string loadedLevelName = "";
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Invocation> invokes = new List<Invocation>();
 		static readonly List<KeyValuePair<Object, double>> destroyQueue = new List<KeyValuePair<Object, double>>();
@@ -271,7 +270,6 @@ namespace UnityEngine
 				else
 				{
 					if (!load.additive) { DestroyAll(); Time.LevelLoaded(); }
-					loadedLevelName = load.name;
 					BeginDefer();
 					try { setup(); }
 					catch (Exception e) { Debug.LogException(e); }
@@ -287,7 +285,6 @@ namespace UnityEngine
 			DestroyAll();
 			objects.Clear(); scripts.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
 			if (!keepScenes) scenes.Clear();
-			loadedLevelName = "";
 			fixedTime = 0;
 		}
 	}

@@ -129,9 +129,7 @@ public static class iTouch
 	private static List<Button> _ButtonsAt(Vector2 position)
 	{
 		List<Button> buttons = new List<Button>();
-		Camera camera = Camera.main;
-		if (camera == null) return buttons;
-		RaycastHit[] hits = Physics.RaycastAll(camera.ScreenPointToRay(position));
+		RaycastHit[] hits = Physics.RaycastAll(Camera.main.ScreenPointToRay(position));
 		Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
 		foreach (RaycastHit hit in hits) {
 			Button button = hit.collider.GetComponent<Button>();

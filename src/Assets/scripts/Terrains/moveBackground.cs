@@ -3,13 +3,8 @@ using UnityEngine;
 //Scrolls a repeating background sideways (left: 1 to the left, -1 to the right) by moveSpeed a second: having moved
 //from distance to maxDistance (whole repeats of its picture), it jumps back to where it started.
 public class moveBackground : MonoBehaviour {
-	public float distance;
-	public float maxDistance;
-	public int left;
-	public float moveSpeed;
-
-	float _startDistance;
-	float _oPosX;
+	float distance, maxDistance, moveSpeed, _startDistance, _oPosX;
+	int left;
 
 	public void Mystart(float distance, float maxDistance, int left, float moveSpeed) {
 		this.distance = _startDistance = distance;

@@ -7,7 +7,7 @@ using JsonFx.Json;
 // written again), in the order they depend on each other.
 public static partial class GameStateManager
 {
-	static partial void Apply(Dictionary<string, string> values)
+	static void Apply(Dictionary<string, string> values)
 	{
 		string v;
 		if (values.TryGetValue("API_CONFIG_JSON", out v)) Game.SetConfig(JsonReader.Deserialize<GameJSON.Config>(v), true);

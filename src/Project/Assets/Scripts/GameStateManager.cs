@@ -75,8 +75,6 @@ public static partial class GameStateManager
 		return string.Join(",", Array.ConvertAll(array, i => i.ToString()));
 	}
 
-	static partial void Apply(Dictionary<string, string> values);
-
 	static CommitLevel LevelOf(string key)
 	{
 		if (key.StartsWith("API_")) return CommitLevel.API;

@@ -73,8 +73,8 @@ public class MenuLayerHeader : iMonoBehaviour {
 		_Place(startPositionY);
 	}
 
-	public float WalkIn(float delay) {
-		return _Walk(startPositionY, targetPositionY, iTween.EaseType.easeOutCubic, delay);
+	public void WalkIn(float delay) {
+		_Walk(startPositionY, targetPositionY, iTween.EaseType.easeOutCubic, delay);
 	}
 
 	public void ForceIn() {
@@ -87,7 +87,7 @@ public class MenuLayerHeader : iMonoBehaviour {
 		transform.localPosition = new Vector3(transform.localPosition.x, y, transform.localPosition.z);
 	}
 
-	private float _Walk(float fromY, float toY, iTween.EaseType easeType, float delay) {
+	private void _Walk(float fromY, float toY, iTween.EaseType easeType, float delay) {
 		_Place(fromY);
 		iTween.MoveTo(this.gameObject, iTween.Hash(
 			"y", toY,
@@ -96,7 +96,6 @@ public class MenuLayerHeader : iMonoBehaviour {
 			"easetype", easeType,
 			"delay", delay
 		));
-		return 0.3f;
 	}
 	#endregion
 }
