@@ -60,6 +60,25 @@ public class GameJobTests : ServerGameTest
 		Run(Game.ClearCurrentFloor);
 		Assert.Contains(1, user.completedFloorIds);
 	}
+
+	// The landing's tap switches to the download-content view: walked in, it runs the patcher (enablePatch off: done at
+	// once), which hands on to the landing's continuation, once.
+	[Fact]
+	public void DownloadContentHandsOnToTheLanding()
+	{
+		BattleTest.LoadCoreScene();
+		DownloadContent_View view = ((GameObject)Resources.Load("General/DownloadContent_VP", typeof(GameObject))).AddComponent<DownloadContent_View>();
+		view.viewIdentifier = ViewIndex.GENERAL_DOWNLOADCONTENT;
+		view.isRequireUI = false;	// the menus walk in after it (the landing's continuation)
+		int continued = 0;
+		Game.runtimeData.afterDownloadContent = () => { Game.runtimeData.afterDownloadContent = null; continued++; };
+		ViewController.SwitchView(ViewIndex.GENERAL_DOWNLOADCONTENT);
+		Assert.True(Host.StepUntil(() => continued > 0, 100), string.Join("\n", Host.errors));
+		Host.Step(10);
+		Assert.Equal(1, continued);
+		Assert.Equal(ViewIndex.GENERAL_DOWNLOADCONTENT, ViewController.currentViewIndex);
+		Assert.Empty(Host.errors);
+	}
 	#endregion
 
 	// Game.Register with a name and a partner element: the partner of that element leads the first team and is the

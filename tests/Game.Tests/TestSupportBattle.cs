@@ -257,7 +257,7 @@ public abstract class BattleTest : ServerGameTest, IDisposable
 	// its camera, background and overlay (set up as Core.Awake does), Core and the view controller as their
 	// instances (Core.Awake and ViewController.Setup build all of CoreScene's menus from its prefabs, which these
 	// tests don't hold); the views are blank empty views.
-	protected static void LoadCoreScene()
+	internal static void LoadCoreScene()
 	{
 		Func<string, GameObject> go = n => new GameObject(n);
 		GameObject core = go("Core");
