@@ -1,5 +1,6 @@
 // Stand-ins for the billing SDKs: Prime31 Google IAB (Android In-App Billing) and China Telecom eGame (EgameManager).
-// They answer unpaid: billing is reported not supported, a purchase ends in its failure event, a login fails.
+// They answer unpaid: billing is reported not supported, a purchase ends in its failure event. eGame's sign-in (Login)
+// signs in, on a later frame, with this device's eGame account (from SystemInfo.deviceUniqueIdentifier).
 using System;
 using UnityEngine;
 
@@ -31,7 +32,7 @@ public class GoogleIABManager : MonoBehaviour
 	}
 }
 
-public class EgameManager
+public class EgameManager : MonoBehaviour
 {
 	public static event Action<string, string> onLoginSuccess;
 	public static event Action<string> onLoginFailure;
@@ -47,7 +48,14 @@ public class EgameManager
 		purchaseSuccessfulEvent = null; purchaseFailedEvent = null; purchaseCancelledEvent = null;
 	}
 
-	public static void Login() { if (onLoginFailure != null) onLoginFailure("eGame is not available."); }
+	public static void Login() { new GameObject("EgameManager").AddComponent<EgameManager>(); }
+
+	void Start()
+	{
+		string openId = SystemInfo.deviceUniqueIdentifier;
+		if (onLoginSuccess != null) onLoginSuccess("egame:" + openId, openId);
+		Destroy(gameObject);
+	}
 
 	public static void Pay(string openId, string uid, string uniqueKey)
 	{

@@ -1,11 +1,13 @@
 // Engine stand-in for UnityEngine.SystemInfo, RenderSettings, TouchScreenKeyboard and GUI: plain values of a
-// device; the keyboard opens but never completes by itself, GUI draws nothing and reports no press.
+// device, its unique identifier derived from its persistent data folder (one id a device, another on another); the
+// keyboard opens but never completes by itself, GUI draws nothing and reports no press.
 namespace UnityEngine {
 	public enum NPOTSupport { Full = 2 }
 
 	public static class SystemInfo {
 		public static string deviceModel { get; } = "StandIn Device";
-		public static string deviceUniqueIdentifier { get; } = "0123456789abcdef0123456789abcdef";
+		public static string deviceUniqueIdentifier => System.Convert.ToHexString(System.Security.Cryptography.MD5.HashData(
+			System.Text.Encoding.UTF8.GetBytes(System.IO.Path.GetFullPath(Application.persistentDataPath)))).ToLowerInvariant();
 		public static string graphicsDeviceName { get; } = "StandIn GPU";
 		public static string graphicsDeviceVendor { get; } = "StandIn";
 		public static string graphicsDeviceVersion { get; } = "OpenGL ES 2.0";

@@ -97,6 +97,40 @@ public class GameJobTests : ServerGameTest
 		Assert.True(Game.localUserExists);
 	}
 
+	// A new device's registration (the landing's Registration): the eGame sign-in answers with this device's account,
+	// unknown to the server until registered under it; the same device signs in to it again, another device not.
+	[Fact]
+	public void RegisteringThroughTheEgameSignIn()
+	{
+		Game.InitSocial();
+		int signedIn = 0;
+		Game.getInstance().onSocialAuthSuccess += () => signedIn++;
+		Game.getInstance().onSocialAuthFailed += () => Assert.Fail("eGame sign-in failed");
+		Func<string> signIn = () => {
+			Game.Connect(Game.LoginType.Egame);
+			int before = signedIn;
+			Assert.True(Host.StepUntil(() => signedIn > before, 10));
+			return Game.UniqueKey;
+		};
+		Func<string, bool> exists = key => {
+			bool? known = null;
+			Game.CheckExists(key, () => known = true, () => known = false, () => Assert.Fail("check_exist failed"));
+			Assert.True(Host.StepUntil(() => known != null, 3000));
+			return known.Value;
+		};
+		string account = signIn();
+		Assert.Equal("egame", Game.runtimeData.registrationType);
+		Run(Game.GetConfig);
+		Assert.False(exists(account));
+		Run(done => Game.Register("Signed", Element.ID.WATER, Game.runtimeData.registrationType, Game.runtimeData.registrationSocialUID, string.Empty, done, () => Assert.Fail("register refused")));
+		Assert.Equal("Signed", user.name);
+		Assert.Equal(account, signIn());
+		Assert.True(exists(account));
+
+		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", System.IO.Path.Combine(dataPath, "other-device"));
+		Assert.NotEqual(account, signIn());
+	}
+
 	// Preferences: rebinding to a social account (its type becomes the registration type), a new name, the card lent.
 	[Fact]
 	public void RebindingRenamingAndSettingTheHelperCard()
