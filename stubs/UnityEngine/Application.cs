@@ -25,8 +25,8 @@ namespace UnityEngine
 		public static string temporaryCachePath { get { string path = Path.Combine(persistentDataPath, "cache"); Directory.CreateDirectory(path); return path; } }
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool genuine { get { return true; } }
-		public static bool genuineCheckAvailable { get { return true; } }
+		public static bool genuine { get { return false; } }
+		public static bool genuineCheckAvailable { get { return false; } }
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		public static int targetFrameRate { get; set; }
 		public static ThreadPriority backgroundLoadingPriority { get; set; }
