@@ -1,8 +1,8 @@
 // Stand-ins for the device plug-ins: Android push registration (AndroidNotification, AndroidNotificationManager),
-// which never yields a registration id, and the in-app WebView, which is never showing.
+// which yields this device's registration id (the same on one device), and the in-app WebView, which is never showing.
 public static class AndroidNotification
 {
-	public static void Register() { }
+	public static void Register() { AndroidNotificationManager.registerationId = "push:" + UnityEngine.SystemInfo.deviceUniqueIdentifier; }
 }
 
 public static class AndroidNotificationManager

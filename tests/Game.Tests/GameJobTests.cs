@@ -11,14 +11,16 @@ public class GameJobTests : ServerGameTest
 	static User user { get { return Game.runtimeData.user; } }
 
 	#region boot
-	// BootLoader's normal flow: the config (which names the API address), then the saved local user logged in.
+	// BootLoader's normal flow: the config (which names the API and patch addresses), then the saved local user logged in.
 	[Fact]
 	public void BootLogsInTheSavedUser()
 	{
 		User registered = RegisterNewUser("Saved");
+		Core.Config.Patch_Server_URL = string.Empty;
 		Boot();
 		Assert.True(Host.StepUntil(() => BootLoader.waitStandyBy, 3000), string.Join("\n", Host.errors));
 		Assert.Equal(server.BaseUrl + "api/", Core.Config.API_Base_URL);
+		Assert.Equal(server.BaseUrl.TrimEnd('/'), Core.Config.Patch_Server_URL);
 		Assert.Equal(registered.uid, user.uid);
 		Assert.Equal("Saved", user.name);
 		Assert.NotEqual(registered.session, user.session);
@@ -144,6 +146,21 @@ public class GameJobTests : ServerGameTest
 		Run(done => Game.SetHelperCard(seven, done));
 		Assert.Equal(seven.cardId, user.helperCardId);
 		Assert.True(user.inventory.GetCard(seven.cardId).isHelper);
+	}
+
+	// Push notifications (at login, and after the first battle's result): the device's registration gives its token,
+	// and Core's poll (Native.Notification.Listen) hands it to the game, which sends it to the server and stops waiting.
+	[Fact]
+	public void PushRegistrationSendsTheDeviceToken()
+	{
+		RegisterNewUser();
+		var waiting = typeof(Native.Notification).GetField("onReceivedRemoteNotificationToken", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+		Game.RegisterForRemoteNotifcation();
+		Assert.NotNull(waiting.GetValue(null));
+		Native.Notification.Listen();
+		Assert.Null(waiting.GetValue(null));
+		Host.Step(50);
+		Assert.Empty(Host.errors);
 	}
 
 	#region world map and floors
