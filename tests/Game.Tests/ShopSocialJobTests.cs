@@ -57,12 +57,17 @@ public class ShopSocialJobTests : ServerGameTest
 	public void BuyingDiamondsEndsUnpaid()
 	{
 		User before = RegisterNewUser();
+		DialogTests.MakeDialogPrefabs();
+		BattleTest.LoadCoreScene();
 		bool back = false;
 		new DiamondRequire(() => back = true, true);
 		Host.Step(100);
 		Assert.Same(before, user);
 		Assert.Equal(5, user.diamond);
 		Assert.False(back);
+		Assert.Equal(Locale.t("DIALOG_42"), PopUpDialog.db.Message);
+		PopUpDialog.db.Buttons.Single().action();
+		Assert.True(back);
 	}
 	#endregion
 
