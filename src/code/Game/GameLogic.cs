@@ -28,7 +28,14 @@ public class Monster
 		PLATINUM
 	}
 
-	public static class Type { public const int NONE = (int)RacialType.NONE, EARTH = (int)RacialType.FAIRY, LIGHT = (int)RacialType.DRAGON, DARK = (int)RacialType.GOD, ENHANCE = (int)RacialType.UPGRADE; }
+	public static class Type
+	{
+		public const int NONE = (int)RacialType.NONE;
+		public const int EARTH = (int)RacialType.FAIRY;
+		public const int LIGHT = (int)RacialType.DRAGON;
+		public const int DARK = (int)RacialType.GOD;
+		public const int ENHANCE = (int)RacialType.UPGRADE;
+	}
 	public enum Element { NONE = global::Element.NONE }
 
 	public int monsterId = 1;
