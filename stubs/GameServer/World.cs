@@ -51,7 +51,7 @@ namespace GameServer {
 
 		/// <summary>The config file (config/{namespace}/{platform}.json): the fields Game.SetConfig reads (the others are left empty).</summary>
 		public Dictionary<string, object> Config() {
-			return new Dictionary<string, object> { { "respond", Success }, { "api_url", _baseUrl + "api/" }, { "patch_url_android", _baseUrl.TrimEnd('/') } };
+			return new Dictionary<string, object> { { "respond", Success }, { "api_url", _baseUrl + "api/" }, { "patch_url_android", _baseUrl.TrimEnd('/') }, { "showWeibo", 1 } };
 		}
 
 		/// <summary>Answers api/{path}; null for an unknown path.</summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -147,6 +148,55 @@ public class ShopSocialJobTests : ServerGameTest
 		Run(done => Game.StartConversation(others[0], u => { url = u; done(); }, () => Assert.Fail("no chat")));
 		Assert.Equal(server.BaseUrl + "chat/" + me.uid + "/" + others[0], url);
 		Run(done => Game.StartConversation(100, u => Assert.Fail("chat with a stranger"), done));
+	}
+	#endregion
+
+	#region social binding
+	// CoreScene's list prefabs a list view is made of: the list with its touch areas, and an option with its title,
+	// badge and menu icon.
+	static void MakeListPrefabs()
+	{
+		Func<string, Transform, GameObject> child = (n, parent) => { GameObject g = new GameObject(n); g.transform.parent = parent; return g; };
+		Func<string, Transform, TextContent> text = (n, parent) => { GameObject g = child(n, parent); g.AddComponent<MeshRenderer>(); g.AddComponent<TextMesh>(); return g.AddComponent<TextContent>(); };
+		ListPrefab list = new GameObject("ListPrefab").AddComponent<ListPrefab>();
+		list.dragDetectionLayer = child("Drag", list.transform); list.scrollArea = child("Scroll", list.transform); list.canvasArea = child("Canvas", list.transform);
+		foreach (GameObject area in new[] { list.dragDetectionLayer, list.scrollArea, list.canvasArea }) area.AddComponent<BoxCollider>();
+		list.itemsContainer = child("Items", list.transform);
+		GameObject option = new GameObject("ScrollMenuOptionWithIcon");
+		option.AddComponent<BoxCollider>().size = new Vector3(640f, 120f, 1f);
+		ScrollMenuOptionWithIcon withIcon = option.AddComponent<ScrollMenuOptionWithIcon>();
+		withIcon.title_TM = text("Title", option.transform).textmesh;
+		withIcon.panelNormal_GO = child("Normal", option.transform); withIcon.panelSpecial_GO = child("Special", option.transform);
+		withIcon.cardIconContainer_T = child("Icon", option.transform).transform;
+		Badge badge = new GameObject("Badge").AddComponent<Badge>();
+		badge.number_TC = text("Number", badge.transform);
+		withIcon.badge_Prefab = badge.gameObject;
+		MenuIcon icon = new GameObject("MenuIcon").AddComponent<MenuIcon>();
+		icon.icon_GO = child("Sheet", icon.transform);
+		icon.icon_GO.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));
+		Core core = (Core)typeof(Core).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		core.importGlobalPrefab = new GlobalPrefab { ListPrefab = list.gameObject, ScrollMenuOptionWithIcon = option, MenuIcon = icon.gameObject };
+	}
+
+	// Preferences → social binding offers Weibo (the config's showWeibo); its warning confirmed, the device's Weibo
+	// account signs in, the server keeps login type "weibo" for the user, and Social_Binding_Success shows.
+	[Fact]
+	public void BindingTheWeiboAccountFromPreferences()
+	{
+		RegisterNewUser();
+		DialogTests.MakeDialogPrefabs();
+		BattleTest.LoadCoreScene();
+		MakeListPrefabs();
+		Preferences_SocialBinding_View view = new GameObject("SocialBinding").AddComponent<Preferences_SocialBinding_View>();
+		view.Setup();
+		view.PreWalkIn();
+		view.GetComponentInChildren<ScrollMenuOptionWithIcon>().Tap();
+		Assert.Equal(Locale.t("DIALOG_168"), PopUpDialog.db.Message);
+		PopUpDialog.db.Buttons[0].action();
+		Assert.True(Host.StepUntil(() => PopUpDialog.db.Message == Locale.t("DIALOG_166"), 3000), "errors: " + string.Join("\n", Host.errors));
+		Game.runtimeData.registrationType = "device";
+		Login();
+		Assert.Equal("weibo", Game.runtimeData.registrationType);
 	}
 	#endregion
 

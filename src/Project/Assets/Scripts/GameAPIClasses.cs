@@ -1636,10 +1636,12 @@ public class Game {
 	public static void InitSocial() {
 		InitSocialEvents ();
 		InitEgame ();
+		InitWeibo ();
 	}
 	
 	public static void InitSocialEvents() {
 		InitEgameEvents ();
+		InitWeiboEvents ();
 	}
 #endregion
 	
