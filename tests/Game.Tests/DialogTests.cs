@@ -15,7 +15,7 @@ public class DialogTests : GameTest
 		camera.transform.position = new Vector3(0f, 0f, -1000f);
 	}
 
-	static GameObject MakeText(string name)
+	internal static GameObject MakeText(string name)
 	{
 		GameObject go = new GameObject(name);
 		go.AddComponent<MeshRenderer>();

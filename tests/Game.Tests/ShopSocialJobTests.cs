@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -154,10 +153,10 @@ public class ShopSocialJobTests : ServerGameTest
 	#region social binding
 	// CoreScene's list prefabs a list view is made of: the list with its touch areas, and an option with its title,
 	// badge and menu icon.
-	static void MakeListPrefabs()
+	static void MakeListPrefabs(Core core)
 	{
 		Func<string, Transform, GameObject> child = (n, parent) => { GameObject g = new GameObject(n); g.transform.parent = parent; return g; };
-		Func<string, Transform, TextContent> text = (n, parent) => { GameObject g = child(n, parent); g.AddComponent<MeshRenderer>(); g.AddComponent<TextMesh>(); return g.AddComponent<TextContent>(); };
+		Func<string, Transform, TextContent> text = (n, parent) => { GameObject g = DialogTests.MakeText(n); g.transform.parent = parent; return g.GetComponent<TextContent>(); };
 		ListPrefab list = new GameObject("ListPrefab").AddComponent<ListPrefab>();
 		list.dragDetectionLayer = child("Drag", list.transform); list.scrollArea = child("Scroll", list.transform); list.canvasArea = child("Canvas", list.transform);
 		foreach (GameObject area in new[] { list.dragDetectionLayer, list.scrollArea, list.canvasArea }) area.AddComponent<BoxCollider>();
@@ -174,7 +173,6 @@ public class ShopSocialJobTests : ServerGameTest
 		MenuIcon icon = new GameObject("MenuIcon").AddComponent<MenuIcon>();
 		icon.icon_GO = child("Sheet", icon.transform);
 		icon.icon_GO.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));
-		Core core = (Core)typeof(Core).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		core.importGlobalPrefab = new GlobalPrefab { ListPrefab = list.gameObject, ScrollMenuOptionWithIcon = option, MenuIcon = icon.gameObject };
 	}
 
@@ -185,8 +183,7 @@ public class ShopSocialJobTests : ServerGameTest
 	{
 		RegisterNewUser();
 		DialogTests.MakeDialogPrefabs();
-		BattleTest.LoadCoreScene();
-		MakeListPrefabs();
+		MakeListPrefabs(BattleTest.LoadCoreScene());
 		Preferences_SocialBinding_View view = new GameObject("SocialBinding").AddComponent<Preferences_SocialBinding_View>();
 		view.Setup();
 		view.PreWalkIn();

@@ -257,12 +257,13 @@ public abstract class BattleTest : ServerGameTest, IDisposable
 	// its camera, background and overlay (set up as Core.Awake does), Core and the view controller as their
 	// instances (Core.Awake and ViewController.Setup build all of CoreScene's menus from its prefabs, which these
 	// tests don't hold); the views are blank empty views.
-	internal static void LoadCoreScene()
+	internal static Core LoadCoreScene()
 	{
 		Func<string, GameObject> go = n => new GameObject(n);
 		GameObject core = go("Core");
 		core.SetActive(false);
-		typeof(Core).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, core.AddComponent<Core>());
+		Core instance = core.AddComponent<Core>();
+		typeof(Core).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, instance);
 		MenuLayer menu = Make<MenuLayer>("MenuLayer", m => {
 			m.enabled = false;	// its Start wires the footer's buttons and the helper's card icon
 			m.interface_Camera = go("InterfaceCamera").AddComponent<Camera>();
@@ -279,5 +280,6 @@ public abstract class BattleTest : ServerGameTest, IDisposable
 		typeof(ViewController).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, go("ViewController").AddComponent<ViewController>());
 		foreach (var (path, index) in new[] { ("General/Empty_VP", ViewIndex.EMPTY_VIEW), ("WorldMap/Result_VP", ViewIndex.WORLDMAP_GAME_PLAY_RESULT), ("WorldMap/Stage_VP", ViewIndex.WORLDMAP_STAGE) })
 			((GameObject)Resources.Load(path, typeof(GameObject))).AddComponent<Empty_View>().viewIdentifier = index;
+		return instance;
 	}
 }
