@@ -87,6 +87,7 @@ public class LevelupAnimation: MonoBehaviour
     // animation end
     public void PlayStep4()
     {
+        tapDetection_Btn.CleanEvents();
         iTween.Stop(this.shieldOverlay_Sprite.gameObject);
         iTween.ValueTo(this.shieldOverlay.gameObject, iTween.Hash(new object[]{"from", 1f, "to", 0f, "time", 0.8f, 
             "onupdate", new Action<object>((newVal) =>
