@@ -90,6 +90,7 @@ public class SkillLvUpAnimation: iMonoBehaviour
     //animation end
     public void PlayStep4()
     {
+        tapDetection_Btn.CleanEvents();
         iTween.Stop(this.shield_Sprite.gameObject);
         iTween.ValueTo(this.shield_Sprite.gameObject, iTween.Hash(new object[]{"from", 1f, "to", 0f, "time", 0.8f, 
             "onupdate", new Action<object>((newVal) =>
