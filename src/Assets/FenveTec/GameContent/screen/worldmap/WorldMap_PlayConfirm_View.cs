@@ -247,6 +247,15 @@ public class WorldMap_PlayConfirm_View : View
 				}
 			}
 		}
+		else
+		{
+			for (int i = 0; i < 5; i++)
+			{
+				teamItems[i].Init(new DataCardIcon(DataCardIcon.Type.NONE, 0));
+				teamItems[i].enable = false;
+				teamItems[i].enableHover = false;
+			}
+		}
 		
 		// Update Skill Info
 		_SetLeaderSkill(Game.runtimeData.user.currentTeam.leaderCard);
@@ -340,7 +349,7 @@ public class WorldMap_PlayConfirm_View : View
 	{
 		if(Game.runtimeData.currentSelectedHelper.anonymous)
 		{
-			friendSkillName.Text = Locale.t ("LABEL_15_1", "@name", card.leaderSkill.name);
+			friendSkillName.Text = (card != null && card.leaderSkill != null) ? Locale.t ("LABEL_15_1", "@name", card.leaderSkill.name) : string.Empty;
 			friendSkillDesc.Text = Locale.t("DIALOG_76");
 			friendSkillName.SetSharedMaterial(PresetAnimation.redBeatText_M);
 			friendSkillDesc.SetSharedMaterial(PresetAnimation.redBeatText_M);
