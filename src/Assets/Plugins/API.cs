@@ -108,6 +108,7 @@ public class API {
 			onSuccess(request);
 		}, delegate(URLRequest request) {
 			Game.NetworkFailed(request);
+			onFailed(request);
 		}, delegate() { 
 			Game.NetworkWaiting(); 
 		}).WithParam(param, postParams);
