@@ -146,6 +146,7 @@ public class AnimateScaleOnce_Accelerate : AniOne {
 		this.acceleration = acceleration;
 
 		UpdateControl.myEvent += _Update;
+		updateFunction = _Update;
 
 		if (timeUntilDestroy > 0) {
 			_aniEndAction = aniEndAction;
@@ -177,6 +178,7 @@ public class AnimateScaleOnce_Spring : AniOne {
 
 		myT = t;
 		UpdateControl.myEvent += _Update;
+		updateFunction = _Update;
 
 		currentValue = targetValue;
 
