@@ -10,6 +10,7 @@ public class AniCont_UV : AniOne {
 	public void UpdateUV () {
 		timePassed += Time.deltaTime;
 		if (timePassed > timeInBetween[counter]) {
+			timePassed = 0f;
 			counter++;
 			if (counter >= uvArray.Length) {
 				counter = 0;
