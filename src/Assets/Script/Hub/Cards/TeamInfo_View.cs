@@ -115,7 +115,7 @@ public class Overlay_GamePlay_TeamInfo_View : View
 
   private void _SetHelperSkill (Card card)
   {
-    if (Game.runtimeData.currentSelectedHelper.anonymous == true)
+    if (Game.runtimeData.currentSelectedHelper.anonymous == true && card != null && card.leaderSkill != null)
     {
       friendSkillName.Text = Locale.t("LABEL_15_1",
                                       "@name",
