@@ -39,11 +39,11 @@ public class PuzzleGem : JO {
 	}
 	
 	public static bool IsNext(int pos1, int pos2){
-		if(Mathf.Abs(pos1 % 6 - pos2 % 6) == 1){
+		if(Mathf.Abs(pos1 % 6 - pos2 % 6) == 1 && pos1 / 6 == pos2 / 6){
 			return true;
 		}
 
-		else if(Mathf.Abs(pos1 / 6 - pos2 / 6) == 1){
+		else if(Mathf.Abs(pos1 / 6 - pos2 / 6) == 1 && pos1 % 6 == pos2 % 6){
 			return true;
 		}
 		
