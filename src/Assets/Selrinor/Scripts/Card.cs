@@ -119,6 +119,9 @@ public class Card : Monster {
 			_recover = -1;
 			_attack = -1;
 			_ratio = -1;
+			_mergeExp = -1;
+			_mergeCoin = -1;
+			_sellCoin = -1;
 		}
 	}
 
@@ -398,7 +401,7 @@ public class Card : Monster {
 
 	public bool readyForSell {
 		get {
-			return ! inDeck || Game.runtimeData.user.helperCardId != cardId;
+			return ! inDeck && Game.runtimeData.user.helperCardId != cardId;
 		}
 	}
 
