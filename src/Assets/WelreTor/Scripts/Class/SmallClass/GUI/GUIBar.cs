@@ -113,7 +113,8 @@ public class GUIBar : AnimateEffect
 	
 	private void _UpdateEnlarging()
 	{		
-		float newValue = _currentValueBeforeAnimate + _currentValueDifference/_overHowMuchTime*Time.deltaTime;
+		_currentValueBeforeAnimate += _currentValueDifference/_overHowMuchTime*Time.deltaTime;
+		float newValue = _currentValueBeforeAnimate;
 		
 		if (newValue > currentValue)
 		{
@@ -154,6 +155,7 @@ public class GUIBar : AnimateEffect
 	{
 		UpdateControl.myEvent -= _UpdateEnlarging;
 		UpdateControl.myEvent -= _UpdateShrinking;
+		_isUpdating = 0;
 		myR.enabled = false;
 		myR2.enabled = false;
 		myR3.enabled = false;
