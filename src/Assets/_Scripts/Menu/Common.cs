@@ -31,7 +31,7 @@ public static class Common {
     /// </summary>
     public static DateTime Now { get {
         DateTime time = DateTime.UtcNow;
-        if (Game.runtimeData != null && Game.runtimeData.serverTimeOffset != 0) {
+        if (Game.runtimeData != null && Game.runtimeData.user != null) {
             time = time.AddHours(Game.runtimeData.user.timeZone);
             time = time.AddSeconds(Game.runtimeData.serverTimeOffset);
         }
@@ -200,7 +200,7 @@ public static class Common {
         if (array.Length <= 0) return -1;
 
         int counter = 0;
-        for (int i = 0; i < array.Length; i++) {
+        for (int i = 0; i < array.Length && array[i] != searchVal; i++) {
             if (array[i] != searchVal && array[i] > 0) {
                 counter++;
             }
