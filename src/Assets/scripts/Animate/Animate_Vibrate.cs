@@ -39,7 +39,7 @@ public class Animate_Vibrate : AnimateEffect {
 		{
 			this.aniEndAction = AniEndAction;
 			StartCoroutine(endBehavior(timeUntilDestroy));
-			this.functionCalledWhenFinish = OriPos;
+			this.functionCalledWhenFinish = (VoidDelegateT)OriPos + functionCalledWhenFinish;
 		
 		}
 		return this;
