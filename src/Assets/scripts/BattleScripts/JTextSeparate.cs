@@ -68,7 +68,7 @@ public class JTextSeparate : JTextParent
 				{
 					float letterHalWOrldWidth = (jFont[currentFont].jFontColor[fixedColor].letterStartX[j + 1] - jFont[currentFont].jFontColor[fixedColor].letterStartX[j]) * _widthToWorldWidth / 2; 
 					
-					currentLetterWorldStartX += letterHalWOrldWidth + lineSpacing * i;										
+					currentLetterWorldStartX += letterHalWOrldWidth;
 					
 					letter_T[i] = CreateRect.Create(letterHalWOrldWidth, letterHalfHeight, jFont[currentFont].text_Mat,jFont[currentFont].jFontColor[fixedColor].uvArray[j].x, 64).transform;
 					
@@ -76,7 +76,7 @@ public class JTextSeparate : JTextParent
 					
 					letter_T[i].localPosition = new Vector3(currentLetterWorldStartX, 0, 0);
 					
-					currentLetterWorldStartX += letterHalWOrldWidth + lineSpacing * i;
+					currentLetterWorldStartX += letterHalWOrldWidth + lineSpacing;
 					
 					letter_R[i] = CreateRect.tmpR;
 					letter_Mesh[i] = CreateRect.tmpMesh;
