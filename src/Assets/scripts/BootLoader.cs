@@ -82,6 +82,7 @@ public class BootLoader : MonoBehaviour {
 		if(GameStateManager.Restore() == false) {
 			// if file corrupted, go to landing
 			Watchdog.Log("[BootLoader]*** BootLoader restore flow failed (restore data corrupted) ***");
+			Game.restoreOnResume = false;
 			NormalFlow();
 			return;
 		}
