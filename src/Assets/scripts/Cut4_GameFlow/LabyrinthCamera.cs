@@ -23,7 +23,7 @@ public class LabyrinthCamera : MonoBehaviour {
 	
 	static public void _UpdateCameraDirection()
 	{
-		if(myT.eulerAngles.y < 10 && myT.eulerAngles.y > -10)
+		if(myT.eulerAngles.y < 10 || myT.eulerAngles.y > 350)
 		{
 			cameraDirection = 1;
 		}
