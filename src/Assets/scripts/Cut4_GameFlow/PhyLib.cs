@@ -17,10 +17,10 @@ public class PhyLib : MonoBehaviour {
 			return -1;
 		}
 		
-		root2 = (-2 * initSpeed - Mathf.Sqrt(delta))/2 * gravity;
+		root2 = (-2 * initSpeed - Mathf.Sqrt(delta))/(2 * gravity);
 		
 		
-		root1 = (-2 * initSpeed + Mathf.Sqrt(delta))/2 * gravity;
+		root1 = (-2 * initSpeed + Mathf.Sqrt(delta))/(2 * gravity);
 		if (isFirst)
 		{
 			return root1;
