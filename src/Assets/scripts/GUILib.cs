@@ -716,8 +716,8 @@ public class GUILib : GUILibObject {
 		tmpT = tmpJTextSeparate.myT;
 		switch (textAnchor) {
 			case TextAnchor.UpperLeft:
-				tmpT.position = new Vector3 (subGroupLeft + subGroupWidth * x + tmpJText.wWidth / 2,
-				                             subGroupTop - subGroupHeight*y - tmpJText.letterHalfHeight/2,
+				tmpT.position = new Vector3 (subGroupLeft + subGroupWidth * x + tmpJTextSeparate.wWidth / 2,
+				                             subGroupTop - subGroupHeight*y - tmpJTextSeparate.letterHalfHeight/2,
 				                             depth - currentGUILayer*2);
 				break;
 
@@ -1587,7 +1587,7 @@ public class GUILib : GUILibObject {
 	public static Transform AddPicWithFullScreenUV (float x, float y, float widthPercent, float heightPercent, Texture pic = null) {
 		depth -= depthPerGUIItem;
 		tmpGO = CreateRect.Create (subGroupWidth * widthPercent / 2, subGroupHeight * heightPercent / 2, pic,
-			new Float4 (x * widthPercent * subGroupWidth / width,
+			new Float4 (x * subGroupWidth / width,
 			            y * subGroupHeight / height,
 			            widthPercent * subGroupWidth / width,
 			            heightPercent * subGroupHeight / height));
@@ -1803,7 +1803,7 @@ public class GUILib : GUILibObject {
 	//startGUILayer
 	private static int tmpGUILayer;
 	public static void startGUILayer (int guiLayer) {
-		tmpGUILayer = guiLayer;
+		tmpGUILayer = currentGUILayer;
 		currentGUILayer = guiLayer;
 	}
 	
@@ -1939,6 +1939,8 @@ public class GUILib : GUILibObject {
 		guiGroup.isEnabled = false;
 		enabledGUIGroupsCounter --;
 		enabledGUIGroups [guiGroup.enabledArrayPos] = enabledGUIGroups [enabledGUIGroupsCounter];
+		enabledGUIGroups [guiGroup.enabledArrayPos].enabledArrayPos = guiGroup.enabledArrayPos;
+		guiGroup.enabledArrayPos = -1;
 		guiGroup.parentGO.SetActiveRecursively(false);
 	}
 	
@@ -1958,6 +1960,7 @@ public class GUILib : GUILibObject {
 			if(enabledGUIGroups[i] != guiGroup){
 				enabledGUIGroups [i].isEnabled = false;
 				enabledGUIGroups [i].parentGO.SetActiveRecursively(false);
+				enabledGUIGroups [i].enabledArrayPos = -1;
 			}
 		}
 		if (guiGroup.isEnabled) {
@@ -1985,6 +1988,7 @@ public class GUILib : GUILibObject {
 		if (guiGroup.enabledArrayPos != -1) {
 			enabledGUIGroupsCounter --;
 			enabledGUIGroups [guiGroup.enabledArrayPos] = enabledGUIGroups [enabledGUIGroupsCounter];
+			enabledGUIGroups [guiGroup.enabledArrayPos].enabledArrayPos = guiGroup.enabledArrayPos;
 		}
 
 		Destroy (guiGroup.parentGO);
@@ -2053,7 +2057,7 @@ public class GUILib : GUILibObject {
 
 	//DrawPuzzleMask
 	public static Transform DrawPuzzleMask(int outterX, int outterY, int outterWidth, int outterHeight, float x, float y, float widthPercent, float heightPercent, float blurBorderWidth = 0.1f){
-		tmpT = CreateMesh.CreateMask (new Float4 (left + outterX * Puzzle.puzzleWorldWidth, bottom + Puzzle.puzzleWorldWidth * (5-outterY), left + (outterX + outterWidth) * Puzzle.puzzleWorldWidth, bottom + (5-outterHeight-outterY) * Puzzle.puzzleWorldWidth), new Float4 (left + x*Puzzle.puzzleWorldWidth, bottom + Puzzle.puzzleWorldWidth * (5f-y*Puzzle.puzzleWorldWidth), left + (x + widthPercent)*Puzzle.puzzleWorldWidth, bottom + (5f-heightPercent-y)*Puzzle.puzzleWorldWidth), blurBorderWidth, 0.5f).transform;
+		tmpT = CreateMesh.CreateMask (new Float4 (left + outterX * Puzzle.puzzleWorldWidth, bottom + Puzzle.puzzleWorldWidth * (5-outterY), left + (outterX + outterWidth) * Puzzle.puzzleWorldWidth, bottom + (5-outterHeight-outterY) * Puzzle.puzzleWorldWidth), new Float4 (left + x*Puzzle.puzzleWorldWidth, bottom + (5f-y)*Puzzle.puzzleWorldWidth, left + (x + widthPercent)*Puzzle.puzzleWorldWidth, bottom + (5f-heightPercent-y)*Puzzle.puzzleWorldWidth), blurBorderWidth, 0.5f).transform;
 		tmpT.position = new Vector3 (tmpT.position.x, tmpT.position.y, depth - currentGUILayer * 2);
 		CreateMesh.tmpGO.AddComponent<MeshCollider> ();
 		CreateMesh.tmpGO.AddComponent<GUI_Button> ();
