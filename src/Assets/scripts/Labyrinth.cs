@@ -1698,7 +1698,7 @@ public class Labyrinth : MonoBehaviour
                 theTagert = theEnemy;
                 theChosenGuyIndex = i;
 
-                if (maxDamageSoFarToHP > theHP)
+                if (hurt > theHP)
                 {
                     isKillMode = true;
                 }
