@@ -144,7 +144,7 @@ public class Lib : MonoBehaviour
 	}
 	public static Int4[] ToInt4Array(string x)//650 chars is too long
 	{
-		int[] convert= new int[600];
+		int[] convert= new int[x.Split('_').Length];
 		int j=0, k=0;
 		for (int i = 0; i < x.Length; i++)
 		{
