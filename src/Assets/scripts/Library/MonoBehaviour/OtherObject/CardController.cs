@@ -39,7 +39,7 @@ public class CardController : MonoBehaviour {
         int posID = rare - 1;
         int specContent = 0;
         float specUV = 0;
-        if (posID > 3) {
+        if (rare > 3) {
             specUV = -0.5f;
             specContent = 3;
         }
