@@ -43,7 +43,7 @@ public class Inventory_Evolve_View : View {
 
 
 		targetMonster.Setup(targetCard, baseCard);
-		targetMonster_TC.Text = baseCard.name;
+		targetMonster_TC.Text = targetCard.name;
 
 		// Check evolve children cards
 		_canEvolve = evolveBox.SetChildren();
