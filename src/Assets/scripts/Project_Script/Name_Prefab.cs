@@ -16,6 +16,10 @@ public class Name_Prefab : MonoBehaviour
         }
         set {
             _text = value;
+            if (textMeshes.Length == 0)
+            {
+                textMeshes = GetComponentsInChildren<tk2dTextMesh>();
+            }
             foreach (tk2dTextMesh textMesh in textMeshes)
             {
                 textMesh.text = value;
@@ -31,6 +35,10 @@ public class Name_Prefab : MonoBehaviour
         }
         set 
         {
+            if (textMeshes.Length == 0)
+            {
+                textMeshes = GetComponentsInChildren<tk2dTextMesh>();
+            }
             foreach (tk2dTextMesh textMesh in textMeshes)
             {
                 textMesh.color = value;
