@@ -458,9 +458,13 @@ public class ModifyMesh : MonoBehaviour {
 			return;
 		Mesh mesh=t.GetComponent<MeshFilter>().mesh;
 		
-		for(int i=0;i<mesh.vertices.Length;i++){
-			mesh.vertices[i]=new Vector3(mesh.vertices[i].x*t.localScale.x,mesh.vertices[i].y*t.localScale.y,mesh.vertices[i].z*t.localScale.z);
+		Vector3[] vertsNew=mesh.vertices;
+		for(int i=0;i<vertsNew.Length;i++){
+			vertsNew[i]=t.localRotation*vertsNew[i];
 		}
+		mesh.vertices=vertsNew;
+		mesh.RecalculateBounds();
+		t.localRotation=Quaternion.identity;
 	}
 	
 	public static Vector3 RotateAround(Vector3 point,Vector3 pivotoint,Vector3 eulerAngles){
