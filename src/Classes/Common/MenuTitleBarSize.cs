@@ -9,7 +9,7 @@ public class MenuTitleBarSize : MonoBehaviour
     TextContent t = this.GetComponentInChildren<TextContent>();
     t.Text = str;
 
-    if(spriteName != null)
+    if(!string.IsNullOrEmpty(spriteName))
       sprite.spriteId = sprite.GetSpriteIdByName(spriteName);
     else
       sprite.gameObject.SetActive(false);
