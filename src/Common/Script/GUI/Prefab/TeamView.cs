@@ -151,10 +151,16 @@ public class Prefab_TeamView : ContainerObject {
 			} else {
 				_dict.Clear();
 				_dict.Add("!skill", "N/A");
+				leaderSkill.text = Locale.t("TEXT_5", _dict);
 				leaderSkill.Commit();
 				leaderSkillDescription.text = string.Empty;
 				leaderSkillDescription.Commit();
 			}
+		} else {
+			leaderSkill.text = string.Empty;
+			leaderSkill.Commit();
+			leaderSkillDescription.text = string.Empty;
+			leaderSkillDescription.Commit();
 		}
 	}
 
