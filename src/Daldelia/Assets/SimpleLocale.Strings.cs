@@ -13,7 +13,7 @@ public partial class SimpleLocale
 		_localeDictionary = new Dictionary<string, string>();
 		for (int i = 1; i < lines.Length; i++) {
 			string[] cells = lines[i].Split('\t');
-			if (column < cells.Length) _localeDictionary[cells[0]] = cells[column].Replace("\\n", "\n");
+			if (column >= 0 && column < cells.Length) _localeDictionary[cells[0]] = cells[column].Replace("\\n", "\n");
 		}
 	}
 
