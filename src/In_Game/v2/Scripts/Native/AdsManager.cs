@@ -54,6 +54,7 @@ namespace Native {
 			if (!adsAppear) return;
 			
 			adsAppear = false;
+			lastPosition = Position.NONE;
 		}
 	}
 }
