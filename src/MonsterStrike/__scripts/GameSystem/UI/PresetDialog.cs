@@ -250,7 +250,7 @@ public class PresetDialog
 			if (bytes <= 0) {
 				dialogBuilder.SetTitle(Locale.t("DIALOG_218"));
 			} else {
-				dialogBuilder.SetTitle(Locale.t("DIALOG_218_1", "@num", bytes / 1024 + "MB"));
+				dialogBuilder.SetTitle(Locale.t("DIALOG_218_1", "@num", bytes / (1024 * 1024) + "MB"));
 			}
 			dialogBuilder.AddButton (Locale.t("LABEL_OK"), (Action)(() => DriveSpaceWarning (bytes).Show(false)),false, true, 500);
 			return dialogBuilder;
