@@ -248,13 +248,15 @@ public class Game {
 		}
 			runtimeData.user = new User(runtimeData.userJson);
 		
-		if(runtimeData.dailyUpdateTimer != null){
-			runtimeData.dailyUpdateTimer.Stop();
+		if(userInfo.user != null){
+			if(runtimeData.dailyUpdateTimer != null){
+				runtimeData.dailyUpdateTimer.Stop();
+			}
+			runtimeData.dailyUpdateTimer = Timer.Create(userInfo.user.dailyUpdateExpire*1000.0f, () => {
+				DailyUpdateAvailable = true;
+			}, true);
+			runtimeData.dailyUpdateTimer.Run();
 		}
-		runtimeData.dailyUpdateTimer = Timer.Create(userInfo.user.dailyUpdateExpire*1000.0f, () => {
-			DailyUpdateAvailable = true;
-		}, true);
-		runtimeData.dailyUpdateTimer.Run();
 		
 		if(!restore){
 			// Store Packet to GameState
@@ -278,10 +280,12 @@ public class Game {
 			}
 		}
 		
-		runtimeData.maxLevel = userInfo.user.level;
-		runtimeData.maxCoin = userInfo.user.coin;
-		if (userInfo.user.appearedMonsterIds != null) {
-			runtimeData.appearedMonsterCount = userInfo.user.appearedMonsterIds.Length;
+		if(userInfo.user != null){
+			runtimeData.maxLevel = userInfo.user.level;
+			runtimeData.maxCoin = userInfo.user.coin;
+			if (userInfo.user.appearedMonsterIds != null) {
+				runtimeData.appearedMonsterCount = userInfo.user.appearedMonsterIds.Length;
+			}
 		}
 		UserInfoUpdated();
 	}
@@ -409,7 +413,7 @@ public class Game {
 	}
 	public static void SetStagesData(string[] stages) {
 		Watchdog.Log("*** Game.SetStagesData() ***");
-		for(int i = 0; i < 8; i++){
+		for(int i = 0; i < database.zones.Count; i++){
 			database.zones[i].stages.Clear();
 		}
 		if(stages == null){
@@ -1246,7 +1250,7 @@ public class Game {
 		}
 		API.Request("floor/fail", param, (URLRequest request) => {
 			RespondChecker.Validate (request, (int respondCode, GameJSON.FloorFail json) => {
-				SetUser(json);
+				if(respondCode == RespondChecker.Success) SetUser(json);
 			});
 		}, API.Mode.SLIENT);
 
@@ -2448,7 +2452,7 @@ public class Game {
 	}
 	
 	public static Wave FindWaveById(int index) {
-		if(index >= 0 && runtimeData.currentFloor.waves.Count > index + 1) {
+		if(index >= 0 && runtimeData.currentFloor.waves.Count > index) {
 		    return runtimeData.currentFloor.waves[index];
 		} else {
 		    return null;
