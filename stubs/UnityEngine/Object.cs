@@ -29,6 +29,8 @@ namespace UnityEngine
 		public static void Destroy(Object obj, float t) { World.Destroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { World.DestroyNow(obj); }
 		public static void DestroyObject(Object obj) { World.Destroy(obj, 0f); }
+		// Keeps a root object through a (non-additive) level load.
+		public static void DontDestroyOnLoad(Object target) { World.kept.Add(target as GameObject ?? ((Component)target).gameObject); }
 
 		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, position, rotation); }

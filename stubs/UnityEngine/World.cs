@@ -11,6 +11,7 @@ namespace UnityEngine
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> scripts = new List<MonoBehaviour>();
 		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+		internal static readonly HashSet<GameObject> kept = new HashSet<GameObject>();
 		internal static int buildingAsset;
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Invocation> invokes = new List<Invocation>();
@@ -244,10 +245,10 @@ namespace UnityEngine
 			c.destroyed = true;
 		}
 
-		internal static void DestroyAll()
+		internal static void DestroyAll(bool keep)
 		{
 			foreach (GameObject go in objects.ToArray())
-				if (!go.destroyed && go.transform.parentT == null) DestroyNow(go);
+				if (!go.destroyed && go.transform.parentT == null && !(keep && kept.Contains(go))) DestroyNow(go);
 		}
 
 		// ---- levels ----
@@ -269,7 +270,7 @@ namespace UnityEngine
 					Debug.LogError("Level '" + load.name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
 				else
 				{
-					if (!load.additive) { DestroyAll(); Time.LevelLoaded(); }
+					if (!load.additive) { DestroyAll(true); Time.LevelLoaded(); }
 					BeginDefer();
 					try { setup(); }
 					catch (Exception e) { Debug.LogException(e); }
@@ -282,8 +283,8 @@ namespace UnityEngine
 		internal static void Reset(bool keepScenes)
 		{
 			loads.Clear(); deferred.Clear(); deferDepth = 0; buildingAsset = 0;
-			DestroyAll();
-			objects.Clear(); scripts.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
+			DestroyAll(false);
+			kept.Clear(); objects.Clear(); scripts.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
 			if (!keepScenes) scenes.Clear();
 			fixedTime = 0;
 		}

@@ -48,7 +48,10 @@ public class Timer
 		public static void Add(Timer timer)
 		{
 			if (instance == null)
+			{
 				instance = new GameObject("Timer").AddComponent<Ticker>();
+				DontDestroyOnLoad(instance.gameObject);
+			}
 			if (!instance.timers.Contains(timer))
 				instance.timers.Add(timer);
 		}
