@@ -5,6 +5,7 @@ public class MustKillTogether : EnemyAttribute
 {
 	private static EnemyInstance _enemyInstance;
 	private static EnemyInstance _enemyInstance1;
+	private static MustKillTogether _owner;
 	private GameObject effect_GO;
 	private GameObject rebornControlTwins_Preb = Resources.Load("RebornControlTwins") as GameObject;
 	private GameObject rebornTwins_Preb = Resources.Load("ReborenTwins") as GameObject;
@@ -21,6 +22,7 @@ public class MustKillTogether : EnemyAttribute
 		if (_enemyInstance == null)
 		{
 			_enemyInstance = enemyInstance;
+			_owner = this;
 			effect_GO = Instantiate(rebornControlTwins_Preb, BriviriaParticleBank.instance.EffectPos_T.position + new Vector3(0,2,0.1f), Quaternion.identity)as GameObject;
 			effect_GO.transform.parent = RestoreGameplay.gameObjectDestoryEachGameT;
 		}
@@ -56,9 +58,13 @@ public class MustKillTogether : EnemyAttribute
 
 	private void _theFunction(EnemyInstance enemyInstance, ref bool canAttack, ref float additionalSeparateTime)
 	{
-		if (_enemyInstance.mData == null)
+		if (_enemyInstance == null || _enemyInstance.mData == null)
 		{
             DeActivate();
+			return;
+		}
+		if (_owner != this)
+		{
 			return;
 		}
 		
@@ -106,9 +112,13 @@ public class MustKillTogether : EnemyAttribute
 	private void _theFunction2(PlayerMonsterInstance attacker, EnemyInstance enemyInstance, float damage, int element, int attackType)
 	
 	{
-		if (_enemyInstance.mData == null)
+		if (_enemyInstance == null || _enemyInstance.mData == null)
 		{
 			DeActivate();
+			return;
+		}
+		if (_owner != this)
+		{
 			return;
 		}
 		
