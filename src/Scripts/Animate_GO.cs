@@ -22,6 +22,8 @@ public class Animate_GO : AnimateEffect
 	{
 		enabled=true;
 		myRs=renderers;
+		counter=0;
+		timePassed=0;
 		
 		myRs[0].enabled=true;
 		maxCounter=myRs.Length;
@@ -80,8 +82,10 @@ public class Animate_GO : AnimateEffect
 	public void Pause()
 	{
 		enabled=false;
+		myRs[counter].enabled=false;
 		counter=0;
 		timePassed=0;
+		myRs[counter].enabled=true;
 	}
 	public void UnPause()
 	{
