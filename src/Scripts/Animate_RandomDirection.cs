@@ -33,6 +33,7 @@ public class Animate_RandomDirection : AnimateEffect
 	public Animate_RandomDirection init(float distance,float overHowMuchTime,float timeUntilDestroy=-1f,AniEndAction AniEndAction=AniEndAction.disableGO,VoidDelegateT functionCalledWhenFinish=null) 
 	{
 		curveMode=CurveMode.linear;
+		timePassed=0f;
 		enabled=true;
 		this.distance=distance;
 		this.overHowMuchTime=overHowMuchTime;
@@ -82,8 +83,7 @@ public class Animate_RandomDirection : AnimateEffect
 		{
 			xVelocity=-xVelocity;
 		}
-		xVelocity=velocity;
-		yVelocity=0f;
+		curveMode=CurveMode.normalCurve;
 		timeUntilTurningPoint=overHowMuchTime*normalisedTimeUntilCurveTurningPoint;
 		
 		xAcceleration=2*Mathf.Cos(Mathf.Atan2(yVelocity,xVelocity))*distance*normalisedDistanceUntilTurningPoint/(timeUntilTurningPoint*timeUntilTurningPoint);
