@@ -70,6 +70,7 @@ public class Animate_Scale : AnimateEffect
 				scalesCounter=0;
 			}
 			timePassed-=timePassed;
+			myT.localScale=scales[scalesCounter];
 			
 			
 		}
