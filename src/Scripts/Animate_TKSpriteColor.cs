@@ -158,9 +158,12 @@ public class Animate_TKSpriteColor : AnimateEffect
 			timePassed-=timePassed;
 		}
 		
-		for (int i=0; i<tkSprite.Length; i++) 
+		if (curveMode==CurveMode.linear || curveMode==CurveMode.pulse) 
 		{
-			tkSprite[i].color+=velocity[counter]*Time.deltaTime;
+			for (int i=0; i<tkSprite.Length; i++) 
+			{
+				tkSprite[i].color+=velocity[counter]*Time.deltaTime;
+			}
 		}
 		
 		
