@@ -52,7 +52,7 @@ public class Animate_ColorWithoutAlpha : AnimateEffect
 				velocity[JO.i-1]=(colors[JO.i]-colors[0])/timeInBetween;
 			}
 			
-			maxCounter=colors.Length-2;
+			maxCounter=colors.Length-1;
 			break;
 			
 			

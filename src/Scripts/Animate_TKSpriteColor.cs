@@ -46,7 +46,7 @@ public class Animate_TKSpriteColor : AnimateEffect
 				velocity[JO.i-1]=(colors[JO.i]-colors[0])/timeInBetween;
 			}
 
-			maxCounter=colors.Length-2;
+			maxCounter=colors.Length-1;
 			break;
 			
 		}
@@ -91,7 +91,7 @@ public class Animate_TKSpriteColor : AnimateEffect
 				velocity[JO.i-1]=(colors[JO.i]-colors[0])/timeInBetween;
 			}
 			
-			maxCounter=colors.Length-2;
+			maxCounter=colors.Length-1;
 			break;
 			
 		}

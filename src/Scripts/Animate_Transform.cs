@@ -37,7 +37,7 @@ public class Animate_Transform : AnimateEffect
 				velocity[JO.i-1]=(positions[JO.i]-positions[0])/timeInBetween;
 			}
 			
-			maxCounter=positions.Length-2;
+			maxCounter=positions.Length-1;
 			break;
 		}
 		
