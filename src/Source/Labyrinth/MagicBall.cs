@@ -300,7 +300,7 @@ public class MagicBall : MonoBehaviour
             new Keyframe[]{
                 new Keyframe(0, startPos.z),
                 new Keyframe(aimFlyingTime, startPos.z - 5) }
-          ).CreateEnd(aimFlyingTime, AniEndAction.doNothing, EndAttackBy);
+          ).CreateEnd(aimFlyingTime, AniEndAction.doNothing, EnemyRecover);
 
       }
 			else
