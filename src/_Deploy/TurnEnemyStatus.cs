@@ -69,6 +69,9 @@ public class TurnEnemyStatus : EnemyStatus
 		if(!enemyStillPerformAttack)
 			return;
 		
+		if(Labyrinth.BattleZoneEnemy.Count <= 1)
+			return;
+		
 		enemyStillPerformAttack = false;
 		additionalSeparateTime = 0.1f;
 		
