@@ -77,7 +77,7 @@ public class MenuLayerFooter : iMonoBehaviour {
 			staminaRenewTime_TM.Commit();
 			
 			if (staminaRecharged > 0) {
-				Game.runtimeData.user.currentStamina += staminaRecharged;
+				Game.runtimeData.user.currentStamina = Mathf.Min(Game.runtimeData.user.currentStamina + staminaRecharged, Game.runtimeData.user.maxStamina);
 				SetStamina(Game.runtimeData.user.maxStamina, Game.runtimeData.user.currentStamina);
 			}
 			
