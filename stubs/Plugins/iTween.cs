@@ -101,6 +101,7 @@ public class iTween : MonoBehaviour
 		Stop(target);
 		if (includechildren) foreach (Transform child in target.transform) Stop(child.gameObject, true);
 	}
+	public static void StopByName(GameObject target, string name) { foreach (iTween t in On(target)) if (name.Equals(t.args["name"])) t.Dispose(); }
 	public static void Pause(GameObject target) { foreach (iTween t in On(target)) t.paused = true; }
 	public static void Resume(GameObject target) { foreach (iTween t in On(target)) t.paused = false; }
 

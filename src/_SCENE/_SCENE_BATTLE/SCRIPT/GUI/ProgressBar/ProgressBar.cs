@@ -58,7 +58,7 @@ public class ProgressBar : iMonoBehaviour {
         if (changeTo < 0f) {
             changeTo = 0;
         }
-        iTween.Stop(gameObject);
+        iTween.StopByName(gameObject, "hpChange");
         if (!animation) {
             _ongoingPercentage = changeTo;
             SetLossPercentage(100f - changeTo);
@@ -70,13 +70,13 @@ public class ProgressBar : iMonoBehaviour {
                 Vector3 startPos = hpSpan_9Sprtie.transform.localPosition;
                 startPos.x += (changeTo / 100f * _progressRect.width);
                 tempSpan.Play(transform, startPos, _progressRect.width * (-change / 100));
-                iTween.ValueTo(gameObject, iTween.Hash("from", _currentPercentage, "to", changeTo, "time", animationDuration, "delay", 0.05f, "onupdate", (System.Action<object>)((newVal2) => {
+                iTween.ValueTo(gameObject, iTween.Hash("name", "hpChange", "from", _currentPercentage, "to", changeTo, "time", animationDuration, "delay", 0.05f, "onupdate", (System.Action<object>)((newVal2) => {
                     _ongoingPercentage = (float)newVal2;
                     SetLossPercentage(100f - (float)newVal2);
                 })));
             }
             else {
-                iTween.ValueTo(gameObject, iTween.Hash("from", _ongoingPercentage, "to", changeTo, "time", animationDuration, "onupdate", (System.Action<object>)((newVal2) => {
+                iTween.ValueTo(gameObject, iTween.Hash("name", "hpChange", "from", _ongoingPercentage, "to", changeTo, "time", animationDuration, "onupdate", (System.Action<object>)((newVal2) => {
                     _ongoingPercentage = (float)newVal2;
                     SetLossPercentage(100f - (float)newVal2);
                 })));
@@ -92,7 +92,7 @@ public class ProgressBar : iMonoBehaviour {
             change = 0 - _currentPercentage;
         }
         float cachedCurentPercentage = _currentPercentage;
-        iTween.Stop(gameObject);
+        iTween.StopByName(gameObject, "hpChange");
         if (!animation) {
             _ongoingPercentage = _currentPercentage + change;
             SetLossPercentage(100f - (cachedCurentPercentage + change));
@@ -102,13 +102,13 @@ public class ProgressBar : iMonoBehaviour {
             Vector3 startPos = hpSpan_9Sprtie.transform.localPosition;
             startPos.x += ((cachedCurentPercentage + change) / 100f * _progressRect.width);
             tempSpan.Play(transform, startPos, _progressRect.width * (-change / 100));
-            iTween.ValueTo(gameObject, iTween.Hash("from", cachedCurentPercentage, "to", cachedCurentPercentage + change, "time", animationDuration, "delay", 0.05f, "onupdate", (System.Action<object>)((newVal2) => {
+            iTween.ValueTo(gameObject, iTween.Hash("name", "hpChange", "from", cachedCurentPercentage, "to", cachedCurentPercentage + change, "time", animationDuration, "delay", 0.05f, "onupdate", (System.Action<object>)((newVal2) => {
                 _ongoingPercentage = (float)newVal2;
                 SetLossPercentage(100f - (float)newVal2);
             })));
         }
         else {
-            iTween.ValueTo(gameObject, iTween.Hash("from", _ongoingPercentage, "to", cachedCurentPercentage + change, "time", animationDuration, "onupdate", (System.Action<object>)((newVal2) => {
+            iTween.ValueTo(gameObject, iTween.Hash("name", "hpChange", "from", _ongoingPercentage, "to", cachedCurentPercentage + change, "time", animationDuration, "onupdate", (System.Action<object>)((newVal2) => {
                 _ongoingPercentage = (float)newVal2;
                 SetLossPercentage(100f - (float)newVal2);
             })));
