@@ -421,7 +421,7 @@ public class UpgradeResult_Prefab : ContainerObject
     public void Run(Action onComplete)
     {
         _onComplete = onComplete;
-        int _thisLevelGain = _gainTotalExp > _thisCard.currentLevelMaxExp ? _thisCard.currentLevelMaxExp - _thisCard.currentLevelExp : _gainTotalExp;
+        int _thisLevelGain = _gainTotalExp > _thisCard.currentLevelMaxExp - _thisCard.currentLevelExp ? _thisCard.currentLevelMaxExp - _thisCard.currentLevelExp : _gainTotalExp;
         int _thisGainExp = _gainExp;
 
         if (_thisLevelGain > 0)
