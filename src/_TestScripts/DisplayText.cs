@@ -43,7 +43,7 @@ public class DisplayText : MonoBehaviour {
 		get{return _color;}
 		set{
 			for(int i=0;i<letter_R.Length;i++){
-				letter_R[i].material.color=value;
+				if(letter_R[i]!=null)letter_R[i].material.color=value;
 			}
 			_color=value;
 		}
@@ -55,26 +55,26 @@ public class DisplayText : MonoBehaviour {
 			_renderer=value;
 			if(value){
 				for(int i=0;i<letter_R.Length;i++){
-					letter_R[i].enabled=true;
+					if(letter_R[i]!=null)letter_R[i].enabled=true;
 				}
 			}else{
 				for(int i=0;i<letter_R.Length;i++){
-					letter_R[i].enabled=false;
+					if(letter_R[i]!=null)letter_R[i].enabled=false;
 				}
 			}
 		}
 	}
 	
 	public void ChangeText(string text){
-		this.text=text;
-		for(int i=0;i<letters.Length;i++){
-			Destroy(letters[i].gameObject);
+		_text=text;
+		for(int i=0;i<letter_T.Length;i++){
+			if(letter_T[i]!=null)Destroy(letter_T[i].gameObject);
 		}
 		Create ();
 	}
 	public void ChangeText(){
 		for(int i=0;i<letter_T.Length;i++){
-			Destroy(letter_T[i].gameObject);
+			if(letter_T[i]!=null)Destroy(letter_T[i].gameObject);
 		}
 		Create ();
 	}
@@ -140,7 +140,7 @@ public class DisplayText : MonoBehaviour {
 		
 		if(textAnchor==TextAnchor.MiddleCenter){
 			for(int i=0;i<letter_T.Length;i++){
-				letter_T[i].localPosition=new Vector3(letter_T[i].localPosition.x-currentLetterWorldStartX/2,0,0);
+				if(letter_T[i]!=null)letter_T[i].localPosition=new Vector3(letter_T[i].localPosition.x-currentLetterWorldStartX/2,0,0);
 			}
 		}
 
