@@ -43,7 +43,7 @@ public class MathLib
 		case 4:	//left
 			return new Vector3(ori.x+ori.z-pos.z, pos.y, ori.z+pos.x-ori.x);
 		case 3://down
-			return new Vector3(ori.x, pos.y, ori.z-(pos.z-ori.z));
+			return new Vector3(ori.x-(pos.x-ori.x), pos.y, ori.z-(pos.z-ori.z));
 		case 2://right
 			return new Vector3(ori.x+pos.z-ori.z, pos.y, ori.z+ori.x-pos.x);
 		default:
@@ -77,7 +77,7 @@ public class MathLib
 	public static Vector2 FindUVInsideUV(Vector2 innerUVPoint, Float4 insideThisUV)
 	{
 		
-		return new Vector2(innerUVPoint.x/insideThisUV.z + insideThisUV.x, innerUVPoint.y/insideThisUV.w + insideThisUV.y);
+		return new Vector2(innerUVPoint.x*insideThisUV.z + insideThisUV.x, innerUVPoint.y*insideThisUV.w + insideThisUV.y);
 		
 	}
 	
