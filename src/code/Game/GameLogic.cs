@@ -427,6 +427,8 @@ public class TeamSkill
 		{
 			skillId = Game.database.teamSkills[skill_id].skillId;
 			type = Game.database.teamSkills[skill_id].type;
+			skillType = Game.database.teamSkills[skill_id].skillType;
+			typeValue = Game.database.teamSkills[skill_id].typeValue;
 		}
 		else
 		{
