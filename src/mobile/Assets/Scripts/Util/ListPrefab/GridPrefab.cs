@@ -354,7 +354,9 @@ public class GridPrefab : ListPrefab  {
 	
 	public override void goTop(Action onComplete = null){
 		if(itemsContainer.transform.localPosition.y != 0f){
-			_iScroll.Stop();
+			if(_iScroll != null){
+				_iScroll.Stop();
+			}
 			iTween.Stop(itemsContainer);
 			iTween.MoveTo(itemsContainer, iTween.Hash(new object[]{"y", 0f, "time", 0.6f, "islocal", true, "onupdate", new System.Action<object>(delegate(object newVal){
 				_PositionChange();	
