@@ -343,6 +343,7 @@ public class GUI3DLib : JO {
 			- heightPercent * subGroupHeight / 2,
 		                                    cameraPos.z + depth);
 		gameObjectT.RotateAround (cameraPos, Vector3.right, cameraLookDownAngle);
+		gameObjectT.RotateAround (cameraPos, Vector3.up, cameraLookRightAngle);
 		return gameObjectT;
 	}
 	
@@ -357,6 +358,7 @@ public class GUI3DLib : JO {
 			- widthPercent * subGroupWidth / 2,
 		                                    cameraPos.z + depth);
 		gameObjectT.RotateAround (cameraPos, Vector3.right, cameraLookDownAngle);
+		gameObjectT.RotateAround (cameraPos, Vector3.up, cameraLookRightAngle);
 		return gameObjectT;
 	}
 	
@@ -371,6 +373,7 @@ public class GUI3DLib : JO {
 			- heightPercent * subGroupWidth / 2,
 		                                    cameraPos.z + depth);
 		gameObjectT.RotateAround (cameraPos, Vector3.right, cameraLookDownAngle);
+		gameObjectT.RotateAround (cameraPos, Vector3.up, cameraLookRightAngle);
 		return gameObjectT;
 	}
 	
@@ -385,6 +388,7 @@ public class GUI3DLib : JO {
 			- widthPercent * subGroupWidth / 2,
 		                                    cameraPos.z + depth);
 		gameObjectT.RotateAround (cameraPos, Vector3.right, cameraLookDownAngle);
+		gameObjectT.RotateAround (cameraPos, Vector3.up, cameraLookRightAngle);
 		return gameObjectT;
 	}
 	
@@ -400,6 +404,7 @@ public class GUI3DLib : JO {
 		                             cameraPos.z + depth);
 		print (gameObjectT.position);
 		gameObjectT.RotateAround (cameraPos, Vector3.right, cameraLookDownAngle);
+		gameObjectT.RotateAround (cameraPos, Vector3.up, cameraLookRightAngle);
 		print (gameObjectT.position);
 		return gameObjectT;
 	}
