@@ -81,6 +81,20 @@ public class BattleTests : BattleTest
 		Assert.True(Host.errors.Count == 0, Errors());
 	}
 
+	// A member's hit goes to an enemy it can kill before one it would hurt more for its HP (Labyrinth's kill mode):
+	// the water member's 333.75 kills the first enemy (200 HP left) rather than hitting the second (HP 1000).
+	[Fact]
+	public void AHitGoesToTheEnemyItCanKill()
+	{
+		var weak = new GameJSON.Enemy { monsterId = FIRE_ENEMY, level = 1, extras = new GameJSON.Enemy.Extras { HP = 1000 } };
+		EnterFloor(new GameJSON.Wave { enemies = new[] { new GameJSON.Enemy { monsterId = FIRE_ENEMY, level = 1 }, weak } });
+		StartBattle();
+		Labyrinth.BattleZoneEnemy[0].mData.mCurrentHP = 200;
+		Move(26, 27);
+		Assert.True(Labyrinth.BattleZoneEnemy[0].mData.mCurrentHP <= 0, Errors());
+		Assert.Equal(1000 - (137.5f / 2 - 10), Labyrinth.BattleZoneEnemy[1].mData.mCurrentHP);
+	}
+
 	// The enemies' turn: each attacks the player (its attack, 40) after its ready rounds (2 to 4 at first), the
 	// moves making no match.
 	[Fact]

@@ -62,7 +62,8 @@ public class InfrastructureTests : GameTest
 		Assert.False(GameStateManager.Restore());
 	}
 
-	// Timer counts milliseconds of real time and fires from the frame loop: once, or again and again until Stop.
+	// Timer counts milliseconds of real time and fires from the frame loop: once, or again and again until Stop; a
+	// level loaded meanwhile does not drop them.
 	[Fact]
 	public void TimersFireOnceOrUntilStopped()
 	{
@@ -71,6 +72,8 @@ public class InfrastructureTests : GameTest
 		Timer.Create(20, (bool timeout) => { once++; timedOut = timeout; }, false).Run();
 		Timer repeating = Timer.Create(5d, () => repeated++, true);
 		repeating.Run();
+		Host.RegisterScene("Next", () => { });
+		Application.LoadLevel("Next");
 
 		Assert.True(Host.StepUntil(() => once == 1 && repeated >= 3, 2000));
 		Assert.True(timedOut);
