@@ -1,7 +1,7 @@
 using System;
 
 public static class ArrayLib {
-    public static void AddExtraElement<E>(E[] array, E element) {
+    public static void AddExtraElement<E>(ref E[] array, E element) {
         E[] originalArray = array;
         array = new E[array.Length + 1];
         for (int i = 0; i < originalArray.Length; i++)
