@@ -22,8 +22,8 @@ public class RotateAround : MonoBehaviour {
 	
 	
 	public void init(float anglePerSecond, float targetAngle, Vector3 axis){
-		this.axis = axis;
 		init(anglePerSecond, targetAngle);
+		this.axis = axis;
 	}
 	
 	public void init(float anglePerSecond, float targetAngle){
