@@ -146,7 +146,7 @@ public class Prefab_TeamView : ContainerObject {
 				_dict.Add("!skill", team.cards[0].leaderSkill.name);
 				leaderSkill.text = Locale.t("TEXT_5", _dict);
 				leaderSkill.Commit();
-				leaderSkillDescription.text = team.cards[0].leaderSkill.name;
+				leaderSkillDescription.text = team.cards[0].leaderSkill.description;
 				leaderSkillDescription.Commit();
 			} else {
 				_dict.Clear();
