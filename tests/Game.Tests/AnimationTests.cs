@@ -96,6 +96,28 @@ public class AnimationTests : GameTest
 		Assert.Same(pic.renderer, CreateRect.tmpR);
 	}
 
+	// GUILib.DrawPuzzleMask (the battle tutorial's): the hole's top and bottom stand below the top 0.44444 of the screen,
+	// y and height counted in the group's height. GUI3DLib.addGO (the terrains'): an object already scaled still takes
+	// its share of the group.
+	[Fact]
+	public void PuzzleMaskHoleAndPlacedObjectsKeepTheirShareOfTheScreen()
+	{
+		GUILibObject.subGroupWidth = 2f;
+		GUILibObject.subGroupHeight = GUILibObject.height = 4f;
+		GUILibObject.top = 2f; GUILibObject.bottom = -2f; GUILibObject.left = -1f; GUILibObject.right = 1f;
+		Vector3[] vertices = GUILib.DrawPuzzleMask(0.5f, 0.1f, 0.25f, 0.2f, 0f).GetComponent<MeshFilter>().mesh.vertices;
+		Assert.Equal(2f - 0.44444f * 4f - 0.1f * 4f, vertices[9].y, 4);
+		Assert.Equal(2f - 0.44444f * 4f - 0.3f * 4f, vertices[8].y, 4);
+
+		GUI3DLib.subGroupWidth = 2f;
+		GUI3DLib.subGroupHeight = 4f;
+		Transform scaled = MakeQuad("Scaled").transform;
+		scaled.localScale = new Vector3(3f, 3f, 1f);
+		GUI3DLib.addGO(0f, 0f, 0.5f, 0.25f, scaled);
+		Assert.Equal(1f, scaled.renderer.bounds.size.x, 4);
+		Assert.Equal(1f, scaled.renderer.bounds.size.y, 4);
+	}
+
 	// Dungeon150 lays its way points out when it starts (Dungeon's Start): two stops to begin with, then one battle point
 	// (Battle or RoomBattle) for each battle zone; WouldPos holds the middle of each point's floor, the pieces go under
 	// the corridor portion's parent.

@@ -2047,7 +2047,7 @@ public class GUILib : GUILibObject {
 	
 	//DrawPuzzleMask
 	public static Transform DrawPuzzleMask (float x, float y, float widthPercent, float heightPercent, float blurBorderWidth = 0.1f) {
-		tmpT = CreateMesh.CreateMask (new Float4 (left, top - 0.44444f * height, right, bottom), new Float4 (x*subGroupWidth, top - 0.44444f * height - y*subGroupHeight, (x + widthPercent)*subGroupWidth, (top - 0.44444f - y - heightPercent)*subGroupHeight), blurBorderWidth, 0.5f).transform;
+		tmpT = CreateMesh.CreateMask (new Float4 (left, top - 0.44444f * height, right, bottom), new Float4 (x*subGroupWidth, top - 0.44444f * height - y*subGroupHeight, (x + widthPercent)*subGroupWidth, top - 0.44444f * height - (y + heightPercent)*subGroupHeight), blurBorderWidth, 0.5f).transform;
 		tmpT.position = new Vector3 (tmpT.position.x, tmpT.position.y, depth - currentGUILayer * 2);
 		CreateMesh.tmpGO.AddComponent<MeshCollider> ();
 		CreateMesh.tmpGO.AddComponent<GUI_Button> ();

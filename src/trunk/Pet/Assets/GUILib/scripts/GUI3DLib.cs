@@ -334,8 +334,8 @@ public class GUI3DLib : JO {
 	
 	public static Transform addGO (float x, float y, float widthPercent, float heightPercent, Transform gameObjectT) {
 		tmpVector3 = gameObjectT.renderer.bounds.size;
-		gameObjectT.localScale = new Vector3 (subGroupWidth * widthPercent / tmpVector3.x,
-		                                      subGroupHeight * heightPercent / tmpVector3.y,
+		gameObjectT.localScale = new Vector3 (gameObjectT.localScale.x * (subGroupWidth * widthPercent / tmpVector3.x),
+		                                      gameObjectT.localScale.y * (subGroupHeight * heightPercent / tmpVector3.y),
 		                                      1);
 		gameObjectT.position = new Vector3 (subGroupLeft + x * subGroupWidth
 			+ widthPercent * subGroupWidth / 2,
@@ -349,8 +349,8 @@ public class GUI3DLib : JO {
 	
 	public static Transform addGO (float x, float y, float widthPercent, Transform gameObjectT) {
 		tmpVector3 = gameObjectT.renderer.bounds.size;
-		gameObjectT.localScale = new Vector3 (subGroupWidth * widthPercent / tmpVector3.x,
-		                                      subGroupWidth * widthPercent / tmpVector3.y,
+		gameObjectT.localScale = new Vector3 (gameObjectT.localScale.x * (subGroupWidth * widthPercent / tmpVector3.x),
+		                                      gameObjectT.localScale.y * (subGroupWidth * widthPercent / tmpVector3.y),
 		                                      1);
 		gameObjectT.position = new Vector3 (subGroupLeft + x * subGroupWidth
 			+ widthPercent * subGroupWidth / 2,
@@ -364,8 +364,8 @@ public class GUI3DLib : JO {
 	
 	public static Transform addGORelateToWidth (float x, float y, float widthPercent, float heightPercent, Transform gameObjectT) {
 		tmpVector3 = gameObjectT.renderer.bounds.size;
-		gameObjectT.localScale = new Vector3 (subGroupWidth * widthPercent / tmpVector3.x,
-		                                      subGroupWidth * heightPercent / tmpVector3.y,
+		gameObjectT.localScale = new Vector3 (gameObjectT.localScale.x * (subGroupWidth * widthPercent / tmpVector3.x),
+		                                      gameObjectT.localScale.y * (subGroupWidth * heightPercent / tmpVector3.y),
 		                                      1);
 		gameObjectT.position = new Vector3 (subGroupLeft + x * subGroupWidth
 			+ widthPercent * subGroupWidth / 2,
@@ -379,8 +379,8 @@ public class GUI3DLib : JO {
 	
 	public static Transform addGORelateToWidth (float x, float y, float widthPercent, Transform gameObjectT) {
 		tmpVector3 = gameObjectT.renderer.bounds.size;
-		gameObjectT.localScale = new Vector3 (subGroupWidth * widthPercent / tmpVector3.x,
-		                                      subGroupWidth * widthPercent / tmpVector3.y,
+		gameObjectT.localScale = new Vector3 (gameObjectT.localScale.x * (subGroupWidth * widthPercent / tmpVector3.x),
+		                                      gameObjectT.localScale.y * (subGroupWidth * widthPercent / tmpVector3.y),
 		                                      1);
 		gameObjectT.position = new Vector3 (subGroupLeft + x * subGroupWidth
 			+ widthPercent * subGroupWidth / 2,
@@ -394,10 +394,10 @@ public class GUI3DLib : JO {
 	
 	public static Transform addGORelateToWorldPos (float x, float y, float width, float height, Transform gameObjectT) {
 		tmpVector3 = gameObjectT.renderer.bounds.size;
-		gameObjectT.localScale = new Vector3 (width
-		                                      / tmpVector3.x,
-		                                      height
-		                                      / tmpVector3.y,
+		gameObjectT.localScale = new Vector3 (gameObjectT.localScale.x * (width
+		                                      / tmpVector3.x),
+		                                      gameObjectT.localScale.y * (height
+		                                      / tmpVector3.y),
 		                                      1);
 		gameObjectT.position = new Vector3 (x + width / 2,
 		                             y - height / 2,
