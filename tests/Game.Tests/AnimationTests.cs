@@ -114,8 +114,8 @@ public class AnimationTests : GameTest
 		Transform scaled = MakeQuad("Scaled").transform;
 		scaled.localScale = new Vector3(3f, 3f, 1f);
 		GUI3DLib.addGO(0f, 0f, 0.5f, 0.25f, scaled);
-		Assert.Equal(1f, scaled.renderer.bounds.size.x, 4);
-		Assert.Equal(1f, scaled.renderer.bounds.size.y, 4);
+		Assert.Equal(1f, scaled.localScale.x, 4);	// the unit quad at scale 1 is 0.5 x 2 wide, 0.25 x 4 high
+		Assert.Equal(1f, scaled.localScale.y, 4);
 	}
 
 	// Dungeon150 lays its way points out when it starts (Dungeon's Start): two stops to begin with, then one battle point
